@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker component with no behaviour; only its presence matters.
+/// </summary>
+public class ExcludeFromHullFlash : MonoBehaviour {
+
+}
