@@ -1,0 +1,3 @@
+public interface IAchievementMgr {
+    void SetAchievement(string cheevo);
+}

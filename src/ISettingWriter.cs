@@ -1,0 +1,6 @@
+/// <summary>
+/// Write face of a Setting.
+/// </summary>
+public interface ISettingWriter<T> {
+    T val { set; }
+}

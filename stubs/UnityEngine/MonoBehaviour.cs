@@ -1,0 +1,40 @@
+// Stand-in for UnityEngine.MonoBehaviour, Coroutine and the yield instructions (engine host, not
+// served by any registry): coroutines are stepped by EngineLoop.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+    public class MonoBehaviour : Behaviour {
+        public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine); }
+        public void StopCoroutine(Coroutine routine) { if (routine != null) routine._stopped = true; }
+        public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutines(this, routine); }
+        public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, null); }
+    }
+
+    public class YieldInstruction { }
+
+    public sealed class Coroutine : YieldInstruction {
+        internal readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
+        internal MonoBehaviour _owner;
+        internal bool _stopped, _done, _endOfFrame;
+        internal float _resumeAt;
+        internal int _frame;
+        internal Coroutine _waitFor;
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction {
+        internal float _seconds;
+        public WaitForSeconds(float seconds) { _seconds = seconds; }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+    public static class Time {
+        public static float deltaTime { get; internal set; }
+        public static float time { get; internal set; }
+        public static float unscaledDeltaTime { get; internal set; }
+        public static float unscaledTime { get; internal set; }
+        public static float fixedDeltaTime { get; set; } = EngineLoop.Step;
+        public static int frameCount { get; internal set; }
+    }
+}
