@@ -1,4 +1,5 @@
 using UnityEngine;
+using FMODUnity;
 
 using System.Collections;
 using System.Collections.Generic;

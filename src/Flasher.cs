@@ -139,7 +139,7 @@ public class Flasher : MonoBehaviour {
             alpha = _flashCurve.Evaluate(_t % 1);
             _t += (_realtime ? Time.unscaledDeltaTime : Time.deltaTime) / _time * _rate;
 
-            yield return Wait.eof;
+            yield return SL0.Wait.eof;
         }
 
         _t = _rate; // force to max
@@ -156,7 +156,7 @@ public class Flasher : MonoBehaviour {
                 // Release 0 divides to infinity and drops straight to zero.
                 fade -= (_realtime ? Time.unscaledDeltaTime : Time.deltaTime) / _releaseTime;
                 alpha = fade;
-                yield return Wait.eof;
+                yield return SL0.Wait.eof;
             }
 
             alpha = 0;

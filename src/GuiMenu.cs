@@ -280,7 +280,7 @@ public class GuiMenu : GuiBase, IGuiMenu {
     }
 
     IEnumerator SwitchDelayedSelect(SubmenuBase menu) {
-        yield return Wait.eof;
+        yield return SL0.Wait.eof;
 
         GameObject toSel = menu.defaultElement;
         if (toSel != null) {

@@ -2,5 +2,5 @@
 /// Write face of a Setting.
 /// </summary>
 public interface ISettingWriter<T> {
-    T val { set; }
+    T val { get; set; }
 }

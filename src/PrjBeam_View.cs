@@ -84,7 +84,7 @@ public class PrjBeam_View : Projectile_View {
             // uses half the start colour.
             _trail.SetColors(Color.Lerp(Color.black, _startCol, t / _fadeTime), Color.Lerp(Color.black, _endCol, t / _fadeTime));
             t -= Time.deltaTime;
-            yield return Wait.eof;
+            yield return SL0.Wait.eof;
         }
         _trail.enabled = _firing;
     }

@@ -1,4 +1,3 @@
-using SUBGEN2;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -1,2 +1,60 @@
-// Stand-in for the behaviour-tree runtime's namespace (outside code, not served by any registry).
-namespace Behave.Runtime { }
+// Stand-in for the behaviour-tree runtime (outside code, not served by any registry). The trees are
+// designer data: a test or the scene gives a Tree its leaves, each an action with the string and
+// float parameters a designer would set; the tree runs them as a sequence.
+using System.Collections.Generic;
+
+namespace Behave.Runtime {
+    public enum BehaveResult { Running, Success, Failure }
+
+    /// <summary>An action leaf; the tree passes itself, so the leaf can read its parameters.</summary>
+    public interface IActionClass {
+        bool OnForward(Tree sender);
+        BehaveResult Init(Tree sender);
+        BehaveResult Tick(Tree sender);
+        void Reset(Tree sender);
+    }
+
+    public class Tree {
+        readonly List<(IActionClass action, string text, float number)> _leaves = new List<(IActionClass, string, float)>();
+        int _current;
+        bool _entered;
+
+        /// <summary>The string parameter of the leaf being run.</summary>
+        public string ActiveStringParameter { get; private set; }
+        /// <summary>The float parameter of the leaf being run.</summary>
+        public float ActiveFloatParameter { get; private set; }
+
+        public void Add(IActionClass action, string stringParameter, float floatParameter) {
+            _leaves.Add((action, stringParameter, floatParameter));
+        }
+
+        /// <summary>
+        /// Runs the leaves in order from the one left running last time. A leaf being entered gets
+        /// Init and, if that succeeds, Tick; a leaf still running gets Tick. A leaf that ends gets
+        /// Reset; a failure ends the run (the next Tick starts from the first leaf), a success
+        /// moves on. Success when every leaf has succeeded.
+        /// </summary>
+        public BehaveResult Tick() {
+            for (; _current < _leaves.Count; _current++) {
+                var leaf = _leaves[_current];
+                ActiveStringParameter = leaf.text;
+                ActiveFloatParameter = leaf.number;
+                BehaveResult result = BehaveResult.Success;
+                if (!_entered) {
+                    _entered = true;
+                    result = leaf.action.Init(this);
+                }
+                if (result == BehaveResult.Success) result = leaf.action.Tick(this);
+                if (result == BehaveResult.Running) return result;
+                leaf.action.Reset(this);
+                _entered = false;
+                if (result == BehaveResult.Failure) {
+                    _current = 0;
+                    return result;
+                }
+            }
+            _current = 0;
+            return BehaveResult.Success;
+        }
+    }
+}

@@ -29,6 +29,7 @@ namespace UnityEngine {
             quitRequested = false;
             SceneManagement.SceneManager.ResetScenes();
             Physics.ResetContacts();
+            Resources.UnloadAll();
         }
 
         public static void Run(int frames) { for (int i = 0; i < frames && !quitRequested; i++) Frame(); }
@@ -64,7 +65,7 @@ namespace UnityEngine {
                 foreach (Behaviour b in pending) {
                     if (b._started || !b.isActiveAndEnabled) continue;
                     b._started = true;
-                    Send(b, "Start");
+                    if (Send(b, "Start") is IEnumerator routine && b is MonoBehaviour mb) StartCoroutine(mb, routine);
                 }
             }
         }

@@ -3,5 +3,6 @@ namespace UnityEngine {
     public class Light : Behaviour {
         public Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
         public float intensity { get; set; } = 1f;
+        public float range { get; set; } = 10f;
     }
 }

@@ -33,8 +33,6 @@ public class SceneHelperTests : SceneTest {
         return go;
     }
 
-    class PlayerProbe : MonoBehaviour, IPlayer_Mediator { }
-
     [Fact]
     public void ActionAfterDelayFiresOnceAfterItsDelay() {
         var go = Inactive("delay");
@@ -86,7 +84,7 @@ public class SceneHelperTests : SceneTest {
         Assert.Equal(0, fired.n);
 
         var ship = new GameObject("ship");
-        ship.AddComponent<PlayerProbe>();
+        ship.AddComponent<Player_Mediator>();
         Body("hull", new Vector3(0f, 0f, 0.5f)).transform.SetParent(ship.transform);
         Frames(2);
         Assert.Equal(1, fired.n);

@@ -1,16 +1,41 @@
+using System;
+using System.IO;
 using System.Reflection;
+using strange.extensions.injector.api;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts from an empty scene, as the engine's world is global. Serialized fields are set
-/// by name, as a scene file would hold them.
+/// Each test starts from an empty scene and an empty data folder, as the engine's world is global.
+/// Serialized fields are set by name, as a scene file would hold them.
 /// </summary>
 public abstract class SceneTest {
     protected SceneTest() {
         EngineLoop.Reset();
+        Rewired.VirtualDevice.Clear();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"));
+    }
+
+    /// <summary>
+    /// Starts the program as the host does: the scene's context object with the start component and
+    /// AppView beside it, set up before they wake, then one frame.
+    /// </summary>
+    protected static GameObject StartGame(Action<AppView> setUp = null) {
+        var main = new GameObject("Main");
+        main.SetActive(false);
+        main.AddComponent<GameContextView>();
+        var app = new GameObject("App");
+        app.transform.SetParent(main.transform);
+        setUp?.Invoke(app.AddComponent<AppView>());
+        main.SetActive(true);
+        Frames(1);
+        return main;
+    }
+
+    protected static IInjectionBinder Binder(GameObject main) {
+        return main.GetComponent<GameContextView>().context.injectionBinder;
     }
 
     static FieldInfo Field(object target, string field) {

@@ -25,6 +25,10 @@ namespace UnityEngine.SceneManagement {
 
         public static Scene GetActiveScene() { return _active; }
 
+        public static void LoadScene(int sceneBuildIndex) {
+            LoadScene(sceneBuildIndex < _names.Count ? _names[sceneBuildIndex] : "Scene" + sceneBuildIndex);
+        }
+
         public static void LoadScene(string sceneName) {
             if (!_names.Contains(sceneName)) _names.Add(sceneName);
             _active = new Scene { name = sceneName, buildIndex = _names.IndexOf(sceneName) };

@@ -1,0 +1,2 @@
+public class AIChassis_Model : IAIChassis_Model {
+}

@@ -1,0 +1,4 @@
+using strange.extensions.mediation.impl;
+
+public class AIChassis_View : View {
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// Spawns ammo, nanite and health drops.
+/// </summary>
+public class AmmoDropUtil : IDropSpawner {
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The crafting blueprints.
+/// </summary>
+public class BlueprintManager : ManagerBase, IBlueprintManager {
+    protected override string SUB_PATH { get { return "Blueprints"; } }
+    protected override string ACTORS_PATH { get { return string.Empty; } }
+    protected override UnlockCat _unlockCategory { get { return UnlockCat.BLUEPRINT; } }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The codex data entries.
+/// </summary>
+public class CodexMgr : ManagerBase, ICodexMgr {
+    protected override string SUB_PATH { get { return "Codex"; } }
+    protected override string ACTORS_PATH { get { return string.Empty; } }
+    protected override UnlockCat _unlockCategory { get { return UnlockCat.DATA; } }
+}

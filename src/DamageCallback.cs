@@ -1,0 +1,4 @@
+/// <summary>
+/// Called back on a damager when it has damaged something.
+/// </summary>
+public delegate void DamageCallback(DamageEvent dmg);

@@ -1,0 +1,2 @@
+public class DropMgr : IDropMgr {
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// One stage of a camera fade.
+/// </summary>
+public class FadeStage {
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Camera-effect lists, used as binding names.
+/// </summary>
+public enum GCamFX {
+    UI,
+    LIGHT
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Stages of a level's life.
+/// </summary>
+public enum GameState {
+    GENERATING,
+    SPAWNING
+}

@@ -1,0 +1,2 @@
+public interface IAIChassis_Model {
+}

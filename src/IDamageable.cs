@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Something that takes damage: a direct hit with the surface normal, or a splash scaled by
+/// splashFactor.
+/// </summary>
+public interface IDamageable : IDamageableBase {
+    string entityName { get; }
+    void Damage(IDamager damager, Vector3 point, Vector3 normal, Collider col = null);
+    void Damage(IDamager damager, float splashFactor, Vector3 point, Collider col = null);
+}

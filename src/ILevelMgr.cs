@@ -1,0 +1,13 @@
+/// <summary>
+/// The mode's level order and difficulty, and the scene that is loaded now.
+/// </summary>
+public interface ILevelMgr {
+    int currentLevel { get; }
+    string GetLevel(int l);
+    string firstLevel { get; }
+    string nextLevel { get; }
+    bool endLevel { get; }
+    int difficulty { get; }
+    int missions { get; }
+    void Clear();
+}

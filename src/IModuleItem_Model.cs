@@ -1,0 +1,2 @@
+public interface IModuleItem_Model {
+}

@@ -1,0 +1,2 @@
+public interface IModuleManager : IUnlockablesMgr, IDropSpawner {
+}

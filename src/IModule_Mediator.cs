@@ -1,0 +1,4 @@
+public interface IModule_Mediator {
+    LangKeyData moduleName { get; }
+    ModuleType moduleType { get; }
+}

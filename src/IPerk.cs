@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IPerk {
+    string perkID { get; }
+    bool basic { get; }
+    GameObject gameObject { get; }
+}

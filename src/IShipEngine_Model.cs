@@ -1,0 +1,2 @@
+public interface IShipEngine_Model {
+}

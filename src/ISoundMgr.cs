@@ -1,0 +1,3 @@
+public interface ISoundMgr {
+    bool audioEnabled { get; set; }
+}

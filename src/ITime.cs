@@ -1,0 +1,4 @@
+public interface ITime {
+    /// <summary>Seconds per physics step.</summary>
+    float fixedDeltaTime { get; }
+}

@@ -1,0 +1,2 @@
+public interface IWeaponPrimary_Model {
+}

@@ -1,0 +1,2 @@
+public interface IWeaponSecondary_Model {
+}

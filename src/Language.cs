@@ -1,0 +1,7 @@
+/// <summary>
+/// Game languages; None until one is chosen.
+/// </summary>
+public enum Language {
+    None,
+    EN
+}

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using UnityEngine;
+
+/// <summary>
+/// Base of the unlockable managers. The prefab table of SUB_PATH is the JSON data file
+/// Data/Prefabs/SUB_PATH in Resources, an object mapping each key to its PrefabMeta; it is read on
+/// first use.
+/// </summary>
+public abstract class ManagerBase {
+
+    private const string PREFABS_PATH = "Data/Prefabs/";
+
+    protected abstract string SUB_PATH { get; }
+    protected abstract string ACTORS_PATH { get; }
+    protected abstract UnlockCat _unlockCategory { get; }
+
+    private Dictionary<string, PrefabMeta> _prefabs;
+    protected Dictionary<string, PrefabMeta> prefabs {
+        get {
+            if(_prefabs == null)
+                _prefabs = JsonConvert.DeserializeFile<Dictionary<string, PrefabMeta>>(Resources.Load(PREFABS_PATH + SUB_PATH) as TextAsset);
+            return _prefabs;
+        }
+    }
+}

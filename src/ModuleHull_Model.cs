@@ -1,0 +1,2 @@
+public class ModuleHull_Model : IModuleHull_Model {
+}

@@ -1,0 +1,4 @@
+using strange.extensions.mediation.impl;
+
+public class ModuleHull_View : View {
+}

@@ -1,0 +1,2 @@
+public class ModuleItem_Model : IModuleItem_Model {
+}

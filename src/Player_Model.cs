@@ -1,0 +1,2 @@
+public class Player_Model : IPlayer_Model {
+}

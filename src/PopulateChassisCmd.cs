@@ -1,0 +1,6 @@
+using strange.extensions.command.impl;
+
+public class PopulateChassisCmd : Command {
+    public override void Execute() {
+    }
+}

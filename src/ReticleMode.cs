@@ -1,0 +1,5 @@
+/// <summary>
+/// How the aiming reticle is shown in VR.
+/// </summary>
+public enum ReticleMode {
+}

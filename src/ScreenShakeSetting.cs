@@ -1,0 +1,6 @@
+/// <summary>
+/// How strongly the camera shakes or rolls.
+/// </summary>
+public enum ScreenShakeSetting {
+    NORMAL
+}

@@ -1,0 +1,2 @@
+public class ShipEngine_Model : IShipEngine_Model {
+}

@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+
+public static class Tools {
+    /// <summary>
+    /// Every value of the enum, in declaration order.
+    /// </summary>
+    public static IEnumerable<T> EnumValues<T>() where T : struct, Enum {
+        return (T[])Enum.GetValues(typeof(T));
+    }
+}

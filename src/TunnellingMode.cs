@@ -1,0 +1,5 @@
+/// <summary>
+/// When the VR view is narrowed for comfort.
+/// </summary>
+public enum TunnellingMode {
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The turret mobs.
+/// </summary>
+public class TurretManager : ManagerBase, IChassisManager {
+    protected override string SUB_PATH { get { return "Turrets"; } }
+    protected override string ACTORS_PATH { get { return string.Empty; } }
+    protected override UnlockCat _unlockCategory { get { return UnlockCat.MOB; } }
+}

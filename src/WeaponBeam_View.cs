@@ -1,0 +1,4 @@
+using strange.extensions.mediation.impl;
+
+public class WeaponBeam_View : View {
+}

@@ -1,0 +1,6 @@
+using strange.extensions.mediation.impl;
+
+public class WeaponPrimary_Mediator : Mediator {
+    [Inject]
+    public WeaponPrimary_View view { get; set; }
+}

@@ -1,0 +1,2 @@
+public class WeaponPrimary_Model : IWeaponPrimary_Model {
+}

@@ -1,0 +1,4 @@
+using strange.extensions.mediation.impl;
+
+public class WeaponPrimary_View : View {
+}

@@ -1,0 +1,6 @@
+using strange.extensions.mediation.impl;
+
+public class WeaponSecondary_Mediator : Mediator {
+    [Inject]
+    public WeaponSecondary_View view { get; set; }
+}

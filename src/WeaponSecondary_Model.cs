@@ -1,0 +1,2 @@
+public class WeaponSecondary_Model : IWeaponSecondary_Model {
+}

@@ -1,0 +1,12 @@
+// Stand-in for the exceptions the Unity engine defines (engine host, not served by any registry).
+using System;
+
+namespace UnityEngine {
+    public class UnityException : Exception {
+        public UnityException(string message) : base(message) { }
+    }
+
+    public class MissingReferenceException : Exception {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+}
