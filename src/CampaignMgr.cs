@@ -64,6 +64,10 @@ public class CampaignMgr : LevelMgr {
         get { return ll.playlist[1][Random.Range(0, ll.playlist[1].Count)]; }
     }
 
+    public override string loseLevel {
+        get { return ll.lose; }
+    }
+
     public override string nextLevel {
         get {
             int l = currentLevel;

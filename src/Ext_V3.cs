@@ -17,4 +17,11 @@ public static class Ext_V3 {
         currentVelocity = new Vector3(vx, vy, vz);
         return result;
     }
+
+    /// <summary>
+    /// a divided by b, component by component.
+    /// </summary>
+    public static Vector3 Div(this Vector3 a, Vector3 b) {
+        return new Vector3(a.x / b.x, a.y / b.y, a.z / b.z);
+    }
 }

@@ -1,2 +1,5 @@
 public interface IGamePrefsMgr {
+    bool tutorial { get; set; }
+    int campaignDifficulty { get; set; }
+    string lastUpdateNews { get; set; }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// The mode's level order and difficulty, and the scene that is loaded now.
 /// </summary>
@@ -6,8 +8,12 @@ public interface ILevelMgr {
     string GetLevel(int l);
     string firstLevel { get; }
     string nextLevel { get; }
+    string loseLevel { get; }
     bool endLevel { get; }
     int difficulty { get; }
     int missions { get; }
+    int maxDifficulty { get; }
+    PlayerSpawnData GetPlayerSpawnData(PlayerID pid = PlayerID.ONE);
+    void SetPlayerSpawnData(Dictionary<PlayerID, PlayerSpawnData> playerData);
     void Clear();
 }

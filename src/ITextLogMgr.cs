@@ -1,2 +1,3 @@
 public interface ITextLogMgr : IUnlockablesMgr {
+    bool allLogsFound { get; }
 }

@@ -3,5 +3,8 @@
 /// </summary>
 public enum Language {
     None,
-    EN
+    EN,
+    FR,
+    DE,
+    RU
 }

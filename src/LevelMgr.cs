@@ -36,6 +36,7 @@ public abstract class LevelMgr : ILevelMgr {
     public abstract string introLevel { get; }
     public abstract string firstLevel {get;}
     public abstract string nextLevel {get;}
+    public abstract string loseLevel { get; }
     public abstract int nextLevelNum {get;}
     public abstract bool endLevel { get; }
     public abstract GameMode mode {get;}

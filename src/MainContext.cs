@@ -26,7 +26,11 @@ public class MainContext : Context {
     protected virtual void ModeSpecificBindings() {
     }
 
+    /// <summary>
+    /// The graphics manager is made here so that the saved graphics settings apply at start.
+    /// </summary>
     protected virtual void EagerInstantiation() {
+        injectionBinder.GetInstance<IPerfMgr>();
     }
 
     /// <summary>
@@ -105,6 +109,7 @@ public class MainContext : Context {
         foreach (SInput key in new[] { SInput.bMOUSE_INVERT_Y, SInput.bCTRL_INVERT_Y, SInput.bSMOOTH_MOUSE, SInput.bPAUSE_PLAYER, SInput.bPAUSE_SHIP }) {
             BindPlayerSetting(key, false);
         }
+        BindPlayerSetting(SInput.bMAP_ZOOM, false);
         BindPlayerSetting(SInput.fSMOOTH_TIME, 0.1f);
         BindPlayerSetting(SInput.fMOUSE_SENSITIVITY, 1f);
         foreach (SInput key in new[] { SInput.fMOUSE_ACCEL, SInput.fCTRL_AIM_ACCEL, SInput.fCTRL_MOVE_ACCEL }) {
@@ -113,6 +118,14 @@ public class MainContext : Context {
 
         BindSetting<float>(SPerf.fAI_RATE, 0f);
         BindSetting<LightMode>(SPerf.eLIGHTMODE, LightMode.FULL);
+        BindSetting<VolumetricMode>(SPerf.eVOLUMETRIC, VolumetricMode.DYNAMIC);
+        BindSetting<bool>(SPerf.bLOW_QUALITY_VOLUMETRICS, false);
+        BindSetting<AntialiasingMode>(SPerf.eANTIALIASING, AntialiasingMode.SMAA);
+        BindSetting<MSAAMode>(null, MSAAMode.X8);
+        BindSetting<float>(SPerf.fDRAW_DISTANCE, 300f);
+        BindSetting<bool>(SPerf.bBLOOM, true);
+        BindSetting<bool>(SPerf.bVERTEX_LIT, false);
+        BindSetting<float>(SPerf.fFOV, 80f);
 
         BindSetting<ScreenShakeSetting>(SGame.eSCREEN_SHAKE, ScreenShakeSetting.NORMAL);
         BindSetting<ScreenShakeSetting>(SGame.eVR_CAM_ROLL, ScreenShakeSetting.NORMAL);
@@ -139,6 +152,10 @@ public class MainContext : Context {
         injectionBinder.Bind<ISoundMgr>().To<SoundMgr>().ToSingleton();
         injectionBinder.Bind<IGamePrefsDataService>().To<GamePrefsDataServiceExt>().ToSingleton();
         injectionBinder.Bind<IGamePrefsMgr>().To<GamePrefsMgr>().ToSingleton();
+        injectionBinder.Bind<IPerfDataService>().To<PerfDataServiceExt>().ToSingleton();
+        injectionBinder.Bind<IPerfMgr>().To<PerfMgr>().ToSingleton();
+        injectionBinder.Bind<IRebindingDataService>().To<RebindingDataServiceExt>().ToSingleton();
+        injectionBinder.Bind<IStatsDataService>().To<StatsDataServiceExt>().ToSingleton();
         injectionBinder.Bind<ILangMgr>().To<LangMgr>().ToSingleton();
         injectionBinder.Bind<IUnlockMgr>().To<UnlockMgr>().ToSingleton();
         injectionBinder.Bind<IWorldFactorMgr>().To<WorldFactorMgr>().ToSingleton();
@@ -149,5 +166,12 @@ public class MainContext : Context {
         injectionBinder.Bind<ITextLogMgr>().To<TextLogMgr>().ToSingleton();
         injectionBinder.Bind<ICampaignUnlockMgr>().To<CampaignUnlockMgr>().ToSingleton();
         injectionBinder.Bind<ICodexMgr>().To<CodexMgr>().ToSingleton();
+        injectionBinder.Bind<ICtrlMgr>().To<CtrlMgr>().ToSingleton();
+        foreach (PlayerID id in new[] { PlayerID.ONE, PlayerID.TWO, PlayerID.THREE, PlayerID.FOUR }) {
+            injectionBinder.Bind<IPlayerCtrlMgr>().To<PlayerCtrlMgr>().ToName(id).ToSingleton();
+        }
+        // The main menu's campaign start.
+        commandBinder.Bind<CampaignStartSignal_1<Dictionary<PlayerID, PlayerSpawnData>>>().To<CampaignStartCmd>();
+        injectionBinder.Bind<IMusicMgr>().To<MusicMgr>().ToSingleton();
     }
 }

@@ -23,4 +23,11 @@ public abstract class ManagerBase {
             return _prefabs;
         }
     }
+
+    /// <summary>
+    /// A copy of the prefab listed under key, placed under parent.
+    /// </summary>
+    public GameObject Spawn(string key, Vector3 position, Quaternion rotation, Transform parent) {
+        return Object.Instantiate(Resources.Load<GameObject>(prefabs[key].path), position, rotation, parent);
+    }
 }

@@ -707,6 +707,8 @@ public class Room : Pathnode
 
 	#region Triggers
 
+	private void OnTriggerEnter(Collider col) { Trigger(col); }
+
 	public void Trigger(Collider col)
 	{
 		// Colliders are resolved to the object one level below the root, where the chassis

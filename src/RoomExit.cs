@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// An opening of a room: the exit transform (facing out of the room) and the map-mesh vertices
-/// that outline it, plus what generation attaches there: a door, a blocker, the exit's pathnode
-/// (or its placeholder id) and the exit it joins.
+/// An opening of a room: the exit transform (facing out of the room) and the vertices that outline
+/// it (the room's main and map meshes list them alike), plus what generation attaches there: the
+/// room, a door, a blocker, the exit's pathnode (or its placeholder id) and the exit it joins.
 /// </summary>
 [Serializable]
 public class RoomExit {
@@ -16,7 +16,10 @@ public class RoomExit {
     public GameObject pathnode;
     public int pathnodePlaceholderId;
 
-    // Not serialized: exits refer to each other, and the link is made at generation.
+    // Not serialized: exits refer to each other and to their room, and the links are made at
+    // generation.
     [NonSerialized]
     public RoomExit connectingExit;
+    [NonSerialized]
+    public Room room;
 }

@@ -1,11 +1,12 @@
+using System;
 using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using UnityEngine;
 
 /// <summary>
-/// Data kept as JSON files, Application.persistentDataPath/folder/file.json. A missing file reads
-/// as the type's defaults; enums are written by name.
+/// Data kept as JSON files, Application.persistentDataPath/folder/file.json. A missing or unreadable
+/// file reads as the type's defaults; enums are written by name.
 /// </summary>
 public abstract class ServiceBaseExt {
 
@@ -22,12 +23,29 @@ public abstract class ServiceBaseExt {
         string path = FilePath(folder, file);
         if(!File.Exists(path))
             return new T();
-        return JsonConvert.DeserializeObject<T>(File.ReadAllText(path), _json);
+        try {
+            T data = JsonConvert.DeserializeObject<T>(File.ReadAllText(path), _json);
+            if(data != null)
+                return data;
+        }
+        catch(Exception e) when(e is IOException || e is UnauthorizedAccessException || e is JsonException) {
+            Debug.LogError("Unreadable " + path + ": " + e.Message);
+        }
+        return new T();
     }
 
     protected void WriteData<T>(T data, string folder, string file) {
         string path = FilePath(folder, file);
         Directory.CreateDirectory(Path.GetDirectoryName(path));
         File.WriteAllText(path, JsonConvert.SerializeObject(data, _json));
+    }
+
+    protected bool Exists(string folder, string file) {
+        return File.Exists(FilePath(folder, file));
+    }
+
+    protected void Delete(string folder, string file) {
+        if(Exists(folder, file))
+            File.Delete(FilePath(folder, file));
     }
 }

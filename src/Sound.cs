@@ -18,4 +18,11 @@ public static class Sound {
         if (string.IsNullOrEmpty(path)) return;
         RuntimeManager.PlayOneShot(path, position);
     }
+
+    /// <summary>
+    /// Plays the event once where the transform is.
+    /// </summary>
+    public static void PlayLocal(string path, Transform t) {
+        PlayOneShot(path, t.position);
+    }
 }

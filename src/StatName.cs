@@ -3,5 +3,6 @@
 /// </summary>
 public enum StatName {
     NONE,
-    ROUNDS_HIT
+    ROUNDS_HIT,
+    ROUNDS_FIRED
 }

@@ -2,17 +2,32 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The players' stats of this session, per player: each stat's total and its breakdown by
-/// category and tag.
+/// category and tag; the run's stats of all players together are kept for the stats service.
 /// </summary>
 public class StatsMgr : IStatsMgr {
-    private Dictionary<PlayerID, Dictionary<StatName, StatNameData>> _stats = new Dictionary<PlayerID, Dictionary<StatName, StatNameData>>();
+    [Inject]
+    public IStatsDataService statsData { get; set; }
 
-    public void AddStat(StatName name, float value, PlayerID player, Dictionary<StatCat, string> cats) {
+    private Dictionary<PlayerID, Dictionary<StatName, StatNameData>> _stats = new Dictionary<PlayerID, Dictionary<StatName, StatNameData>>();
+    private Dictionary<StatName, StatNameData> _run;
+
+    public void AddStat(StatName name, float value, PlayerID player, Dictionary<StatCat, string> cats, bool save = false) {
         Dictionary<StatName, StatNameData> stats;
         if (!_stats.TryGetValue(player, out stats)) {
             stats = new Dictionary<StatName, StatNameData>();
             _stats.Add(player, stats);
         }
+        Add(stats, name, value, cats);
+        if (_run == null) {
+            _run = statsData.newStats;
+        }
+        Add(_run, name, value, cats);
+        if (save) {
+            statsData.SaveRunStats(_run);
+        }
+    }
+
+    private static void Add(Dictionary<StatName, StatNameData> stats, StatName name, float value, Dictionary<StatCat, string> cats) {
         StatNameData snd;
         if (!stats.TryGetValue(name, out snd)) {
             snd = new StatNameData(name);

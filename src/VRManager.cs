@@ -17,7 +17,27 @@ public class VRManager : IVRManager {
         get { return _onVrActivate; }
     }
 
+    /// <summary>With no headset the view is never reset, so these are never sent.</summary>
+    public Signal<bool> preReset { get; } = new Signal<bool>();
+    public Signal<bool> postReset { get; } = new Signal<bool>();
+
     public float loadFps {
         get { return FLAT_LOAD_FPS; }
+    }
+
+    /// <summary>The flat screen allows every anti-aliasing mode.</summary>
+    public bool aaSupported {
+        get { return true; }
+    }
+
+    public AntialiasingMode EnforceAllowedPostAA(AntialiasingMode mode) {
+        return mode;
+    }
+
+    /// <summary>With no headset there is nothing to switch to or recentre.</summary>
+    public void ToggleVR() {
+    }
+
+    public void ResetTracking() {
     }
 }

@@ -211,9 +211,9 @@ public class WorldCam : WorldCamBase
 
   private void OnSwitchVertexLit(bool on)
   {
-    // The current anti-aliasing level is stored at every switch, so turning vertex-lit on twice
-    // stores 1 and loses the earlier level.
-    _guiAA = QualitySettings.antiAliasing;
+    // The anti-aliasing level is stored when vertex-lit turns on, so turning it on twice stores 1
+    // and loses the earlier level.
+    if (on) _guiAA = QualitySettings.antiAliasing;
     foreach (Camera c in cams)
     {
       if (on)

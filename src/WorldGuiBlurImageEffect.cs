@@ -32,8 +32,8 @@ public class WorldGuiBlurImageEffect : MonoBehaviour {
         GameObject ui = new GameObject();
         GuiBlurMaskCamera ul = ui.AddComponent<GuiBlurMaskCamera>();
 
-        ul.tex = uc.targetTexture;
-        ul.worldGuiCam = uc;
+        ul.newRenderTexture += OnNewRenderTexture;
+        ul.Setup(uc);
     }
 
     /// <summary>

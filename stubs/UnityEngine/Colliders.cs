@@ -56,13 +56,23 @@ namespace UnityEngine {
         internal override PhysicsShape Shape() { return PhysicsShape.Box(transform, _center, _size); }
     }
 
-    /// <summary>Its shape is a unit box scaled by the transform: meshes are not read.</summary>
+    /// <summary>
+    /// Its shape is the box around the mesh of its object's MeshFilter, scaled by the transform; a
+    /// unit box without a mesh.
+    /// </summary>
     public class MeshCollider : Collider {
         [SerializeField] bool _convex;
 
         public bool convex {
             get { return _convex; }
             set { _convex = value; }
+        }
+
+        internal override PhysicsShape Shape() {
+            MeshFilter filter = GetComponent<MeshFilter>();
+            if (filter == null || filter.sharedMesh.vertexCount == 0) return base.Shape();
+            Bounds b = filter.sharedMesh.bounds;
+            return PhysicsShape.Box(transform, b.center, b.extents * 2f);
         }
     }
 }

@@ -1,6 +1,6 @@
 // Part of the UnityEngine stand-in, not an engine type: it does what the engine's player loop does.
 // A host or a test calls Frame() (or Run) to run one frame with a fixed time step; Reset() empties
-// the scene. Messages are found by name, private ones too.
+// the scene and restores the engine's start settings. Messages are found by name, private ones too.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,6 +16,8 @@ namespace UnityEngine {
         static readonly List<GameObject> _scene = new List<GameObject>();
         static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         static readonly List<(Object obj, float at)> _destroys = new List<(Object, float)>();
+        /// <summary>Steps of scaled time so far, so that at a scale of 1 time is exactly frameCount * Step.</summary>
+        static float _scaledSteps;
         static readonly Dictionary<(Type, string), MethodInfo> _messages = new Dictionary<(Type, string), MethodInfo>();
 
         /// <summary>Set by Application.Quit; the host stops when it is set.</summary>
@@ -26,24 +28,32 @@ namespace UnityEngine {
             _scene.Clear(); _coroutines.Clear(); _destroys.Clear();
             Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = 0f;
             Time.frameCount = 0;
+            Time.timeScale = 1f;
+            _scaledSteps = 0f;
             quitRequested = false;
             SceneManagement.SceneManager.ResetScenes();
             Physics.ResetContacts();
             Resources.UnloadAll();
+            QualitySettings.ResetSettings();
+            Screen.ResetScreen();
         }
 
         public static void Run(int frames) { for (int i = 0; i < frames && !quitRequested; i++) Frame(); }
 
         public static void Frame() {
             Time.frameCount++;
-            Time.deltaTime = Time.unscaledDeltaTime = Step;
-            Time.time = Time.unscaledTime = Time.frameCount * Step;
+            Time.unscaledDeltaTime = Step;
+            Time.unscaledTime = Time.frameCount * Step;
+            _scaledSteps += Time.timeScale;
+            Time.deltaTime = Step * Time.timeScale;
+            Time.time = _scaledSteps * Step;
             StartPending();
             foreach (Behaviour b in Running()) Send(b, "FixedUpdate");
             Physics.Simulate(Step);
             foreach (Behaviour b in Running()) Send(b, "Update");
             ResumeCoroutines(false);
             foreach (Behaviour b in Running()) Send(b, "LateUpdate");
+            Camera.RenderAll();
             ResumeCoroutines(true);
             foreach (var d in _destroys.ToList())
                 if (d.at <= Time.time + Epsilon) { _destroys.Remove(d); DestroyNow(d.obj); }
@@ -72,7 +82,7 @@ namespace UnityEngine {
 
         // --- messages ---
 
-        static MethodInfo Find(Type t, string name, int args) {
+        internal static MethodInfo Find(Type t, string name, int args) {
             if (_messages.TryGetValue((t, name + args), out MethodInfo m)) return m;
             for (Type k = t; k != null && m == null; k = k.BaseType)
                 m = k.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)

@@ -9,4 +9,8 @@ namespace UnityEngine {
     public class MissingReferenceException : Exception {
         public MissingReferenceException(string message) : base(message) { }
     }
+
+    public class MissingComponentException : Exception {
+        public MissingComponentException(string message) : base(message) { }
+    }
 }

@@ -6,6 +6,7 @@ namespace UnityEngine {
     public sealed class Mesh : Object {
         Vector3[] _vertices = new Vector3[0];
         Color[] _colors = new Color[0];
+        int[] _triangles = new int[0];
         internal MeshFilter _owner;
 
         /// <summary>Setting them works out the bounds again.</summary>
@@ -28,6 +29,11 @@ namespace UnityEngine {
             get { return _colors.ToArray(); }
             set { _colors = value.ToArray(); }
         }
+        /// <summary>Vertex indices, three a triangle; empty until set.</summary>
+        public int[] triangles {
+            get { return _triangles.ToArray(); }
+            set { _triangles = value.ToArray(); }
+        }
         /// <summary>Local-space box around the vertices.</summary>
         public Bounds bounds { get; private set; }
 
@@ -35,6 +41,7 @@ namespace UnityEngine {
             var copy = new Mesh { name = name + " Instance" };
             copy._vertices = _vertices;
             copy._colors = _colors;
+            copy._triangles = _triangles;
             copy.bounds = bounds;
             return copy;
         }
@@ -42,7 +49,8 @@ namespace UnityEngine {
 
     /// <summary>
     /// Starts with an empty shared mesh, the placeholder for a prefab's art. Reading mesh swaps the
-    /// shared mesh for a copy owned by this filter, once.
+    /// shared mesh for a copy owned by this filter, once; setting mesh makes the given mesh this
+    /// filter's own.
     /// </summary>
     public class MeshFilter : Component {
         [SerializeField] Mesh _sharedMesh = new Mesh();
@@ -58,6 +66,10 @@ namespace UnityEngine {
                     _sharedMesh._owner = this;
                 }
                 return _sharedMesh;
+            }
+            set {
+                _sharedMesh = value;
+                value._owner = this;
             }
         }
     }

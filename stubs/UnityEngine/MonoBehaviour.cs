@@ -6,7 +6,7 @@ using System.Collections.Generic;
 namespace UnityEngine {
     public class MonoBehaviour : Behaviour {
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine._stopped = true; }
+        public void StopCoroutine(Coroutine routine) { if (routine != null && ReferenceEquals(routine._owner, this)) routine._stopped = true; }
         public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutines(this, routine); }
         public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, null); }
     }
@@ -35,6 +35,8 @@ namespace UnityEngine {
         public static float unscaledDeltaTime { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = EngineLoop.Step;
+        /// <summary>How fast scaled time runs: 0 stops deltaTime and time; unscaled time goes on.</summary>
+        public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
     }
 }

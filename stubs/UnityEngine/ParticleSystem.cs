@@ -6,6 +6,8 @@ namespace UnityEngine {
         [SerializeField] bool _emissionEnabled = true;
         [SerializeField] float _emissionRate = 10f;
         bool _playing = true;
+        /// <summary>Size and lifetime (seconds) that new particles start with.</summary>
+        public float startSize = 1f, startLifetime = 5f;
 
         /// <summary>A view on this system's emission settings: setting a copy's members sets the system's.</summary>
         public struct EmissionModule {

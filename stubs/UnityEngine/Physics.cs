@@ -63,6 +63,12 @@ namespace UnityEngine {
             return Colliders(layerMask).Where(c => c.Shape().OverlapsSphere(position, radius)).ToArray();
         }
 
+        /// <summary>The colliders that touch the box of half-size halfExtents turned by orientation.</summary>
+        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask) {
+            var box = new PhysicsShape { center = center, rotation = orientation, half = halfExtents };
+            return Colliders(layerMask).Where(c => PhysicsShape.Overlap(box, c.Shape())).ToArray();
+        }
+
         public static bool CheckSphere(Vector3 position, float radius, int layerMask) {
             return Colliders(layerMask).Any(c => c.Shape().OverlapsSphere(position, radius));
         }

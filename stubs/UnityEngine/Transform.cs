@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Transform (engine host, not served by any registry): parenting and
-// position, rotation and scale, local and world, composed level by level.
+// position, rotation and scale, local and world, composed level by level. A parent whose children
+// change gets OnTransformChildrenChanged.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,6 +28,11 @@ namespace UnityEngine {
         public Transform root { get { return _parent == null ? this : _parent.root; } }
         public int childCount { get { return _children.Count; } }
         public Transform GetChild(int index) { return _children[index]; }
+        /// <summary>True for parent itself and for any transform below it.</summary>
+        public bool IsChildOf(Transform parent) {
+            for (Transform t = this; t != null; t = t._parent) if (t == parent) return true;
+            return false;
+        }
         public int GetSiblingIndex() { return _parent == null ? 0 : _parent._children.IndexOf(this); }
         public IEnumerator GetEnumerator() { return _children.ToList().GetEnumerator(); }
 
@@ -35,6 +41,7 @@ namespace UnityEngine {
             if (ReferenceEquals(p, _parent)) return;
             Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
             var before = EngineLoop.ActiveStates(gameObject);
+            Transform old = _parent;
             if (_parent != null) _parent._children.Remove(this);
             _parent = p;
             if (p != null) p._children.Add(this);
@@ -45,6 +52,8 @@ namespace UnityEngine {
             }
             if (!gameObject._isAsset && p != null && p.gameObject._isAsset) gameObject._isAsset = true;
             EngineLoop.ActiveChanged(before);
+            if (old != null) EngineLoop.SendToObject(old.gameObject, "OnTransformChildrenChanged");
+            if (p != null) EngineLoop.SendToObject(p.gameObject, "OnTransformChildrenChanged");
         }
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 

@@ -28,7 +28,8 @@ public abstract class SceneTest {
         main.AddComponent<GameContextView>();
         var app = new GameObject("App");
         app.transform.SetParent(main.transform);
-        setUp?.Invoke(app.AddComponent<AppView>());
+        var view = app.AddComponent<AppView>();
+        setUp?.Invoke(view);
         main.SetActive(true);
         Frames(1);
         return main;

@@ -1,0 +1,7 @@
+/// <summary>
+/// Post-process anti-aliasing of the world cameras.
+/// </summary>
+public enum AntialiasingMode {
+    FXAA,
+    SMAA
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// A changed value, such as a player's health, as UpdateHealthSignal carries it.
+/// </summary>
+public class FloatEvent {
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// Keeps the graphics settings applied and saved.
+/// </summary>
+public interface IPerfMgr {
+}

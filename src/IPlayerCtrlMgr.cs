@@ -1,0 +1,5 @@
+/// <summary>
+/// One local player's control preferences.
+/// </summary>
+public interface IPlayerCtrlMgr {
+}

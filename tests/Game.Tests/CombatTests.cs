@@ -1,0 +1,311 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using FMOD.Studio;
+using FMODUnity;
+using UnityEngine;
+using Xunit;
+
+/// <summary>A damageable, as a mob would be, that logs its hits and pushes.</summary>
+public class HitLog : MonoBehaviour, IDamageable {
+    public readonly List<(float damage, float factor)> hits = new List<(float, float)>();
+    public Vector3 pushed;
+    public string entityName { get { return name; } }
+    public void Damage(IDamager d, Vector3 p, Collider c = null) { Damage(d, 1f, p, c); }
+    public void Damage(IDamager d, Vector3 p, Vector3 n, Collider c = null) { Damage(d, 1f, p, c); }
+    public void Damage(IDamager d, float f, Vector3 p, Collider c = null) { hits.Add((d.damage, f)); }
+    public void Damage(IDamager d, float f, Vector3 p, Vector3 n, Collider c = null) { Damage(d, f, p, c); }
+    public void AddForce(Vector3 force, IDamager d) { pushed += force; }
+}
+
+/// <summary>The weapon and chassis a projectile is fired by, answering what it asks.</summary>
+public class Fake : DispatchProxy {
+    Dictionary<string, object> _values;
+    protected override object Invoke(MethodInfo m, object[] args) { return _values[m.Name]; }
+    public static T Of<T>(params (string, object)[] values) {
+        T t = Create<T, Fake>();
+        ((Fake)(object)t)._values = values.ToDictionary(v => v.Item1, v => v.Item2);
+        return t;
+    }
+}
+
+public class CombatTests : SceneTest {
+    const string Env = "Environment", Props = "Props", PPrj = "Transparent";
+    readonly GameObject main;
+
+    public CombatTests() {
+        RuntimeManager.oneShots.Clear();
+        main = StartGame(app => {
+            app._projectileLayers = new ProjectileLayers {
+                playerPrjLayer = PPrj, playerPrjCol = LayerMask.GetMask(Env, Props, "EnemyShields", PPrj),
+                penetratableLayers = LayerMask.GetMask(Props) };
+            app._shieldTag = "Shield"; app.psPFast = 50f; app._autoaimLayers = LayerMask.GetMask(Props);
+        });
+    }
+
+    GameObject Put(string name, float x, float y, float z, string layer = Env, bool sphere = false) {
+        var go = Child(main.transform, name);
+        go.transform.position = new Vector3(x, y, z);
+        go.layer = LayerMask.NameToLayer(layer);
+        if (sphere) go.AddComponent<SphereCollider>(); else go.AddComponent<BoxCollider>();
+        return go;
+    }
+
+    HitLog Log(string name, float x, float y, float z, bool sphere = false) { return Put(name, x, y, z, Props, sphere).AddComponent<HitLog>(); }
+
+    static GameObject Child(Component parent, string name) {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform);
+        return go;
+    }
+
+    static Rigidbody Body(Component c) {
+        var body = c.gameObject.AddComponent<Rigidbody>();
+        body.useGravity = false;
+        return body;
+    }
+
+    T Shot<T>(float x, float y, float z, params object[] fields) where T : Projectile_View {
+        var go = Child(main.transform, typeof(T).Name);
+        go.SetActive(false);
+        go.transform.position = new Vector3(x, y, z);
+        var p = go.AddComponent<T>();
+        Set(Set(p, "_mode", ProjectileMode.PATHRAY), "prjSpeed", ProjectileSpeed.P_FAST);
+        for (int i = 0; i < fields.Length; i += 2) Set(p, (string)fields[i], fields[i + 1]);
+        return p;
+    }
+
+    static T Fire<T>(T p, float damage = 10, float splash = 0) where T : Projectile_View {
+        p.gameObject.SetActive(true);
+        p.ForceDamagerData("player", "blaster");
+        p.Fire(new ProjectileData { damage = damage, isDiscrete = true, fireRate = 1, splash = splash }, Vector3.zero, null, null, null, null, PlayerID.ONE);
+        return p;
+    }
+
+    [Fact]
+    public void ShotFliesHitsDamagesThroughADummyPushesAndCounts() {
+        var crate = Put("Crate", 0, 0, 10, Props);
+        var body = Body(crate.transform);
+        var core = Child(crate.transform, "Core");
+        var env = core.AddComponent<EnvironmentDamageable>();
+        env.damageableType = EnvironmentDamageableType.CRYSTAL;
+        env._spawnOnHit = (GameObject)Resources.Load("FX/Spark");
+        crate.SetActive(false);
+        crate.AddComponent<DummyDamageable>().damageable = core;
+        crate.SetActive(true);
+
+        var shot = Fire(Shot<Projectile_View>(0, 0, 0, "_hitSound", "event:/hit", "_minForce", 200f, "_maxForce", 200f));
+        Frames(9);
+        Assert.Equal(9f, shot.transform.position.z, 3);
+        Frames(1);
+        Assert.True(shot == null);
+        Assert.Equal(new[] { "event:/hit", "event:/SFX/crystal_explosion" }, RuntimeManager.oneShots.Select(s => s.path));
+        Assert.Equal(new Vector3(0, 0, 9.5f), Object.FindObjectsOfType<Transform>().Single(t => t.name == "Spark(Clone)").position);
+        Assert.Equal(4f, body.velocity.z, 3);
+        var stats = Get<Dictionary<PlayerID, Dictionary<StatName, StatNameData>>>(Binder(main).GetInstance<IStatsMgr>(), "_stats");
+        Assert.Equal(1f, stats[PlayerID.ONE][StatName.ROUNDS_HIT].cats[StatCat.ENEMY].tags[LangText.ToCompKey("environment", "CRYSTAL")].total);
+    }
+
+    [Fact]
+    public void ShotPassesOwnLayerStopsAtShield_ScansHitAsModeSays() {
+        Put("OtherShot", 0, 0, 3, PPrj);
+        Put("Shield", 0, 0, 6, "EnemyShields").tag = "Shield";
+        var shot = Fire(Shot<Projectile_View>(0, 0, 0, "_hitSound", "event:/hit"));
+        Frames(5);
+        Assert.Empty(RuntimeManager.oneShots);
+        Frames(1);
+        Assert.True(shot == null);
+        Assert.Single(RuntimeManager.oneShots);
+
+        var narrow = Log("Narrow", 0.5f, 10, 5);
+        narrow.GetComponent<BoxCollider>().size = Vector3.one * 0.2f;
+        Fire(Shot<Projectile_View>(0, 10, 0, "_mode", ProjectileMode.HITSCAN));
+        Frames(1);
+        Assert.Empty(narrow.hits);
+        Fire(Shot<Projectile_View>(0, 10, 0, "_mode", ProjectileMode.SPHERESCAN, "_castRadius", 0.5f));
+        Frames(1);
+        Assert.Single(narrow.hits);
+    }
+
+    [Fact]
+    public void ShotBouncesWeakerThenDies_AnotherDiesOfLifetime() {
+        Put("WallA", 0, 0, 5);
+        Put("WallB", 0, 0, -3.2f);
+        var shot = Fire(Shot<Projectile_View>(0, 0, 0, "_bounce", true, "_bounces", 2, "_bounceSpeedFactor", 0.5f, "_bounceDmgFactor", 0.5f,
+            "_ricochet", "event:/ricochet", "_ricochets", true, "_ricochetChance", 1f));
+        var old = Fire(Shot<Projectile_View>(10, 0, 0, "_lifetime", 0.1f));
+        Frames(4);
+        Assert.True(old != null);
+        Frames(1);
+        Assert.Equal(-1f, shot.transform.forward.z, 3);
+        Assert.Equal(5f, shot.damage);
+        Frames(2);
+        Assert.True(old == null);
+        Assert.Equal(4f, shot.transform.position.z, 3);
+        Frames(20);
+        Assert.True(shot == null);
+        Assert.Equal(3, RuntimeManager.oneShots.Count(s => s.path == "event:/ricochet"));
+    }
+
+    [Fact]
+    public void SplashFallsOffWithDistanceInItsRadius() {
+        ((ExplosionSplashFX)Resources.Load("FX/ExplosionSplash", typeof(ExplosionSplashFX))).gameObject.AddComponent<MeshRenderer>();
+        Put("Wall", 0, 0, 5);
+        HitLog near = Log("Near", 0, 0, 2.5f, true), far = Log("Far", 3, 0, 3.5f, true), outside = Log("Out", 0, 0, -2, true);
+        var body = Body(near);
+
+        Fire(Shot<Projectile_View>(0, 0, 3.8f), splash: 1);
+        Frames(2);
+        Assert.Equal(0.4375f, near.hits.Single().factor, 3);
+        Assert.Equal(0.288f, far.hits.Single().factor, 3);
+        Assert.Empty(outside.hits);
+        Assert.True(body.velocity.z < 0);
+    }
+
+    [Fact]
+    public void BeamDamagesWhatItScansDrawsThereAndFades() {
+        var target = Log("Target", 0, 0, 5);
+        var beam = Shot<PrjBeam_View>(0, 0, 0, "_mode", ProjectileMode.RIGID);
+        var sparks = Child(beam, "Sparks").AddComponent<ParticleSystem>();
+        var trail = Child(beam, "Trail").AddComponent<LineRenderer>();
+        beam.gameObject.SetActive(true);
+        beam.ForceDamagerData("player", "beam");
+        void Shoot() { beam.Fire(new ProjectileData { damage = 10, fireRate = 1 }, Vector3.zero, null, null, null, null, PlayerID.ONE); Frames(1); }
+        beam.OnStartFire();
+        Shoot();
+        beam.dT = 0.5f;
+        Shoot();
+
+        Assert.Equal(5f, target.hits.Single().damage);
+        Assert.Equal(new Vector3(0, 0, 4.5f), Get<Vector3[]>(trail, "_positions")[1]);
+        Assert.True(sparks.emission.enabled);
+        beam.OnEndFire();
+        Assert.False(sparks.emission.enabled);
+        Frames(7);
+        Assert.False(trail.enabled);
+    }
+
+    [Fact]
+    public void ClusterBurstsIntoWeakerBombletsAndSavesRoundsFired() {
+        var bomblet = (Projectile_View)Resources.Load("Prefabs/Bomblet", typeof(Projectile_View));
+        bomblet.gameObject.AddComponent<SphereCollider>();
+        Set(Set(bomblet, "_mode", ProjectileMode.PATHRAY), "prjSpeed", ProjectileSpeed.P_FAST);
+        Put("Wall", 0, 0, 5);
+        Fire(Shot<PrjCluster_View>(0, 0, 0, "_clusterPrj", bomblet, "_clusters", 3), 100);
+        Frames(5);
+
+        var bomblets = Object.FindObjectsOfType<Projectile_View>();
+        Assert.Equal(3, bomblets.Length);
+        Assert.All(bomblets, b => Assert.Equal(20f, b.damage, 3));
+        var saved = ((StatsDataServiceExt)Binder(main).GetInstance<IStatsDataService>()).savedRunStats;
+        Assert.Equal(3f, saved[StatName.ROUNDS_FIRED].totals.total);
+    }
+
+    [Fact]
+    public void KnuckleballWobbles_MagPullsOnlyToSeenTarget() {
+        Random.InitState(1);
+        var knuckle = Shot<PrjKnuckleball_View>(0, 0, 0, "_kickTorque", 0f);
+        var mag = Shot<PrjMag_View>(0, 20, 0, "_aaTrack", true, "_aaLookAtTarget", false);
+        var blind = Shot<PrjMag_View>(0, 40, 0, "_aaTrack", true, "_aaLookAtTarget", false);
+        foreach (Projectile_View p in new Projectile_View[] { knuckle, mag, blind }) Body(p);
+        Put("Wall", -2.5f, 40, 0).GetComponent<BoxCollider>().size = new Vector3(1, 1, 40);
+        Fire(knuckle);
+        Fire(mag).AutoAim(Put("Seen", 5, 20, 10, Props).transform, 50);
+        Fire(blind).AutoAim(Put("Hidden", -5, 40, 0, Props).transform, 50);
+        Frames(12);
+
+        Assert.True(Vector3.Scale(knuckle.transform.position, new Vector3(1, 1, 0)).magnitude > 1e-4f);
+        Assert.NotEqual(0f, knuckle.GetComponent<Rigidbody>().angularVelocity.z);
+        Assert.True(mag.transform.position.x > 0f);
+        Assert.Equal(0f, blind.transform.position.x);
+    }
+
+    [Fact]
+    public void ShockpulseOscillates_ChargeHitsEachOnceWithFalloff() {
+        var pulse = Shot<PrjShockpulse>(0, 0, 0);
+        var trail = Child(pulse, "Trail").AddComponent<ParticleSystem>();
+        Fire(Set(pulse, "_shockTrail", trail));
+        var sizes = Enumerable.Range(0, 7).Select(i => { Frames(1); return trail.startSize; }).ToList();
+        Assert.Equal(sizes[1], sizes[6], 3);
+        Assert.NotEqual(sizes[1], sizes[3]);
+
+        HitLog ship = Log("Ship", 0, -22, 0), a = Log("A", 2, -20, 0, true), b = Log("B", 0, -20, 4, true), c = Log("C", -4, -20, 0, true);
+        var body = Body(a);
+        Put("Wall", -2.5f, -20, 0);
+        var charge = Shot<PrjShockpulseCharge>(0, -20, 0, "_distance", 5f);
+        Set(charge, "_shockEffect", Child(charge, "Shock")).gameObject.SetActive(true);
+        var weapon = Fake.Of<IModuleWeapon_Mediator>(("get_moduleName", new LangKeyData("wep", "charge")), ("get_moduleType", ModuleType.SECONDARY));
+        var chassis = Fake.Of<IChassis_Mediator>(("get_transform", ship.transform), ("get_entityName", null));
+        charge.Fire(new ProjectileData { damage = 10, isDiscrete = true, fireRate = 1, chargeFactor = 0.5f }, Vector3.zero, weapon, chassis, null, null, PlayerID.ONE);
+        Frames(4);
+        Assert.Equal(1f, a.hits.Single().factor);
+        Assert.Equal(0.7f, b.hits.Single().factor, 3);
+        Assert.Equal(6f, body.velocity.x, 3);
+        Frames(3);
+        Assert.True(charge == null);
+        Assert.Equal(new[] { 1, 0, 0 }, new[] { a.hits.Count, c.hits.Count, ship.hits.Count });
+    }
+
+    [Fact]
+    public void DamageZoneHurtsAtItsRate_OneHitZoneHitsLayersOnce() {
+        var lava = Put("Lava", 0, 0, 0, Env, true);
+        lava.transform.localScale = Vector3.one * 4;
+        lava.GetComponent<SphereCollider>().isTrigger = true;
+        Set(lava.AddComponent<DamageZone>(), "_radialForce", 10f);
+        var crate = Log("Crate", 0, 0, 1);
+        Body(crate);
+        Frames(40);
+        Assert.Equal(new[] { 5f, 5f, 5f }, crate.hits.Select(h => h.damage));
+        Assert.Equal(new Vector3(0, 0, 30), crate.pushed);
+        crate.transform.position = new Vector3(0, 0, 10);
+        Frames(60);
+        Assert.Equal(3, crate.hits.Count);
+
+        var burst = Child(main.transform, "Burst");
+        burst.transform.position = new Vector3(20, 0, 0);
+        var zone = Set(burst.AddComponent<DamageZone>(), "_oneHit", true);
+        HitLog near = Log("Near", 25, 0, 0), rock = Put("Rock", 22, 0, 0).AddComponent<HitLog>();
+        Frames(3);
+        Assert.Equal(15f, near.hits.Single().damage);
+        Assert.Empty(rock.hits);
+        Assert.False(zone.enabled);
+    }
+
+    [Fact]
+    public void TracerPersistsAndFades_FXRunLightsAndSound() {
+        Put("Wall", 0, 0, 5);
+        var shot = Shot<Projectile_View>(0, 0, 0);
+        var tracer = Set(Child(shot, "Tracer").AddComponent<HitscanTracer>(), "sustain", 0.04f);
+        var lamp = Child(shot, "Lamp").AddComponent<Light>();
+        lamp.enabled = false;
+        Fire(Set(shot, "_lights", new[] { lamp }));
+        Assert.True(lamp.enabled);
+        Frames(5);
+        Assert.Null(tracer.transform.parent);
+        Assert.Equal(new Vector3(0, 0, 4.5f), Get<Vector3[]>(tracer.GetComponent<LineRenderer>(), "_positions")[1]);
+        Frames(8);
+        Assert.True(tracer == null);
+
+        var vent = new GameObject("Vent");
+        var ps = vent.AddComponent<ParticleSystem>();
+        ps.Stop();
+        var emitter = Set(vent.AddComponent<StudioEventEmitter>(), "_event", "event:/vent");
+        Set(Set(vent.AddComponent<EmitAfterRandomTime>(), "_min", 0.1f), "_max", 0.2f);
+        Frames(12);
+        Assert.True(ps.IsAlive());
+        var state = PLAYBACK_STATE.STOPPED;
+        Get<EventInstance>(emitter, "_instance").getPlaybackState(ref state);
+        Assert.Equal(PLAYBACK_STATE.PLAYING, state);
+    }
+
+    [Fact]
+    public void KillPlayerSignalCarriesTheKilledPlayer() {
+        var player = Child(main.transform, "Player").AddComponent<Player_View>().GetComponent<Player_Mediator>();
+        var signal = Binder(main).GetInstance<KillPlayerSignal>();
+        var got = new List<object>();
+        signal.AddListener((p, d) => got.AddRange(new object[] { p, d }));
+        var dmg = new DamageEvent { damagedPlayer = PlayerID.ONE };
+        signal.Dispatch(player, dmg);
+        Assert.Equal(new object[] { player, dmg }, got);
+    }
+}
