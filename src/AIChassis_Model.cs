@@ -1,2 +1,4 @@
 public class AIChassis_Model : IAIChassis_Model {
+    public float health { get; set; }
+    public float maxHealth { get; set; }
 }

@@ -1,14 +1,17 @@
+using System.Linq;
 using Rewired;
 using strange.extensions.signal.impl;
 
 /// <summary>
-/// The connected controllers. The input stand-in's virtual device connects none, so the list is
-/// empty and never changes.
+/// The connected controllers: the keyboard, the mouse and the joysticks. The input stand-in's
+/// virtual device reports no connection changes, so onControllersUpdated is never sent.
 /// </summary>
 public class CtrlMgr : ICtrlMgr {
     private Signal<Controller[]> _onControllersUpdated = new Signal<Controller[]>();
 
-    public Controller[] controllers { get; private set; } = new Controller[0];
+    public Controller[] controllers {
+        get { return new[] { ReInput.controllers.Keyboard, ReInput.controllers.Mouse }.Concat(ReInput.controllers.Joysticks).ToArray(); }
+    }
 
     public Signal<Controller[]> onControllersUpdated {
         get { return _onControllersUpdated; }

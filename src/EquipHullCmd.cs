@@ -1,6 +1,5 @@
-using strange.extensions.command.impl;
-
-public class EquipHullCmd : Command {
-    public override void Execute() {
-    }
+/// <summary>
+/// Equips a hull as any module: the chassis' one hull slot takes it and the old hull is carried.
+/// </summary>
+public class EquipHullCmd : EquipModuleCmd {
 }

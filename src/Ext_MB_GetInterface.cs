@@ -8,6 +8,10 @@ public static class Ext_MB_GetInterface {
         return go.GetComponent<T>();
     }
 
+    public static T GetInterface<T>(this Component c) where T : class {
+        return c.GetComponent<T>();
+    }
+
     public static T GetInterfaceInParent<T>(this GameObject go) where T : class {
         return go.GetComponentInParent<T>();
     }

@@ -1,2 +1,2 @@
-public interface IModuleItem_Mediator {
+public interface IModuleItem_Mediator : IModule_Mediator {
 }

@@ -1,2 +1,2 @@
-public interface IPlayer_Model {
+public interface IPlayer_Model : IChassis_Model {
 }

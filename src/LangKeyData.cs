@@ -9,4 +9,9 @@ public class LangKeyData {
         this.obj = obj;
         this.key = key;
     }
+
+    /// <summary>As a text field: the entry's own text (see LangText.ToCompKey).</summary>
+    public override string ToString() {
+        return LangText.ToCompKey(obj, key);
+    }
 }

@@ -11,7 +11,19 @@ public class LangObjs {
 
     public const string MENU_MAIN = "menu_main";
     public const string MENU_MISC = "menu_misc";
+    public const string MENU_GAME = "menu_game";
+    public const string MENU_CTRLS = "menu_ctrls";
+    public const string MENU_LOGS = "menu_logs";
+    public const string LANGUAGE = "language";
     public const string DIFFICULTY = "difficulty";
     public const string UPDATE_NEWS = "update_news";
     public const string MAP = "map";
+    public const string HUD = "hud";
+    public const string AMMOTYPE = "ammotype";
+    public const string ICONS_AMMO = "icons_ammo";
+    public const string ICONS_MODULES = "icons_modules";
+    public const string FACTORS = "factors";
+    public const string KEY_MODIFIER = "modifier";
+    /// <summary>A module's full name: its name and its modifier.</summary>
+    public static readonly LangKeyData COMP_MODULENAMEFULL = new LangKeyData(MENU_MISC, "modulenamefull");
 }

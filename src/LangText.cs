@@ -37,6 +37,16 @@ public class LangText : View {
 		Refresh();
 	}
 
+	public void Set(LangKeyData data) {
+		Set(data.obj, data.key);
+	}
+
+	/// <summary>Empties the text.</summary>
+	public void Clear() {
+		Set(null, null);
+		GetComponent<Text>().text = string.Empty;
+	}
+
 	protected override void Awake() {
 		base.Awake();
 		Refresh();

@@ -45,8 +45,8 @@ public class LogsMenu : SubmenuBase {
 			foundLogs[i] = showAll || _uMgr.IsUnlocked(UnlockCat.TEXT,txts[i].guid);
 		}
 		
-		// One button is made per log except the last. Button i opens log i but is labelled i+1.
-		for(int i = 0; i < txts.Count-1; i++){
+		// One button is made per log. Button i opens log i and is labelled i+1.
+		for(int i = 0; i < txts.Count; i++){
 			int index = i;
 			MenuButtonElement btn = SetupButton (style.btn, () => {
 				ShowLog(index);
@@ -56,9 +56,7 @@ public class LogsMenu : SubmenuBase {
 				_btnScroll.ScrollToChild(btn.transform);
 			});
 
-			// Enablement uses the found flag of the next log (i+1). The length check keeps i+1
-			// inside the array.
-			btn.interactable = showAll || (i < foundLogs.Length-1 && foundLogs[i+1]);
+			btn.interactable = showAll || foundLogs[i];
 		}
 
 		PostLayout();		

@@ -27,10 +27,14 @@ public class MainContext : Context {
     }
 
     /// <summary>
-    /// The graphics manager is made here so that the saved graphics settings apply at start.
+    /// The graphics manager and the players' control managers are made here so that the saved
+    /// graphics settings and control preferences apply at start.
     /// </summary>
     protected virtual void EagerInstantiation() {
         injectionBinder.GetInstance<IPerfMgr>();
+        foreach (PlayerID id in new[] { PlayerID.ONE, PlayerID.TWO, PlayerID.THREE, PlayerID.FOUR }) {
+            injectionBinder.GetInstance<IPlayerCtrlMgr>(id);
+        }
     }
 
     /// <summary>
@@ -110,6 +114,9 @@ public class MainContext : Context {
             BindPlayerSetting(key, false);
         }
         BindPlayerSetting(SInput.bMAP_ZOOM, false);
+        BindPlayerSetting(SInput.bAUTOLEVEL, false);
+        BindPlayerSetting(SInput.bSNAP_ROLL, false);
+        BindPlayerSetting<string>(SInput.sCTRL_LAYOUT, null);
         BindPlayerSetting(SInput.fSMOOTH_TIME, 0.1f);
         BindPlayerSetting(SInput.fMOUSE_SENSITIVITY, 1f);
         foreach (SInput key in new[] { SInput.fMOUSE_ACCEL, SInput.fCTRL_AIM_ACCEL, SInput.fCTRL_MOVE_ACCEL }) {
@@ -133,6 +140,10 @@ public class MainContext : Context {
         BindSetting<ReticleMode>(null, default(ReticleMode));
         BindSetting<bool>(SGame.bTUTORIAL, true);
         BindSetting<bool>(SGame.bVR_TIPS, true);
+        BindSetting<Language>(null, Language.EN);
+        foreach (PlayerID id in new[] { PlayerID.ONE, PlayerID.TWO, PlayerID.THREE, PlayerID.FOUR }) {
+            BindSetting<HudWeaponsLayout>(id, HudWeaponsLayout.SPLIT);
+        }
     }
 
     /// <summary>
@@ -167,8 +178,9 @@ public class MainContext : Context {
         injectionBinder.Bind<ICampaignUnlockMgr>().To<CampaignUnlockMgr>().ToSingleton();
         injectionBinder.Bind<ICodexMgr>().To<CodexMgr>().ToSingleton();
         injectionBinder.Bind<ICtrlMgr>().To<CtrlMgr>().ToSingleton();
+        injectionBinder.Bind<ITrackIrMgr>().To<TrackIrMgr>().ToSingleton();
         foreach (PlayerID id in new[] { PlayerID.ONE, PlayerID.TWO, PlayerID.THREE, PlayerID.FOUR }) {
-            injectionBinder.Bind<IPlayerCtrlMgr>().To<PlayerCtrlMgr>().ToName(id).ToSingleton();
+            injectionBinder.Bind<IPlayerCtrlMgr>().ToName(id).ToValue(new PlayerCtrlMgr(id));
         }
         // The main menu's campaign start.
         commandBinder.Bind<CampaignStartSignal_1<Dictionary<PlayerID, PlayerSpawnData>>>().To<CampaignStartCmd>();

@@ -1,6 +1,9 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
 using Newtonsoft.Json;
 using UnityEngine;
+using Unlockables;
 
 /// <summary>
 /// Base of the unlockable managers. The prefab table of SUB_PATH is the JSON data file
@@ -25,9 +28,23 @@ public abstract class ManagerBase {
     }
 
     /// <summary>
+    /// The table's entries in its order.
+    /// </summary>
+    public ReadOnlyCollection<IUnlockable> unlockables {
+        get { return prefabs.Values.Cast<IUnlockable>().ToList().AsReadOnly(); }
+    }
+
+    /// <summary>
     /// A copy of the prefab listed under key, placed under parent.
     /// </summary>
     public GameObject Spawn(string key, Vector3 position, Quaternion rotation, Transform parent) {
         return Object.Instantiate(Resources.Load<GameObject>(prefabs[key].path), position, rotation, parent);
+    }
+
+    /// <summary>
+    /// A copy of the prefab listed under key, as the prefab places it.
+    /// </summary>
+    public GameObject Spawn(string key) {
+        return Object.Instantiate(Resources.Load<GameObject>(prefabs[key].path));
     }
 }

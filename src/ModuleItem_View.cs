@@ -1,4 +1,3 @@
-using strange.extensions.mediation.impl;
-
-public class ModuleItem_View : View {
+public class ModuleItem_View : Module_View {
+    public override ModuleType moduleType { get { return ModuleType.ITEM; } }
 }

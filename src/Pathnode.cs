@@ -20,6 +20,10 @@ public class Pathnode : MonoBehaviour {
         }
     }
 
+    public Vector3 GetPosition() {
+        return transform.position;
+    }
+
     /// <summary>
     /// A locked node cannot be passed through. A plain node never is; Room overrides this.
     /// </summary>

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
 using strange.extensions.injector.api;
 using strange.extensions.mediation.impl;
 using strange.extensions.signal.impl;
@@ -6,24 +8,97 @@ using UnityEngine;
 
 /// <summary>
 /// The player's mediator is also its chassis: perks set its module factors and regen, and the world
-/// factors, which are the game's settings of that name.
+/// factors, which are the game's settings of that name. It picks up pickups, up to its view's
+/// limits of health and of each ammo type, and holds the inventory of its modules.
 /// </summary>
-public class Player_Mediator : Mediator, IPlayer_Mediator, IChassis_Mediator {
+public class Player_Mediator : Mediator, IPlayer_Mediator, IChassis_Mediator, IPickerUp, IInventory {
     [Inject]
     public Player_View view { get; set; }
     [Inject]
     public IInjectionBinder injectionBinder { get; set; }
+    [Inject]
+    public IPlayer_Model model { get; set; }
 
     private Dictionary<ModuleFactor, float> _factors = new Dictionary<ModuleFactor, float>();
     private Regen _healthRegen = new Regen { rateFactor = 1f };
     private Dictionary<AmmoType, Regen> _ammoRegen = new Dictionary<AmmoType, Regen>();
     private Room _room;
+    private float _health;
+    private Dictionary<AmmoType, float> _ammo = new Dictionary<AmmoType, float>();
+    private List<ItemPickup> _itemsInReach = new List<ItemPickup>();
+    private List<IModule_Mediator> _modules = new List<IModule_Mediator>();
 
     public string entityName { get { return name; } }
     public PlayerID playerID { get; set; }
     public Signal<DoorKey, Transform> onPickupKey { get; } = new Signal<DoorKey, Transform>();
 
     public void PostGenerate() {
+    }
+
+    public override void OnRegister() {
+        _health = view.maxHealth;
+    }
+
+    public Vector3 pos { get { return transform.position; } }
+
+    private float Ammo(AmmoType ammoType) {
+        float ammo;
+        return _ammo.TryGetValue(ammoType, out ammo) ? ammo : 0f;
+    }
+
+    public bool CanPickUp(AmmoType ammoType, float ammo, bool delayed) {
+        return Ammo(ammoType) < view.maxAmmo;
+    }
+
+    public void PickUp(AmmoType ammoType, float ammo, bool delayed) {
+        _ammo[ammoType] = Mathf.Min(Ammo(ammoType) + ammo, view.maxAmmo);
+    }
+
+    public bool CanPickUp(float hp, bool delayed) {
+        return _health < view.maxHealth;
+    }
+
+    public void PickUp(float hp, bool delayed) {
+        _health = Mathf.Min(_health + hp, view.maxHealth);
+    }
+
+    /// <summary>
+    /// Items in reach are remembered until they leave it; any module can be carried.
+    /// </summary>
+    public bool CanPickUp(Module_View moduleView, ItemPickup pickup) {
+        if (!_itemsInReach.Contains(pickup))
+            _itemsInReach.Add(pickup);
+        return true;
+    }
+
+    /// <summary>
+    /// The module itself comes through AddModuleSignal.
+    /// </summary>
+    public void PickUp(ItemPickup pickup) {
+    }
+
+    public void PickupOutOfRange(ItemPickup pickup) {
+        _itemsInReach.Remove(pickup);
+    }
+
+    public Dictionary<ModuleType, ReadOnlyCollection<IModule_Mediator>> modules {
+        get { return Tools.EnumValues<ModuleType>().ToDictionary(t => t, t => _modules.Where(m => m.moduleType == t).ToList().AsReadOnly()); }
+    }
+
+    /// <summary>
+    /// A module added is carried under the chassis; only equipped ones are active.
+    /// </summary>
+    public void AddModule(IModule_Mediator module) {
+        _modules.Add(module);
+        module.inventory = this;
+        module.transform.SetParent(transform, false);
+        module.transform.gameObject.SetActive(module.currentSlot > -1);
+    }
+
+    public void RemoveModule(IModule_Mediator module) {
+        _modules.Remove(module);
+        module.inventory = null;
+        module.currentSlot = -1;
     }
 
     /// <summary>

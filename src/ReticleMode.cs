@@ -2,4 +2,7 @@
 /// How the aiming reticle is shown in VR.
 /// </summary>
 public enum ReticleMode {
+    NORMAL,
+    SMALL,
+    HIDDEN
 }

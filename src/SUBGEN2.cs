@@ -15,6 +15,8 @@ public class SUBGEN2 : MonoBehaviour {
 
     /// <summary>The layers of the level's geometry, which block sight and the placing of rooms.</summary>
     public static LayerMask collisionLayers { get { return LayerMask.GetMask("Default", "Environment"); } }
+    /// <summary>The layer of the pathnodes' colliders.</summary>
+    public static LayerMask pathnodeCollisionLayers { get { return LayerMask.GetMask("Pathnode"); } }
 
     public int seed;
     public SUBGEN2Config config;
@@ -40,7 +42,7 @@ public class SUBGEN2 : MonoBehaviour {
         SL0Wrapper.SetLoadingPercentage(0f);
         _sw.Start();
 
-        world = new GameObject("world");
+        world = new GameObject("World");
         world.transform.SetParent(transform, false);
         BiomeGen biomeGen = new BiomeGen();
         ClusterGen clusterGen = new ClusterGen(biome, config, biomeGen, this);

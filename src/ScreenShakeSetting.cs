@@ -2,5 +2,7 @@
 /// How strongly the camera shakes or rolls.
 /// </summary>
 public enum ScreenShakeSetting {
-    NORMAL
+    NORMAL,
+    REDUCED,
+    OFF
 }

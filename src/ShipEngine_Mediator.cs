@@ -1,6 +1,6 @@
 using strange.extensions.mediation.impl;
 
-public class ShipEngine_Mediator : Mediator {
+public class ShipEngine_Mediator : Module_Mediator {
     [Inject]
     public ShipEngine_View view { get; set; }
 }

@@ -1,4 +1,3 @@
-using strange.extensions.mediation.impl;
-
-public class ShipEngine_View : View {
+public class ShipEngine_View : Module_View {
+    public override ModuleType moduleType { get { return ModuleType.ENGINE; } }
 }

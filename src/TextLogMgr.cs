@@ -1,5 +1,8 @@
+using System.Linq;
+using UnityEngine;
+
 /// <summary>
-/// The text logs.
+/// The text logs; each entry's path is its text file in Resources.
 /// </summary>
 public class TextLogMgr : ManagerBase, ITextLogMgr {
     protected override string SUB_PATH { get { return "TextLogs"; } }
@@ -19,5 +22,9 @@ public class TextLogMgr : ManagerBase, ITextLogMgr {
             }
             return true;
         }
+    }
+
+    public TextAsset GetLog(int i) {
+        return Resources.Load<TextAsset>(prefabs.Values.ElementAt(i).path);
     }
 }

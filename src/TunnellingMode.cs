@@ -2,4 +2,7 @@
 /// When the VR view is narrowed for comfort.
 /// </summary>
 public enum TunnellingMode {
+    OFF,
+    TURNING,
+    ALWAYS
 }

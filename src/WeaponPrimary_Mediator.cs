@@ -1,6 +1,6 @@
 using strange.extensions.mediation.impl;
 
-public class WeaponPrimary_Mediator : Mediator {
+public class WeaponPrimary_Mediator : ModuleWeapon_Mediator {
     [Inject]
     public WeaponPrimary_View view { get; set; }
 }

@@ -1,4 +1,3 @@
-using strange.extensions.mediation.impl;
-
-public class WeaponPrimary_View : View {
+public class WeaponPrimary_View : ModuleWeapon_View {
+    public override ModuleType moduleType { get { return ModuleType.PRIMARY; } }
 }

@@ -1,4 +1,3 @@
-using strange.extensions.mediation.impl;
-
-public class WeaponSecondary_View : View {
+public class WeaponSecondary_View : ModuleWeapon_View {
+    public override ModuleType moduleType { get { return ModuleType.SECONDARY; } }
 }

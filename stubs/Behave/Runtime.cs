@@ -1,7 +1,9 @@
 // Stand-in for the behaviour-tree runtime (outside code, not served by any registry). The trees are
 // designer data: a test or the scene gives a Tree its leaves, each an action with the string and
-// float parameters a designer would set; the tree runs them as a sequence.
+// float parameters a designer would set (and the context a path is kept under); the tree runs them
+// as a sequence.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Behave.Runtime {
     public enum BehaveResult { Running, Success, Failure }
@@ -15,7 +17,7 @@ namespace Behave.Runtime {
     }
 
     public class Tree {
-        readonly List<(IActionClass action, string text, float number)> _leaves = new List<(IActionClass, string, float)>();
+        readonly List<(IActionClass action, string text, float number, string context)> _leaves = new List<(IActionClass, string, float, string)>();
         int _current;
         bool _entered;
 
@@ -23,9 +25,14 @@ namespace Behave.Runtime {
         public string ActiveStringParameter { get; private set; }
         /// <summary>The float parameter of the leaf being run.</summary>
         public float ActiveFloatParameter { get; private set; }
+        /// <summary>The context of the leaf being run.</summary>
+        public string ActiveContext { get; private set; }
 
-        public void Add(IActionClass action, string stringParameter, float floatParameter) {
-            _leaves.Add((action, stringParameter, floatParameter));
+        /// <summary>The leaves in order.</summary>
+        public IEnumerable<IActionClass> actions { get { return _leaves.Select(l => l.action); } }
+
+        public void Add(IActionClass action, string stringParameter, float floatParameter, string context = "") {
+            _leaves.Add((action, stringParameter, floatParameter, context));
         }
 
         /// <summary>
@@ -39,6 +46,7 @@ namespace Behave.Runtime {
                 var leaf = _leaves[_current];
                 ActiveStringParameter = leaf.text;
                 ActiveFloatParameter = leaf.number;
+                ActiveContext = leaf.context;
                 BehaveResult result = BehaveResult.Success;
                 if (!_entered) {
                     _entered = true;

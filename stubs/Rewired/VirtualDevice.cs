@@ -19,13 +19,19 @@ namespace Rewired {
         static readonly Dictionary<(int, string), State<bool>> _buttons = new Dictionary<(int, string), State<bool>>();
         static readonly Dictionary<(int, string), State<float>> _axes = new Dictionary<(int, string), State<float>>();
 
+        internal static readonly List<Controller> joysticks = new List<Controller>();
+
+        /// <summary>Plugs in a joystick; it is listed from then on.</summary>
+        public static void Connect(Controller joystick) { joysticks.Add(joystick); }
+
         public static void SetButton(int player, string action, bool held) { Set(_buttons, player, action, held); }
         public static void SetAxis(int player, string action, float value) { Set(_axes, player, action, value); }
 
-        /// <summary>Releases every button and zeroes every axis at once.</summary>
+        /// <summary>Releases every button, zeroes every axis and unplugs the joysticks at once.</summary>
         public static void Clear() {
             _buttons.Clear();
             _axes.Clear();
+            joysticks.Clear();
         }
 
         static void Set<T>(Dictionary<(int, string), State<T>> states, int player, string action, T value) {

@@ -13,4 +13,8 @@ namespace UnityEngine {
     public class MissingComponentException : Exception {
         public MissingComponentException(string message) : base(message) { }
     }
+
+    public class UnassignedReferenceException : Exception {
+        public UnassignedReferenceException(string message) : base(message) { }
+    }
 }

@@ -23,6 +23,13 @@ namespace UnityEngine {
             }
         }
 
+        /// <summary>A value that may vary over a particle's life; here a constant, read as a float.</summary>
+        public struct MinMaxCurve {
+            public float constant;
+            public MinMaxCurve(float constant) { this.constant = constant; }
+            public static implicit operator float(MinMaxCurve curve) { return curve.constant; }
+        }
+
         public EmissionModule emission { get { return new EmissionModule { _system = this }; } }
 
         /// <summary>Plays this system and the ones below it.</summary>

@@ -11,13 +11,15 @@ namespace UnityEngine {
         internal Renderer _owner;
 
         internal Material() { name = "Default-Material"; }
-        public Material(Shader shader) { name = shader.name; }
+        public Material(Shader shader) { name = shader.name; this.shader = shader; }
         internal Material(Material source) {
             name = source.name + " (Instance)";
+            shader = source.shader;
             _colors = new Dictionary<string, Color>(source._colors);
             _values = new Dictionary<string, object>(source._values);
         }
 
+        public Shader shader { get; set; }
         public Color GetColor(string name) { return _colors.TryGetValue(name, out Color c) ? c : default(Color); }
         public void SetColor(string name, Color value) { _colors[name] = value; }
         public float GetFloat(string name) { return _values.TryGetValue(name, out object v) && v is float f ? f : 0f; }

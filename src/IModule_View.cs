@@ -1,0 +1,3 @@
+public interface IModule_View {
+    ModuleType moduleType { get; }
+}

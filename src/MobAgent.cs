@@ -1,0 +1,49 @@
+using Behave.Runtime;
+using strange.extensions.mediation.impl;
+using UnityEngine;
+
+/// <summary>
+/// A mob's mind, beside its chassis: it holds the chassis' aiInterface and its own blackboard, hands
+/// them to the actions of its tree and ticks the tree every SPerf.fAI_RATE seconds (every frame at
+/// 0). reinforcements are the pools that it calls help from.
+/// </summary>
+public class MobAgent : View {
+    [Inject(SPerf.fAI_RATE)]
+    public ISetting<float> aiRate { get; set; }
+
+    public MobPoolName[] reinforcements;
+    /// <summary>Designer data: the tree with its leaves and their parameters.</summary>
+    public Tree tree;
+
+    [HideInInspector]
+    public IAIInterface aiInterface;
+    [HideInInspector]
+    public Blackboard blackboard;
+
+    private float _lastTick = float.NegativeInfinity;
+
+    protected override void Awake() {
+        blackboard = new Blackboard();
+        base.Awake();
+    }
+
+    protected override void Start() {
+        base.Start();
+        aiInterface = GetComponent<IAIInterface>();
+    }
+
+    private void Update() {
+        if (tree == null || aiInterface == null || Time.time - _lastTick < aiRate.val) {
+            return;
+        }
+        _lastTick = Time.time;
+        foreach (IActionClass action in tree.actions) {
+            AgentAction agentAction = action as AgentAction;
+            if (agentAction != null) {
+                agentAction.aiInterface = aiInterface;
+                agentAction.blackboard = blackboard;
+            }
+        }
+        tree.Tick();
+    }
+}

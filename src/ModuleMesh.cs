@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks the object of a module that holds its mesh.
+/// </summary>
+public class ModuleMesh : MonoBehaviour {
+}

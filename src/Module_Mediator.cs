@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+using strange.extensions.mediation.impl;
+using UnityEngine;
+
+/// <summary>
+/// Base of the module mediators. A module's language entries are under its manager key (its name
+/// without "(Clone)"); its icon is its type's.
+/// </summary>
+public abstract class Module_Mediator : Mediator, IModule_Mediator {
+    private string key { get { return name.Replace("(Clone)", string.Empty); } }
+
+    public LangKeyData moduleName { get { return new LangKeyData(key, LangObjs.KEY_NAME); } }
+    public LangKeyData moduleInfo { get { return new LangKeyData(key, LangObjs.KEY_SHORTINFO); } }
+    public LangKeyData moduleIcon { get { return new LangKeyData(LangObjs.ICONS_MODULES, Tools.ToString(moduleType)); } }
+    public ModuleType moduleType { get { return GetComponent<Module_View>().moduleType; } }
+    public int currentSlot { get; set; } = -1;
+    public IChassis_Model chassisModel { get; set; }
+    public IInventory inventory { get; set; }
+    public GameObject mesh { get { return GetComponentInChildren<ModuleMesh>(true).gameObject; } }
+
+    public List<FactorInfo> factorInfos {
+        get {
+            IModuleFactors factors = gameObject.GetInterfaceInChildren<IModuleFactors>(true);
+            return factors != null ? factors.factorInfos : new List<FactorInfo>();
+        }
+    }
+
+    /// <summary>
+    /// The modifier entry of the factor furthest from 0; an empty key without factors.
+    /// </summary>
+    public LangKeyData moduleNameModifier {
+        get {
+            FactorInfo strongest = null;
+            foreach (FactorInfo fi in factorInfos)
+                if (strongest == null || Mathf.Abs(fi.factor) > Mathf.Abs(strongest.factor))
+                    strongest = fi;
+            return new LangKeyData(LangObjs.FACTORS, strongest == null ? string.Empty
+                : string.Format(LangObjs.SUBKEY_FMT, Tools.ToString(strongest.factorType), LangObjs.KEY_MODIFIER));
+        }
+    }
+}

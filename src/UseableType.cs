@@ -1,0 +1,6 @@
+/// <summary>
+/// Kinds of useable object.
+/// </summary>
+public enum UseableType {
+    NONE
+}

@@ -1,0 +1,300 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class PickupTests : SceneTest {
+    const ModuleType P = ModuleType.PRIMARY;
+    readonly GameObject main;
+    readonly Player_Mediator player;
+    Collider attractor;
+
+    /// <summary>The started game, its pickup and module prefabs, the player spawned at the origin.</summary>
+    public PickupTests() {
+        var look = new PickupTypeSettings { color = Color.red, thresholdS = 10, thresholdM = 50, meshS = Asset("S"), meshM = Asset("M"), meshL = Asset("L") };
+        main = StartGame(app => {
+            app.ammoDecay = 1f; app.naniteDecay = 0.5f;
+            app.pickupBulletsSettings = app.pickupNanitesSettings = app.pickupHPShardSettings = look;
+        });
+        Blank("Pickups/Blank/BlankAmmoPickup"); Blank("Pickups/Blank/BlankPickup_PRIMARY");
+        foreach (var n in new[] { "Blaster", "TwinBlaster" }) Module<WeaponPrimary_View>(n);
+        foreach (var n in new[] { "LightHull", "HeavyHull" }) Module<ModuleHull_View>(n);
+        Module<ModuleItem_View>("RepairKit");
+        var ship = Asset("Prefabs/Players/Scout");
+        Sphere(Body(ship), 0.5f, false);
+        var a = Child(ship, "Attractor");
+        Sphere(a, 5f, true);
+        Set(a.AddComponent<PickupAttractor>(), "pickupAttractBlockers", (LayerMask)LayerMask.GetMask("Environment"));
+        ship.AddComponent<Player_View>();
+        Bound<SpawnPlayerSignal>().Dispatch(main.transform, PlayerID.ONE, new PlayerSpawnData { name = "Scout" });
+        player = main.GetComponentInChildren<Player_Mediator>();
+        attractor = player.GetComponentsInChildren<Collider>().First(Trig);
+    }
+
+    T Bound<T>(object name = null) { return name == null ? Binder(main).GetInstance<T>() : Binder(main).GetInstance<T>(name); }
+    static bool Trig(Collider c) { return c.isTrigger; }
+    static GameObject Asset(string path) { return Resources.Load<GameObject>(path); }
+
+    static GameObject Child(GameObject parent, string name) {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    static GameObject Body(GameObject go) { go.AddComponent<Rigidbody>().useGravity = false; return go; }
+
+    static SphereCollider Sphere(GameObject go, float r, bool trigger) {
+        var s = go.AddComponent<SphereCollider>();
+        s.radius = r; s.isTrigger = trigger;
+        return s;
+    }
+
+    /// <summary>A pickup prefab: a body, a trigger and in it the container with a shell.</summary>
+    static void Blank(string path) {
+        var root = Body(Asset(path));
+        Set(root.AddComponent<Flasher>(), "_flashCurve", new AnimationCurve(new Keyframe(0, 1, 0, 0)));
+        Sphere(Child(root, "Body"), 0.5f, false);
+        var trigger = Child(root, "Trigger");
+        Sphere(trigger, 1f, true);
+        Child(Child(trigger, "Container").AddComponent<PickupContainer>().gameObject, "Shell").AddComponent<MeshRenderer>();
+    }
+
+    /// <summary>A module prefab: its mesh, a collider and factors of +34%.</summary>
+    static void Module<T>(string name) where T : Module_View {
+        var go = Asset("Prefabs/Modules/" + name);
+        var mesh = Child(go, "Mesh");
+        mesh.AddComponent<ModuleMesh>(); mesh.AddComponent<MeshRenderer>(); mesh.AddComponent<BoxCollider>();
+        Child(go, "Factors").AddComponent<ModuleFactors>().factorInfos.Add(new FactorInfo { factor = 0.34f, val = 12.4f });
+        go.AddComponent<T>();
+    }
+
+    /// <summary>The layers keep the attractor from touching pickup triggers.</summary>
+    GameObject Layered(GameObject drop) {
+        Physics.IgnoreCollision(attractor, drop.GetComponentsInChildren<Collider>().First(Trig));
+        return drop;
+    }
+
+    float Ammo(AmmoType t) { return Get<Dictionary<AmmoType, float>>(player, "_ammo").GetValueOrDefault(t); }
+    List<IModule_Mediator> Modules(ModuleType t) { return player.modules[t].ToList(); }
+
+    IModule_Mediator Add(string name, ModuleType t, bool equip = false, int slot = -1) {
+        Bound<AddModuleSignal>().Dispatch(player, new ModuleData { name = name, mT = t, equip = equip, slot = slot });
+        return Modules(t).Last();
+    }
+
+    [Fact]
+    public void AmmoAndNanitesFadeByTheirDecayRatesTimesTheWorldFactors() {
+        Bound<ISettingWriter<float>>(WorldFactor.AMMO_DECAY).val = 2f;
+        var bullets = AmmoPickup.Drop(AmmoType.BULLET, 60, new Vector3(20, 0, 0), Quaternion.identity, 0);
+        var nanites = AmmoPickup.Drop(AmmoType.NANITES, 5, new Vector3(-20, 0, 0), Quaternion.identity, 0);
+        Frames(2);
+        Assert.Equal(0.5f, nanites.transform.localScale.x);
+        Assert.Equal("L(Clone)", bullets.GetComponentInChildren<AmmoPickup>().transform.GetChild(1).name);
+        Assert.Equal(Color.red, bullets.GetComponentInChildren<MeshRenderer>().material.GetColor("_Color"));
+        Frames(170);
+        Assert.True(nanites && bullets);
+        Frames(10);
+        Assert.True(!nanites && bullets);
+        Frames(75);
+        Assert.True(!bullets);
+    }
+
+    [Fact]
+    public void AttractorDrawsActiveAmmoPastNoBlockerAndTheTouchAddsItOnce() {
+        var drop = Layered(AmmoPickup.Drop(AmmoType.BULLET, 20, new Vector3(0, 0, 8), Quaternion.identity, 0));
+        var wall = Child(main, "Wall");
+        wall.transform.position = new Vector3(0, 0, 6);
+        wall.layer = LayerMask.NameToLayer("Environment");
+        wall.AddComponent<BoxCollider>();
+        Frames(30);
+        player.transform.position = new Vector3(0, 0, 2.8f);
+        Frames(10);
+        Assert.True(drop && drop.transform.position.z == 8f);
+        Object.Destroy(wall);
+        player.transform.position = Vector3.zero;
+        Frames(1);
+        player.transform.position = new Vector3(0, 0, 2.8f);
+        Frames(3);
+        Assert.True(drop.transform.position.z < 8f);
+        Frames(7);
+        Assert.True(!drop);
+        Frames(5);
+        Assert.Equal(20f, Ammo(AmmoType.BULLET));
+    }
+
+    [Fact]
+    public void HealthShardHealsToTheLimitOnlyOnceActive_AFullPlayerLeavesIt() {
+        Set(player, "_health", 50f);
+        var shard = Layered(HealthShardPickup.Drop(30, Vector3.zero, Quaternion.identity, 0));
+        Frames(20);
+        Assert.True(shard);
+        Frames(10);
+        Assert.True(!shard);
+        Assert.Equal(80f, Get<float>(player, "_health"));
+        Layered(HealthShardPickup.Drop(30, Vector3.zero, Quaternion.identity, 0));
+        Frames(30);
+        Assert.Equal(100f, Get<float>(player, "_health"));
+        var left = Layered(HealthShardPickup.Drop(30, Vector3.zero, Quaternion.identity, 0));
+        Frames(30);
+        Assert.True(left);
+    }
+
+    [Fact]
+    public void TouchByWhatIsNoPickerUpThrows() {
+        AmmoPickup.Drop(AmmoType.BULLET, 20, new Vector3(0, 0, 30), Quaternion.identity, 0);
+        var crate = new GameObject("Crate");
+        crate.transform.position = new Vector3(0, 0, 30);
+        Sphere(Body(crate), 0.5f, false);
+        Assert.Throws<MissingReferenceException>(() => Frames(30));
+    }
+
+    [Fact]
+    public void ItemPickupWaitsInReachThenAddsItsModuleWithItsFactors_OrEquipsIt() {
+        ItemPickup Drop(Vector3 at) {
+            var item = Bound<IModuleManager>(P).Spawn("Blaster");
+            item.transform.position = at;
+            return ItemPickup.Drop(item).GetComponentInChildren<ItemPickup>();
+        }
+        var near = Drop(Vector3.zero);
+        Get<GameObject>(near, "_factors").GetComponent<ModuleFactors>().factorInfos[0].factor = -0.26f;
+        Frames(5);
+        Assert.True(near);
+        Assert.Contains(near, Get<List<ItemPickup>>(player, "_itemsInReach"));
+        near.PickUp(player);
+        Frames(1);
+        Assert.True(!near);
+        Assert.Empty(Get<List<ItemPickup>>(player, "_itemsInReach"));
+        var carried = Assert.Single(Modules(P));
+        Assert.Equal(("Blaster", -1, false), (carried.moduleName.obj, carried.currentSlot, carried.transform.gameObject.activeSelf));
+        Assert.Equal(-0.26f, carried.factorInfos[0].factor);
+        Drop(new Vector3(0, 0, 40)).PickUpAndEquip(player);
+        Assert.Equal(new[] { -1, 0 }, Modules(P).Select(m => m.currentSlot));
+    }
+
+    [Fact]
+    public void EquipTakesTheLowestFreeSlotOrSwaps_HullHasOneSlot_DequipStows() {
+        var a = Add("Blaster", P, true);
+        var b = Add("Blaster", P, true);
+        var c = Add("TwinBlaster", P, true, 0);
+        Assert.Equal(new[] { -1, 1, 0 }, new[] { a, b, c }.Select(m => m.currentSlot));
+        Assert.False(a.transform.gameObject.activeSelf);
+        Bound<EquipModuleSignal>().Dispatch(b, -1, false);
+        Assert.Equal(-1, b.currentSlot);
+        var light = Add("LightHull", ModuleType.HULL, true);
+        var heavy = Add("HeavyHull", ModuleType.HULL);
+        Bound<EquipHullSignal>().Dispatch(heavy, 3, true);
+        Assert.Equal((-1, 0, true), (light.currentSlot, heavy.currentSlot, heavy.transform.gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void CraftSpendsThePartsForTheBlueprintsModule_DummyShowsIt_UsedItemIsSpent() {
+        var parts = new List<IModule_Mediator> { Add("Blaster", P), Add("Blaster", P) };
+        Set(Set(Resources.Load<Blueprint>("Prefabs/Blueprints/TwinBlaster"), "_moduleType", P), "_moduleName", "TwinBlaster");
+        var bp = Bound<IBlueprintManager>().GetBlueprint("TwinBlaster");
+        var dummy = new GameObject("Dummy").AddComponent<CraftDummyParent>();
+        Bound<CraftDummySignal>().Dispatch(dummy, parts, bp);
+        Bound<CraftDummySignal>().Dispatch(dummy, parts, bp);
+        Bound<CraftSignal>().Dispatch(player, parts, bp);
+        Frames(1);
+        Assert.Equal("TwinBlaster(Clone)", Assert.Single(dummy.GetComponentsInChildren<Module_View>()).name);
+        Assert.Equal("TwinBlaster", Assert.Single(Modules(P)).moduleName.obj);
+        Assert.True(parts.All(p => !(Object)p));
+
+        var kit = (IModuleItem_Mediator)Add("RepairKit", ModuleType.ITEM, true);
+        Bound<UseItemSignal>().Dispatch(kit);
+        Frames(1);
+        Assert.Empty(Modules(ModuleType.ITEM));
+        Assert.True(!(Object)kit);
+    }
+
+    static T UI<T>(GameObject parent, string name) where T : Component {
+        var go = Child(parent, name);
+        go.AddComponent<Text>();
+        return go.AddComponent<T>();
+    }
+
+    [Fact]
+    public void InventoryListHighlightsAndScrollsToTheModulesTiles_SubtileOffersEquipOrDequip() {
+        new GameObject("Events").AddComponent<EventSystem>();
+        var mods = new[] { Add("Blaster", P), Add("Blaster", P, true), Add("TwinBlaster", P) };
+        var list = Child(main, "List").AddComponent<InventoryList>();
+        var bar = Child(main, "Bar").AddComponent<Scrollbar>();
+        Set(list.gameObject.AddComponent<ScrollBarMgr>(), "_scrollbar", bar);
+        var tiles = Modules(P).Select(m => {
+            var t = Child(main, "Tile").AddComponent<ModuleTile>();
+            t.module = m;
+            Set(t, "_highlight", Child(t.gameObject, "Glow")).highlighted = false;
+            return t;
+        }).ToArray();
+        list.AddItems(tiles);
+        list.Highlight(new List<IModule_Mediator> { mods[2], mods[1] });
+        Assert.Equal(new[] { false, true, true }, tiles.Select(t => t.highlighted));
+        Assert.Equal(0.5f, bar.value);
+        list.Highlight();
+        Assert.DoesNotContain(tiles, t => t.highlighted);
+
+        var sub = Child(main, "Sub"); sub.SetActive(false);
+        var subtile = sub.AddComponent<InventorySubtile>();
+        var buttons = new[] { "_equip", "_drop", "_dequip" }.Select(f => Get<UIInteractable>(Set(subtile, f, UI<UIInteractable>(sub, f)), f).gameObject).ToArray();
+        subtile.Activate(mods[1]);
+        Assert.Equal((false, true, true), (buttons[0].activeSelf, buttons[1].activeSelf, buttons[2].activeSelf));
+        Assert.Same(buttons[2], EventSystem.current.currentSelectedGameObject);
+        subtile.Activate(mods[0]);
+        Assert.False(buttons[0].activeSelf);
+        subtile.Deactivate();
+        subtile.Activate(mods[0]);
+        Assert.Equal((true, false), (buttons[0].activeSelf, buttons[2].activeSelf));
+    }
+
+    static string Shown(GameObject parent, string name) { return parent.GetComponentsInChildren<Text>().First(t => t.name == name).text; }
+
+    [Fact]
+    public void ItemViewerShowsNameFactorsAndIcon_HudShowsAWeaponsAmmo() {
+        var m = Add("Blaster", P);
+        var row = Asset("UI/Stat").AddComponent<HUDElement>();
+        Set(Set(Set(row, "_label", UI<LangText>(row.gameObject, "Label")), "_val", UI<Text>(row.gameObject, "Val")), "_note", UI<Text>(row.gameObject, "Note"));
+        var go = Child(main, "Viewer"); go.SetActive(false);
+        var viewer = go.AddComponent<ItemViewer>();
+        foreach (var f in new[] { "_name", "_flavour", "_icon" }) Set(viewer, f, UI<LangText>(go, f));
+        var mount = Child(go, "Mount");
+        Set(Set(Set(viewer, "_statPrefab", row), "_statsList", Child(go, "Stats")), "_primParent", mount.transform);
+        go.SetActive(true);
+        Assert.Throws<UnassignedReferenceException>(() => viewer.module = m);
+        viewer.chassisModel = player.model;
+        viewer.module = m;
+        Assert.Equal("<rarity_plus_3>0.modifier Blaster</rarity_plus_3>", Shown(go, "_name"));
+        Assert.Equal("Quick bolts of light fire.", Shown(go, "_flavour"));
+        Assert.Equal("PRIMARY", Shown(go, "_icon"));
+        var shown = go.GetComponentsInChildren<HUDElement>().Single();
+        Assert.Equal(("<stat_plus_3>12</stat_plus_3>", true), (shown.tVal, shown.note.Contains("stat_plus_3")));
+        Assert.Equal("Mesh(Clone)", mount.transform.GetChild(0).name);
+
+        var hud = Child(main, "Hud"); hud.SetActive(false);
+        var display = hud.AddComponent<HUDWepDisplay>();
+        Set(Set(Set(display, "_name", UI<LangText>(hud, "Name")), "_ammo", UI<LangText>(hud, "Ammo")), "_meshMount", hud.transform);
+        hud.SetActive(true);
+        display.weapon = (IModuleWeapon_Mediator)m;
+        Assert.Equal("Blaster", Shown(hud, "Name"));
+        Assert.Equal("1 bullets a shot BULLET", Shown(hud, "Ammo"));
+        display.weapon = null;
+        Frames(1);
+        Assert.Equal("", Shown(hud, "Ammo"));
+        Assert.Null(hud.GetComponentInChildren<ModuleMesh>());
+    }
+
+    [Fact]
+    public void UseableThatDeactivatesOnUseTurnsOffAfterOneUse() {
+        var terminal = Child(main, "Terminal");
+        var panel = Child(terminal, "Panel");
+        var useable = panel.AddComponent<DeactivateOnUse>();
+        Sphere(panel, 1f, true);
+        Frames(2);
+        Assert.Contains(player, Get<List<IPlayer_Mediator>>(useable, "_touching"));
+        useable.Use(player);
+        Assert.False(terminal.activeSelf);
+        Assert.Empty(Get<List<IPlayer_Mediator>>(useable, "_touching"));
+        Assert.False(useable.canUse);
+    }
+}
