@@ -27,34 +27,11 @@ public class MenuTests : SceneTest {
         Add<EventSystem>(ui, "Events");
     }
 
-    static GameObject Child(GameObject parent, string name, bool active = true) {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        go.SetActive(active);
-        return go;
-    }
-
-    static T Add<T>(GameObject parent, string name) where T : Component { return Child(parent, name).AddComponent<T>(); }
-
-    static UIInteractable Button(GameObject parent, string name, bool label = false) {
-        var b = Add<UIInteractable>(parent, name);
-        if (label) Add<LangText>(b.gameObject, "Text");
-        return b;
-    }
-
     static T Prefab<T>(string path) where T : Component {
         T p = Resources.Load<T>(path);
         GameObject btn = p is UIInteractable ? p.gameObject : Add<UIInteractable>(p.gameObject, "Btn").gameObject;
         Add<LangText>(btn, "Text");
         return p;
-    }
-
-    static void Click(Component c) {
-        c.GetComponent<BetterButton>().OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
-    }
-
-    static void SetAll(object target, params object[] fields) {
-        for (int i = 0; i < fields.Length; i += 2) Set(target, (string)fields[i], fields[i + 1]);
     }
 
     static string Text(Component c) { return c.GetComponentInChildren<Text>(true).text; }

@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Reflection;
+using Sigtrap.BetterUI;
 using strange.extensions.injector.api;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -58,5 +60,30 @@ public abstract class SceneTest {
 
     protected static void Frames(int n) {
         EngineLoop.Run(n);
+    }
+
+    // Scene building for the menu tests: a child, a component on a new child, fields by name, a
+    // button, a click.
+    protected static GameObject Child(GameObject parent, string name, bool active = true) {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        go.SetActive(active);
+        return go;
+    }
+
+    protected static T Add<T>(GameObject parent, string name) where T : Component { return Child(parent, name).AddComponent<T>(); }
+
+    protected static UIInteractable Button(GameObject parent, string name, bool label = false) {
+        var b = Add<UIInteractable>(parent, name);
+        if (label) Add<LangText>(b.gameObject, "Text");
+        return b;
+    }
+
+    protected static void SetAll(object target, params object[] fields) {
+        for (int i = 0; i < fields.Length; i += 2) Set(target, (string)fields[i], fields[i + 1]);
+    }
+
+    protected static void Click(Component c) {
+        c.GetComponent<BetterButton>().OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
     }
 }

@@ -32,34 +32,11 @@ public class SubmenuTests : SceneTest {
             "_applyBtn", Button(b, "Apply", true));
     }
 
-    static GameObject Child(GameObject parent, string name, bool active = true) {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        go.SetActive(active);
-        return go;
-    }
-
-    static T Add<T>(GameObject parent, string name) where T : Component { return Child(parent, name).AddComponent<T>(); }
-
-    static UIInteractable Button(GameObject parent, string name, bool label = false) {
-        var b = Add<UIInteractable>(parent, name);
-        if (label) Add<LangText>(b.gameObject, "Text");
-        return b;
-    }
-
     static MenuButtonElement ButtonRow(string path) {
         var p = Resources.Load<MenuButtonElement>(path);
         Add<LangText>(p.gameObject, "Label");
         Button(p.gameObject, "Btn", true);
         return p;
-    }
-
-    static void SetAll(object target, params object[] fields) {
-        for (int i = 0; i < fields.Length; i += 2) Set(target, (string)fields[i], fields[i + 1]);
-    }
-
-    static void Click(Component c) {
-        c.GetComponent<BetterButton>().OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
     }
 
     static string Value(MenuGuiElement e) { return e.defaultUii.GetComponentInChildren<Text>(true).text; }
