@@ -144,7 +144,9 @@ public class LevelGenTests : SceneTest {
         string Signature(SUBGEN2 g) => string.Join(";", g.rooms.Select(r => r.name + r.transform.position));
         var main = StartGame(app => { });
         var screens = new List<bool>();
-        Binder(main).GetInstance<LoadScreenSignal>().AddListener((l, show, m) => screens.Add(show));
+        var screen = Child(main, "LoadScreen", false);
+        screen.AddComponent<LoadingScreen>();
+        Binder(main).GetInstance<LoadScreenSignal>().AddListener((l, show, m) => screens.Add(screen.activeSelf));
         var gen = Branching(Level(main, 8, 2));
         Frames(1);
         Assert.Equal(GameState.GENERATING, Binder(main).GetInstance<ISetting<GameState>>().val);
