@@ -3,7 +3,6 @@
 /// </summary>
 public class BlueprintManager : ManagerBase, IBlueprintManager {
     protected override string SUB_PATH { get { return "Blueprints"; } }
-    protected override string ACTORS_PATH { get { return string.Empty; } }
     protected override UnlockCat _unlockCategory { get { return UnlockCat.BLUEPRINT; } }
 
     public IBlueprint GetBlueprint(string key) {

@@ -3,6 +3,5 @@
 /// </summary>
 public class CampaignUnlockMgr : ManagerBase, ICampaignUnlockMgr {
     protected override string SUB_PATH { get { return "Campaigns"; } }
-    protected override string ACTORS_PATH { get { return string.Empty; } }
     protected override UnlockCat _unlockCategory { get { return UnlockCat.CAMPAIGN; } }
 }

@@ -3,6 +3,5 @@
 /// </summary>
 public class CodexMgr : ManagerBase, ICodexMgr {
     protected override string SUB_PATH { get { return "Codex"; } }
-    protected override string ACTORS_PATH { get { return string.Empty; } }
     protected override UnlockCat _unlockCategory { get { return UnlockCat.DATA; } }
 }

@@ -3,6 +3,5 @@
 /// </summary>
 public class HullManager : ManagerBase, IModuleManager {
     protected override string SUB_PATH { get { return "Hulls"; } }
-    protected override string ACTORS_PATH { get { return string.Empty; } }
     protected override UnlockCat _unlockCategory { get { return UnlockCat.MODULE; } }
 }

@@ -3,6 +3,5 @@
 /// </summary>
 public class ItemManager : ManagerBase, IModuleManager {
     protected override string SUB_PATH { get { return "Items"; } }
-    protected override string ACTORS_PATH { get { return string.Empty; } }
     protected override UnlockCat _unlockCategory { get { return UnlockCat.MODULE; } }
 }

@@ -31,7 +31,6 @@ public class MainContext : Context {
     /// graphics settings and control preferences apply at start.
     /// </summary>
     protected virtual void EagerInstantiation() {
-        injectionBinder.GetInstance<IPerfMgr>();
         foreach (PlayerID id in new[] { PlayerID.ONE, PlayerID.TWO, PlayerID.THREE, PlayerID.FOUR }) {
             injectionBinder.GetInstance<IPlayerCtrlMgr>(id);
         }

@@ -15,7 +15,7 @@ public abstract class ManagerBase {
     private const string PREFABS_PATH = "Data/Prefabs/";
 
     protected abstract string SUB_PATH { get; }
-    protected abstract string ACTORS_PATH { get; }
+    protected virtual string ACTORS_PATH { get { return string.Empty; } }
     protected abstract UnlockCat _unlockCategory { get; }
 
     private Dictionary<string, PrefabMeta> _prefabs;

@@ -3,6 +3,5 @@
 /// </summary>
 public class TurretManager : ManagerBase, IChassisManager {
     protected override string SUB_PATH { get { return "Turrets"; } }
-    protected override string ACTORS_PATH { get { return string.Empty; } }
     protected override UnlockCat _unlockCategory { get { return UnlockCat.MOB; } }
 }

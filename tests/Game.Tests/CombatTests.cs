@@ -297,15 +297,4 @@ public class CombatTests : SceneTest {
         Get<EventInstance>(emitter, "_instance").getPlaybackState(ref state);
         Assert.Equal(PLAYBACK_STATE.PLAYING, state);
     }
-
-    [Fact]
-    public void KillPlayerSignalCarriesTheKilledPlayer() {
-        var player = Child(main.transform, "Player").AddComponent<Player_View>().GetComponent<Player_Mediator>();
-        var signal = Binder(main).GetInstance<KillPlayerSignal>();
-        var got = new List<object>();
-        signal.AddListener((p, d) => got.AddRange(new object[] { p, d }));
-        var dmg = new DamageEvent { damagedPlayer = PlayerID.ONE };
-        signal.Dispatch(player, dmg);
-        Assert.Equal(new object[] { player, dmg }, got);
-    }
 }

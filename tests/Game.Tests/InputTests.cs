@@ -21,7 +21,7 @@ public class InputTests : SceneTest {
         return main;
     }
 
-    static IInputReader P1(GameObject main) { return Binder(main).GetInstance<IInputReader>(PlayerID.ONE); }
+    static PlayerInput P1(GameObject main) { return (PlayerInput)Binder(main).GetInstance<IInputReader>(PlayerID.ONE); }
     static T Setting<T>(GameObject main, SInput key) { return Binder(main).GetInstance<ISetting<T>>(key).val; }
 
     static List<InputState> Listen(InputSignal s) {
