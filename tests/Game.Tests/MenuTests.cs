@@ -303,7 +303,7 @@ public class MenuTests : SceneTest {
         SetAll(e, "_valBtn", Button(e.gameObject, "Value", true), "_applyBtn", apply);
         Set(e, "_value", e.defaultUii.GetComponentInChildren<LangText>(true));
         Wake();
-        bool pending = true;
+        bool pending = false;
         e.AddCallback(Binder(main).GetInstance<ISetting<bool>>(SGame.bTUTORIAL), PlayerID.ONE);
         e.onClick.AddListener(() => { pending = !prefs.tutorial; e.ToggleApply(true); });
         e.onApply.AddListener(() => prefs.tutorial = pending);
