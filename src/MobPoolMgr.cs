@@ -17,7 +17,7 @@ public class MobPoolMgr : IMobPoolMgr {
             if (_pools == null) {
                 TextAsset file = Resources.Load(POOLS_PATH) as TextAsset;
                 _pools = file == null ? new Dictionary<MobPoolName, Dictionary<string, float>>()
-                    : JsonConvert.DeserializeObject<Dictionary<MobPoolName, Dictionary<string, float>>>(file.text);
+                    : JsonConvert.DeserializeFile<Dictionary<MobPoolName, Dictionary<string, float>>>(file);
             }
             return _pools;
         }

@@ -37,12 +37,6 @@ public class PickupTests : SceneTest {
     static bool Trig(Collider c) { return c.isTrigger; }
     static GameObject Asset(string path) { return Resources.Load<GameObject>(path); }
 
-    static GameObject Child(GameObject parent, string name) {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
     static GameObject Body(GameObject go) { go.AddComponent<Rigidbody>().useGravity = false; return go; }
 
     static SphereCollider Sphere(GameObject go, float r, bool trigger) {
