@@ -12,7 +12,9 @@ public class MobAgent : View {
     public ISetting<float> aiRate { get; set; }
 
     public MobPoolName[] reinforcements;
-    /// <summary>Designer data: the tree with its leaves and their parameters.</summary>
+    /// <summary>The designed tree that this mob runs, by its name in the library.</summary>
+    public string treeName;
+    /// <summary>This mob's own instance of its designed tree.</summary>
     public Tree tree;
 
     [HideInInspector]
@@ -24,6 +26,9 @@ public class MobAgent : View {
 
     protected override void Awake() {
         blackboard = new Blackboard();
+        if (!string.IsNullOrEmpty(treeName)) {
+            tree = Library.InstantiateTree(treeName);
+        }
         base.Awake();
     }
 

@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Does the engine's part and no more: makes the scene's context object with the start component,
-/// and AppView and the input view under it as the scene holds them, then runs frames until the game
+/// Does the engine's part and no more: makes the scene's context object with the start component and
+/// AppView, and the input view under it, as the scene holds them, then runs frames until the game
 /// quits or the frame count (the first argument) runs out.
 /// </summary>
 public static class Program {
@@ -12,7 +12,7 @@ public static class Program {
         var main = new GameObject("Main");
         main.SetActive(false);
         main.AddComponent<GameContextView>();
-        Under(main, "App").AddComponent<AppView>();
+        main.AddComponent<AppView>();
         Under(main, "Input").AddComponent<Input_View>();
         main.SetActive(true);
         EngineLoop.Run(frames);

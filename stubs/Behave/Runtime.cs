@@ -1,7 +1,8 @@
 // Stand-in for the behaviour-tree runtime (outside code, not served by any registry). The trees are
 // designer data: a test or the scene gives a Tree its leaves, each an action with the string and
 // float parameters a designer would set (and the context a path is kept under); the tree runs them
-// as a sequence.
+// as a sequence. The library holds the designed trees by name and gives each agent its own instance.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -17,7 +18,7 @@ namespace Behave.Runtime {
     }
 
     public class Tree {
-        readonly List<(IActionClass action, string text, float number, string context)> _leaves = new List<(IActionClass, string, float, string)>();
+        internal readonly List<(IActionClass action, string text, float number, string context)> _leaves = new List<(IActionClass, string, float, string)>();
         int _current;
         bool _entered;
 
@@ -63,6 +64,20 @@ namespace Behave.Runtime {
             }
             _current = 0;
             return BehaveResult.Success;
+        }
+    }
+
+    /// <summary>The designed trees, by name, as the designer's library holds them.</summary>
+    public static class Library {
+        static readonly Dictionary<string, Tree> _designs = new Dictionary<string, Tree>();
+
+        public static void Design(string name, Tree design) { _designs[name] = design; }
+
+        /// <summary>A new instance of the named design: its own action objects, with the design's parameters.</summary>
+        public static Tree InstantiateTree(string name) {
+            var tree = new Tree();
+            foreach (var l in _designs[name]._leaves) tree.Add((IActionClass)Activator.CreateInstance(l.action.GetType()), l.text, l.number, l.context);
+            return tree;
         }
     }
 }

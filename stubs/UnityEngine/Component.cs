@@ -21,7 +21,7 @@ namespace UnityEngine {
     }
 
     public class Behaviour : Component {
-        bool _enabled = true;
+        [SerializeField] bool _enabled = true;
         internal bool _awoken, _started, _onEnabled;
         public bool enabled {
             get { return _enabled; }

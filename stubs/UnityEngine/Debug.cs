@@ -12,7 +12,7 @@ namespace UnityEngine {
     }
 
     public static class Application {
-        public static void Quit() { EngineLoop.quitRequested = true; }
+        public static void Quit() { EngineLoop.Quit(); }
         /// <summary>Where saved files go; the host or a test may set it.</summary>
         public static string persistentDataPath { get; set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "GameData");
     }

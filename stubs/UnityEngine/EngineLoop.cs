@@ -38,6 +38,13 @@ namespace UnityEngine {
             Screen.ResetScreen();
         }
 
+        /// <summary>Application.Quit: the behaviours hear OnApplicationQuit, and the host stops.</summary>
+        internal static void Quit() {
+            if (quitRequested) return;
+            quitRequested = true;
+            foreach (GameObject go in SceneObjects()) SendToObject(go, "OnApplicationQuit");
+        }
+
         public static void Run(int frames) { for (int i = 0; i < frames && !quitRequested; i++) Frame(); }
 
         public static void Frame() {

@@ -132,7 +132,7 @@ namespace UnityEngine {
         }
 
         /// <summary>
-        /// Moves the bodies, then sends OnTriggerEnter/Exit for pairs with a trigger and
+        /// Moves the bodies, then sends OnTriggerEnter/Stay/Exit for pairs with a trigger and
         /// OnCollisionEnter/Exit for solid pairs with a moving body, as they start and stop touching.
         /// </summary>
         internal static void Simulate(float dt) {
@@ -168,7 +168,10 @@ namespace UnityEngine {
                 messages.Add((c.pair.b, exit, c.pair.a));
             }
             foreach (var c in now) {
-                if (_contacts.Contains(c)) continue;
+                if (_contacts.Contains(c)) {
+                    if (c.trigger) { messages.Add((c.pair.a, "OnTriggerStay", c.pair.b)); messages.Add((c.pair.b, "OnTriggerStay", c.pair.a)); }
+                    continue;
+                }
                 _contacts.Add(c);
                 string enter = c.trigger ? "OnTriggerEnter" : "OnCollisionEnter";
                 messages.Add((c.pair.a, enter, c.pair.b));

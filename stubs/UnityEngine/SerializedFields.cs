@@ -1,7 +1,9 @@
 // Part of the UnityEngine stand-in, not an engine type: what the engine's serializer does for a
 // component. A new component gets its serializable fields made (events, lists, arrays, strings,
 // plain [Serializable] classes), and Instantiate copies serialized fields, pointing references into
-// the copied hierarchy at the copies.
+// the copied hierarchy at the copies. The engine's own components keep their state in properties,
+// which it serializes; a plain object that isn't [Serializable] is not serialized, so a copy keeps
+// its own.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,7 +18,8 @@ namespace UnityEngine {
         }
 
         static bool IsSerialized(FieldInfo f) {
-            if (f.IsNotSerialized || f.IsInitOnly || f.Name.Contains("<")) return false;
+            if (f.Name.Contains("<")) return f.Name.EndsWith(">k__BackingField") && (f.DeclaringType.Namespace ?? "").StartsWith("UnityEngine");
+            if (f.IsNotSerialized || f.IsInitOnly) return false;
             return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
         }
 
@@ -45,7 +48,17 @@ namespace UnityEngine {
         }
 
         internal static void CopyFields(object from, object to, Dictionary<Object, Object> map) {
-            foreach (FieldInfo f in Fields(from.GetType())) f.SetValue(to, CopyValue(f.GetValue(from), map));
+            foreach (FieldInfo f in Fields(from.GetType())) {
+                object v = f.GetValue(from);
+                if (!Unserialized(v)) f.SetValue(to, CopyValue(v, map));
+            }
+        }
+
+        /// <summary>A class the engine doesn't serialize: not its own object, a list, an event or [Serializable].</summary>
+        static bool Unserialized(object v) {
+            Type t = v?.GetType();
+            return t != null && t.IsClass && !(v is Object) && !(v is string) && !(v is Array) && !(v is IList)
+                && !(v is Events.UnityEventBase) && !IsPlain(t);
         }
 
         static object CopyValue(object v, Dictionary<Object, Object> map) {
@@ -55,12 +68,12 @@ namespace UnityEngine {
             Type t = v.GetType();
             if (v is Array a) {
                 Array copy = Array.CreateInstance(t.GetElementType(), a.Length);
-                for (int i = 0; i < a.Length; i++) copy.SetValue(CopyValue(a.GetValue(i), map), i);
+                for (int i = 0; i < a.Length; i++) if (!Unserialized(a.GetValue(i))) copy.SetValue(CopyValue(a.GetValue(i), map), i);
                 return copy;
             }
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) {
                 var list = (IList)Activator.CreateInstance(t);
-                foreach (object item in (IList)v) list.Add(CopyValue(item, map));
+                foreach (object item in (IList)v) list.Add(Unserialized(item) ? null : CopyValue(item, map));
                 return list;
             }
             if (t.IsClass && t != typeof(string) && IsPlain(t) && t.Namespace != "UnityEngine.Events") {

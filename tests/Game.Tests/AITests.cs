@@ -42,6 +42,13 @@ public class AITests : SceneTest {
     AIChassis_Mediator Mob(Vector3 at) {
         var go = Put("Mob", at);
         go.SetActive(false);
+        Parts(go, at);
+        go.SetActive(true);
+        Frames(1);
+        return go.GetComponent<AIChassis_Mediator>();
+    }
+
+    MobAgent Parts(GameObject go, Vector3 at) {
         go.tag = "Enemies";
         go.AddComponent<Rigidbody>().useGravity = false;
         go.AddComponent<SphereCollider>();
@@ -50,10 +57,7 @@ public class AITests : SceneTest {
         view.hullMesh.gameObject.AddComponent<MeshRenderer>();
         view.weaponMesh = Put("gun", at, parent: go.transform).transform;
         view.splodeSound = "event:/splode";
-        go.AddComponent<MobAgent>();
-        go.SetActive(true);
-        Frames(1);
-        return go.GetComponent<AIChassis_Mediator>();
+        return go.AddComponent<MobAgent>();
     }
 
     Player_Mediator Player(Vector3 at) {
@@ -233,6 +237,25 @@ public class AITests : SceneTest {
         False(Pass<PathCompleted>(mob, "", 5, "n") || Pass<SetTargetAsRandomCover>(mob, "y", 15));
         True(Pass<NextPathToTarget>(mob, "next", 0, "n") && Pass<PathCompleted>(mob, "", 15, "n"));
         True(Pass<SetTargetAsRandomPathnode>(mob, "y", 15));
+    }
+
+    [Fact]
+    public void MobsFromOnePrefabEachRunTheirOwnInstanceOfTheirTree() {
+        var design = new Tree();
+        design.Add(new RotateHullToTarget(), "t,0", 3);
+        Library.Design("Turn", design);
+        Parts(Resources.Load<GameObject>("Prefabs/Ships/ArmorMob"), Vector3.zero).treeName = "Turn";
+        foreach (var x in new[] { 0, 20 }) {
+            var s = Put("spawner", V(x, 0, 0)).AddComponent<MobSpawner>();
+            s.chassisType = ChassisType.SHIP; s.prefabName = "ArmorMob"; s.droppedMob = true;
+        }
+        Frames(2);
+        var mobs = main.GetComponentsInChildren<AIChassis_Mediator>();
+        mobs[0].GetComponent<MobAgent>().blackboard.Put("t", V(0, 0, -10));
+        mobs[1].GetComponent<MobAgent>().blackboard.Put("t", V(30, 0, 0));
+        Frames(3);
+        Near(Vector3.back, mobs[0].hullMesh.forward);
+        Near(Vector3.right, mobs[1].hullMesh.forward);
     }
 
     [Fact]

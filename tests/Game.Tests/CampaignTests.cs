@@ -11,10 +11,10 @@ using Xunit;
 
 public class CampaignTests : SceneTest {
     /// <summary>
-    /// Each scene of the game holds its own context: the scene is made active, the last one's
-    /// objects go at the end of the frame, then the program starts in it.
+    /// A new run of the program in the scene: the engine starts afresh in it, then the program starts.
     /// </summary>
     static GameObject StartIn(string scene) {
+        EngineLoop.Reset();
         SceneManager.LoadScene(scene);
         Frames(1);
         return StartGame();
@@ -148,8 +148,9 @@ public class CampaignTests : SceneTest {
 
     [Fact]
     public void LevelOnDelayLoadsItsSceneAfterItsDelay() {
-        SceneManager.LoadScene("Lose");
         var main = StartIn("Main");
+        SceneManager.LoadScene("Lose");
+        SceneManager.LoadScene("Main");
         var go = new GameObject("Delay");
         go.transform.SetParent(main.transform);
         var delay = go.AddComponent<LevelOnDelay>();

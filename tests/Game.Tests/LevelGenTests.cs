@@ -52,7 +52,7 @@ public class LevelGenTests : SceneTest {
         var vis = Child(prefab, "visnode");
         TriggerBox(vis, 10.5f);
         vis.AddComponent<Visnode>();
-        Child(prefab, "lamp").AddComponent<EnableOnRoomEnter>();
+        Child(prefab, "lamp").AddComponent<EnableOnRoomEnter>().gameObject.AddComponent<Light>().range = 7f;
         foreach (var (spawner, at) in new[] { ("mob", -3f), ("eventMob", 3f) }) {
             var mob = Child(prefab, spawner, new Vector3(0f, at, 0f)).AddComponent<MobSpawner>();
             mob.chassisType = ChassisType.SHIP;
@@ -211,7 +211,7 @@ public class LevelGenTests : SceneTest {
         Resources.Load<GameObject>("Prefabs/EnemyPortal").AddComponent<EnemyPortal>().gameObject.AddComponent<ParticleSystem>();
         Generate(main);
 
-        Assert.All(gen.rooms, r => Assert.True(r.radius > 0f));
+        Assert.All(gen.rooms, r => Assert.True(r.radius > 0f && r.GetComponentsInChildren<Light>(true).All(l => l.range == 7f)));
         Assert.All(gen.world.GetComponentsInChildren<Visnode>(), v => Assert.NotEmpty(v.mapVerts));
         var player = Assert.Single(main.GetComponentsInChildren<Player_Mediator>());
         Assert.True(player.transform.parent == main.transform && player.transform.position == Vector3.zero);

@@ -23,7 +23,6 @@ public class MenuTests : SceneTest {
         main = StartGame();
         ui = new GameObject("UI");
         ui.SetActive(false);
-        ui.transform.SetParent(main.transform);
         Add<EventSystem>(ui, "Events");
     }
 
@@ -114,7 +113,7 @@ public class MenuTests : SceneTest {
         Assert.True(notCredits.activeSelf);
 
         menu.UI_Quit();
-        Assert.True(EngineLoop.quitRequested);
+        Assert.True(EngineLoop.quitRequested && Binder(main).GetInstance<ISetting<bool>>(GApp.bQUITTING).val);
     }
 
     [Fact]
@@ -133,6 +132,8 @@ public class MenuTests : SceneTest {
         Assert.Equal(0, psd.level);
         Assert.Equal("Intro", SceneManager.GetActiveScene().name);
         Assert.False(EventSystem.current.sendNavigationEvents);
+        Frames(1);
+        Assert.True(!ui && main.GetComponent<AppView>() && Binder(main) != null);
     }
 
     [Fact]

@@ -107,10 +107,7 @@ public class PickupTests : SceneTest {
         Frames(10);
         Assert.True(drop && drop.transform.position.z == 8f);
         Object.Destroy(wall);
-        player.transform.position = Vector3.zero;
-        Frames(1);
-        player.transform.position = new Vector3(0, 0, 2.8f);
-        Frames(3);
+        Frames(4);
         Assert.True(drop.transform.position.z < 8f);
         Frames(7);
         Assert.True(!drop);

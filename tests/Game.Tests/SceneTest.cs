@@ -28,9 +28,7 @@ public abstract class SceneTest {
         var main = new GameObject("Main");
         main.SetActive(false);
         main.AddComponent<GameContextView>();
-        var app = new GameObject("App");
-        app.transform.SetParent(main.transform);
-        var view = app.AddComponent<AppView>();
+        var view = main.AddComponent<AppView>();
         setUp?.Invoke(view);
         main.SetActive(true);
         Frames(1);
