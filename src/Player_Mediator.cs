@@ -32,7 +32,11 @@ public class Player_Mediator : Mediator, IPlayer_Mediator, IChassis_Mediator, IP
     public PlayerID playerID { get; set; }
     public Signal<DoorKey, Transform> onPickupKey { get; } = new Signal<DoorKey, Transform>();
 
+    [Inject]
+    public OnPlayerStartSignal onPlayerStart { get; set; }
+
     public void PostGenerate() {
+        onPlayerStart.Dispatch(this);
     }
 
     public override void OnRegister() {

@@ -15,7 +15,7 @@ public class InputTests : SceneTest {
 
     /// <summary>Starts with the input view in the scene, past PlayerInput's first 0.3 s.</summary>
     static GameObject Begin(bool tutorial = true) {
-        var main = StartGame(app => Under<Input_View>(app.gameObject));
+        var main = StartGame();
         Binder(main).GetInstance<ISettingWriter<bool>>(SGame.bTUTORIAL).val = tutorial;
         Frames(15);
         return main;

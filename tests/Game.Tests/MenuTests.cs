@@ -16,74 +16,19 @@ using Xunit;
 public class MenuTests : SceneTest {
     class Page : SubmenuBase { protected override string kObj { get { return "page"; } } }
 
-    GameObject main, ui;
+    GameObject main;
 
     public MenuTests() {
         RuntimeManager.oneShots.Clear();
         main = StartGame();
-        ui = new GameObject("UI");
-        ui.SetActive(false);
-        Add<EventSystem>(ui, "Events");
+        MenuScene();
     }
-
-    static T Prefab<T>(string path) where T : Component {
-        T p = Resources.Load<T>(path);
-        GameObject btn = p is UIInteractable ? p.gameObject : Add<UIInteractable>(p.gameObject, "Btn").gameObject;
-        Add<LangText>(btn, "Text");
-        return p;
-    }
-
-    static string Text(Component c) { return c.GetComponentInChildren<Text>(true).text; }
-
-    void Wake() { ui.SetActive(true); Frames(1); }
 
     IInputReader input { get { return Binder(main).GetInstance<IInputReader>(PlayerID.ONE); } }
     IGamePrefsMgr prefs { get { return Binder(main).GetInstance<IGamePrefsMgr>(); } }
     ILevelMgr levels { get { return Binder(main).GetInstance<ILevelMgr>(); } }
 
     // --- main menu ---
-
-    GuiMainMenu menu;
-    GuiMenu settings, log;
-    GameObject campaign, tutModal, credits, notCredits;
-    UIInteractable cont;
-    CanvasGroup under;
-    Transform ships, diffs;
-    LangText shipInfo, diffHeader, diffInfo;
-
-    void MainMenu() {
-        Add<CameraController>(ui, "Cams");
-        settings = Add<GuiMenu>(ui, "Settings");
-        log = Add<GuiMenu>(ui, "Log");
-        GameObject go = Child(ui, "MainMenu");
-        under = Add<CanvasGroup>(go, "Under");
-        var mainGroup = Add<CanvasGroup>(under.gameObject, "Main");
-        cont = Button(mainGroup.gameObject, "Continue");
-        campaign = Child(under.gameObject, "Campaign", false);
-        var select = campaign.AddComponent<PlayerSelectView>();
-        ships = Child(campaign, "Ships").transform;
-        diffs = Child(campaign, "Difficulties").transform;
-        shipInfo = Add<LangText>(campaign, "ShipInfo");
-        diffHeader = Add<LangText>(campaign, "DiffHeader");
-        diffInfo = Add<LangText>(campaign, "DiffInfo");
-        SetAll(select, "_shipBtnParent", ships, "_shipInfo", shipInfo, "_difficultyBtnParentRedux", diffs,
-            "_difficultyHeaderRedux", diffHeader, "_difficultyInfoRedux", diffInfo);
-        tutModal = Child(go, "TutModal", false);
-        credits = Child(go, "Credits", false);
-        notCredits = Child(go, "NotCredits");
-        var news = Child(go, "News");
-
-        menu = go.AddComponent<GuiMainMenu>();
-        SetAll(menu, "settingsMenu", settings, "logMenu", log, "cont", cont, "startCmp", Button(campaign, "Start"),
-            "campaign", campaign, "selectPlayerHelper", select, "playerSelectBtnPrefab", Prefab<UIInteractable>("UI/Ship"),
-            "playerLockedBtnPrefab", Prefab<UIInteractable>("UI/Locked"), "tutModal", tutModal, "tutContinue", Button(tutModal, "TutContinue"),
-            "underModalGroup", under, "mainGroup", mainGroup, "credits", credits, "creditsRedux", Child(go, "Redux"),
-            "notCredits", notCredits, "updateNewsPanel", news, "updateNewsMessage", Add<LangText>(news, "Message"),
-            "_warnSound", "event:/ui/warn", "_clickSound", "event:/ui/click");
-        Wake();
-    }
-
-    UIInteractable Ship(int i) { return ships.GetChild(i).GetComponent<UIInteractable>(); }
 
     [Fact]
     public void MainMenuButtonsSwitchItsStateAndQuitQuits() {

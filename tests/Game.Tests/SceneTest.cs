@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Sigtrap.BetterUI;
 using strange.extensions.injector.api;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -22,13 +25,14 @@ public abstract class SceneTest {
 
     /// <summary>
     /// Starts the program as the host does: the scene's context object with the start component and
-    /// AppView beside it, set up before they wake, then one frame.
+    /// AppView beside it, set up before they wake, and the input view under it, then one frame.
     /// </summary>
     protected static GameObject StartGame(Action<AppView> setUp = null) {
         var main = new GameObject("Main");
         main.SetActive(false);
         main.AddComponent<GameContextView>();
         var view = main.AddComponent<AppView>();
+        Add<Input_View>(main, "Input");
         setUp?.Invoke(view);
         main.SetActive(true);
         Frames(1);
@@ -84,4 +88,191 @@ public abstract class SceneTest {
     protected static void Click(Component c) {
         c.GetComponent<BetterButton>().OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
     }
+
+    // The start scene's main menu, at its own root with the event system; woken by Wake.
+
+    protected GameObject ui;
+
+    protected void MenuScene() {
+        ui = new GameObject("UI");
+        ui.SetActive(false);
+        Add<EventSystem>(ui, "Events");
+    }
+
+    protected static T Prefab<T>(string path) where T : Component {
+        T p = Resources.Load<T>(path);
+        GameObject btn = p is UIInteractable ? p.gameObject : Add<UIInteractable>(p.gameObject, "Btn").gameObject;
+        Add<LangText>(btn, "Text");
+        return p;
+    }
+
+    protected static string Text(Component c) { return c.GetComponentInChildren<Text>(true).text; }
+
+    protected void Wake() { ui.SetActive(true); Frames(1); }
+
+    protected GuiMainMenu menu;
+    protected GuiMenu settings, log;
+    protected GameObject campaign, tutModal, credits, notCredits;
+    protected UIInteractable cont;
+    protected CanvasGroup under;
+    protected Transform ships, diffs;
+    protected LangText shipInfo, diffHeader, diffInfo;
+
+    protected void MainMenu() {
+        Add<CameraController>(ui, "Cams");
+        settings = Add<GuiMenu>(ui, "Settings");
+        log = Add<GuiMenu>(ui, "Log");
+        GameObject go = Child(ui, "MainMenu");
+        under = Add<CanvasGroup>(go, "Under");
+        var mainGroup = Add<CanvasGroup>(under.gameObject, "Main");
+        cont = Button(mainGroup.gameObject, "Continue");
+        campaign = Child(under.gameObject, "Campaign", false);
+        var select = campaign.AddComponent<PlayerSelectView>();
+        ships = Child(campaign, "Ships").transform;
+        diffs = Child(campaign, "Difficulties").transform;
+        shipInfo = Add<LangText>(campaign, "ShipInfo");
+        diffHeader = Add<LangText>(campaign, "DiffHeader");
+        diffInfo = Add<LangText>(campaign, "DiffInfo");
+        SetAll(select, "_shipBtnParent", ships, "_shipInfo", shipInfo, "_difficultyBtnParentRedux", diffs,
+            "_difficultyHeaderRedux", diffHeader, "_difficultyInfoRedux", diffInfo);
+        tutModal = Child(go, "TutModal", false);
+        credits = Child(go, "Credits", false);
+        notCredits = Child(go, "NotCredits");
+        var news = Child(go, "News");
+
+        menu = go.AddComponent<GuiMainMenu>();
+        SetAll(menu, "settingsMenu", settings, "logMenu", log, "cont", cont, "startCmp", Button(campaign, "Start"),
+            "campaign", campaign, "selectPlayerHelper", select, "playerSelectBtnPrefab", Prefab<UIInteractable>("UI/Ship"),
+            "playerLockedBtnPrefab", Prefab<UIInteractable>("UI/Locked"), "tutModal", tutModal, "tutContinue", Button(tutModal, "TutContinue"),
+            "underModalGroup", under, "mainGroup", mainGroup, "credits", credits, "creditsRedux", Child(go, "Redux"),
+            "notCredits", notCredits, "updateNewsPanel", news, "updateNewsMessage", Add<LangText>(news, "Message"),
+            "_warnSound", "event:/ui/warn", "_clickSound", "event:/ui/click");
+        Wake();
+    }
+
+    protected UIInteractable Ship(int i) { return ships.GetChild(i).GetComponent<UIInteractable>(); }
+
+    /// <summary>The 4 vertices of an opening, around its centre.</summary>
+    static readonly Vector3[] Ring = { new Vector3(2, 2, 0), new Vector3(2, -2, 0), new Vector3(-2, -2, 0), new Vector3(-2, 2, 0) };
+
+    protected static GameObject Child(GameObject parent, string name, Vector3 at) {
+        var go = Child(parent, name);
+        go.transform.localPosition = at;
+        return go;
+    }
+
+    /// <summary>The room's main mesh and its map mesh, a renderer's.</summary>
+    protected static void Meshes(Room room, List<Vector3> verts, int[] tris) {
+        room.mainMesh = Child(room.gameObject, "mainMesh");
+        room.mainMesh.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = verts.ToArray(), triangles = tris };
+        room.mapMesh = Child(room.gameObject, "mapMesh");
+        room.mapMesh.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = verts.ToArray(), triangles = tris };
+        room.mapMesh.AddComponent<MeshRenderer>();
+    }
+
+    protected static void TriggerBox(GameObject go, float size) {
+        var box = go.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = Vector3.one * size;
+    }
+
+    /// <summary>
+    /// A room prefab as its art holds it: a box of 10 with a trigger volume, meshes, a visnode, a
+    /// lamp, a mob spawner, an event mob, crate and door, and an opening on each face in faces.
+    /// </summary>
+    protected static GameObject RoomPrefab(string name, params Vector3[] faces) {
+        var prefab = Resources.Load<GameObject>("Rooms/" + name);
+        var room = prefab.AddComponent<Room>();
+        TriggerBox(prefab, 10f);
+        var verts = new List<Vector3>();
+        foreach (float x in new[] { -5f, 5f }) foreach (float y in new[] { -5f, 5f }) foreach (float z in new[] { -5f, 5f }) verts.Add(new Vector3(x, y, z));
+        foreach (Vector3 f in faces) {
+            var exit = new RoomExit { exit = Child(prefab, "exit", f * 5f) };
+            exit.exit.transform.localRotation = Quaternion.LookRotation(f);
+            foreach (var c in Ring) {
+                exit.vertices.Add(verts.Count);
+                verts.Add(f * 5f + exit.exit.transform.localRotation * c);
+            }
+            if (f == faces[0]) room.zAlignedExit = exit; else room.otherExits.Add(exit);
+        }
+        Meshes(room, verts, new int[0]);
+        var vis = Child(prefab, "visnode");
+        TriggerBox(vis, 10.5f);
+        vis.AddComponent<Visnode>();
+        Child(prefab, "lamp").AddComponent<EnableOnRoomEnter>().gameObject.AddComponent<Light>().range = 7f;
+        foreach (var (spawner, at) in new[] { ("mob", -3f), ("eventMob", 3f) }) {
+            var mob = Child(prefab, spawner, new Vector3(0f, at, 0f)).AddComponent<MobSpawner>();
+            mob.chassisType = ChassisType.SHIP;
+            mob.prefabName = "ArmorMob";
+            mob.auto = spawner == "mob";
+        }
+        var crate = Child(prefab, "crate", new Vector3(3f, 0f, 0f));
+        crate.AddComponent<LootBoxLocked>();
+        var shell = Child(crate, "shell");
+        shell.AddComponent<MeshRenderer>();
+        shell.AddComponent<EnemyShieldShell>();
+        Child(Child(prefab, "door"), "panel").AddComponent<Door>();
+        return prefab;
+    }
+
+    /// <summary>A flange: two openings roomGap apart, the z-aligned one ahead, joined by a tube.</summary>
+    protected static GameObject FlangePrefab(float gap) {
+        var prefab = Resources.Load<GameObject>("Flanges/Flange");
+        var f = prefab.AddComponent<Room>();
+        f.isRoom = false;
+        var verts = new List<Vector3>();
+        foreach (float z in new[] { gap, 0f }) foreach (var c in Ring) verts.Add(c + Vector3.forward * z);
+        var tris = Enumerable.Range(0, 4).SelectMany(i => new[] { i, (i + 1) % 4, 4 + (i + 1) % 4, i, 4 + (i + 1) % 4, 4 + i }).ToArray();
+        f.zAlignedExit = new RoomExit { exit = Child(prefab, "exitZ", Vector3.forward * gap), vertices = new List<int> { 0, 1, 2, 3 } };
+        f.otherExits.Add(new RoomExit { exit = Child(prefab, "exitO"), vertices = new List<int> { 4, 5, 6, 7 } });
+        f.otherExits[0].exit.transform.localRotation = Quaternion.LookRotation(Vector3.back);
+        Meshes(f, verts, tris);
+        return prefab;
+    }
+
+    /// <summary>
+    /// From the start into Mission1: the main menu's second ship (Brute, no tutorial) loads it; its
+    /// scene's level, at its own root, holds the generator with a biome of two rooms and a corridor
+    /// room, and the player's start at the origin; the prefabs that generation and spawning load.
+    /// Generation starts on the next frame.
+    /// </summary>
+    protected SUBGEN2 Mission(GameObject main, int seed, int clusters = 1) {
+        MenuScene();
+        MainMenu();
+        menu.UI_Campaign();
+        Click(Ship(1));
+        Frames(1);
+        var node = Resources.Load<GameObject>("SUBGEN2Prefabs/Pathnode");
+        node.AddComponent<Pathnode>();
+        var col = Child(node, "col");
+        col.layer = LayerMask.NameToLayer("Pathnode");
+        col.AddComponent<SphereCollider>();
+        var ship = Resources.Load<GameObject>("Prefabs/Players/Brute");
+        ship.AddComponent<Player_View>();
+        ship.AddComponent<Rigidbody>().useGravity = false;
+        ship.AddComponent<SphereCollider>();
+        Resources.Load<GameObject>("Prefabs/Ships/ArmorMob").AddComponent<AIChassis_View>();
+
+        var level = new GameObject("Level");
+        Child(level, "start").AddComponent<PlayerSpawner>().playerID = PlayerID.ONE;
+        var gen = level.AddComponent<SUBGEN2>();
+        gen.seed = seed;
+        var b = gen.biome;
+        b.rooms = new[] { RoomPrefab("RoomA", Vector3.forward, Vector3.right, Vector3.left), RoomPrefab("RoomB", Vector3.forward, Vector3.back, Vector3.right) };
+        var corridor = RoomPrefab("Corridor", Vector3.forward, Vector3.back);
+        corridor.GetComponent<Room>().isClusterCorridor = true;
+        b.clusterCorridors = new[] { corridor };
+        b.flanges = new[] { FlangePrefab(b.roomGap = 2f) };
+        b.numClusters = clusters;
+        b.clusterDistance = 30f;
+        b.targetClusterSize = 7;
+        return gen;
+    }
+
+    protected static void Generate(GameObject main) {
+        var state = Binder(main).GetInstance<ISetting<GameState>>();
+        for (int i = 0; i < 5000 && state.val != GameState.SPAWNING; i++) Frames(1);
+        Frames(5);
+    }
+
 }
