@@ -213,8 +213,7 @@ public class PerfMgr : IPerfMgr {
     }
 
     /// <summary>
-    /// Fullscreen is applied before resolution so SetRes uses the stored mode. Light mode, bloom
-    /// and vertex-lit are not reapplied here.
+    /// Fullscreen is applied before resolution so SetRes uses the stored mode.
     /// </summary>
     public void ApplyAll() {
         volumetricLights = data.volumetrics;
@@ -226,6 +225,9 @@ public class PerfMgr : IPerfMgr {
         lights = data.lights;
         drawDistance = data.drawDistance;
         fov = data.fov;
+        lightMode = data.lightMode;
+        bloom = data.bloom;
+        vertexLit = data.vertexLit;
     }
 
     /// <summary>

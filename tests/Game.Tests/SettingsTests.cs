@@ -59,6 +59,7 @@ public class SettingsTests : SceneTest {
         perf.lightMode = LightMode.LOW;
         perf.drawDistance = 150f;
         perf.bloom = false;
+        perf.vertexLit = true;
         perf.fov = 95f;
         perf.guiAntialiasing = MSAAMode.X2;
         perf.fullscreen = false;
@@ -86,7 +87,9 @@ public class SettingsTests : SceneTest {
         Assert.Equal(0, QualitySettings.vSyncCount);
         Assert.Equal(new[] { 1280, 720 }, new[] { Screen.width, Screen.height });
         Assert.False(Screen.fullScreen);
-        Assert.Equal(LightMode.LOW, ((PerfMgr)binder.GetInstance<IPerfMgr>()).lightMode);
+        Assert.Equal(LightMode.LOW, binder.GetInstance<ISetting<LightMode>>(SPerf.eLIGHTMODE).val);
+        Assert.False(binder.GetInstance<ISetting<bool>>(SPerf.bBLOOM).val);
+        Assert.True(binder.GetInstance<ISetting<bool>>(SPerf.bVERTEX_LIT).val);
     }
 
     [Fact]
