@@ -92,7 +92,6 @@ public class PerfMgr : IPerfMgr {
             // When unsupported, MSAA is forced to X1 but not saved, so the stored choice returns
             // once AA is supported.
             if(!aaSupported) {
-                data.guiAntialiasing = MSAAMode.X1;
                 // The enum value is cast directly, so its numbers must be Unity sample counts.
                 QualitySettings.antiAliasing = (int)MSAAMode.X1;
                 _msaa.val = MSAAMode.X1;

@@ -108,6 +108,11 @@ public class SettingsTests : SceneTest {
         Assert.Equal(MSAAMode.X1, binder.GetInstance<ISetting<MSAAMode>>().val);
         Assert.Equal(MSAAMode.X1, perf.guiAntialiasing);
         Assert.Equal(saved, File.ReadAllText(DataFile("settings", "system")));
+        // A launch without anti-aliasing keeps the stored choice for the next.
+        EngineLoop.Reset();
+        QualitySettings.names = new[] { "noaa" };
+        StartGame();
+        Assert.Equal(MSAAMode.X2, Restart().GetInstance<ISetting<MSAAMode>>().val);
     }
 
     [Fact]
