@@ -48,11 +48,7 @@ public class PlayerInput : InputReader
             {
                 if (_timeToSwitch > 0)
                 {
-                    // Subtracts dT divided by the delay from a counter that starts at the delay,
-                    // so the wait lasts about delay squared seconds. With a delay of 1.5 the
-                    // counter is 1.5 and loses dT/1.5 per frame, so the switch applies after about
-                    // 2.25 s.
-                    _timeToSwitch -= (dT /_delay);
+                    _timeToSwitch -= dT;
                 }
                 else
                 {

@@ -218,12 +218,12 @@ public class InputTests : SceneTest {
         Hold(INAMES.BOOST, 1);
         Assert.Equal(2, boost.Count);
 
-        // The weapons stage waits about 1.5 squared seconds.
+        // The weapons stage waits 1.5 s.
         tut.onActivateStage.Dispatch(TutorialStage.WEAPONS, true);
         Press(INAMES.FIRE_1, true);
-        Frames(100);
+        Frames(72);
         Assert.Empty(fire);
-        Frames(20);
+        Frames(6);
         Assert.NotEmpty(fire);
 
         tut.onActivateStage.Dispatch(TutorialStage.BOOST, false);
