@@ -109,9 +109,10 @@ public class MainContext : Context {
         BindSetting<float>(SInput.fTARGET_ANGLE, 0f);
         BindSetting<bool>(SInput.bPAUSE_ALL, false);
         BindSetting<bool>(SInput.bTRACKIR_ENABLED, false);
-        foreach (SInput key in new[] { SInput.bMOUSE_INVERT_Y, SInput.bCTRL_INVERT_Y, SInput.bSMOOTH_MOUSE, SInput.bPAUSE_PLAYER, SInput.bPAUSE_SHIP }) {
+        foreach (SInput key in new[] { SInput.bMOUSE_INVERT_Y, SInput.bCTRL_INVERT_Y, SInput.bPAUSE_PLAYER, SInput.bPAUSE_SHIP }) {
             BindPlayerSetting(key, false);
         }
+        BindPlayerSetting(SInput.bSMOOTH_MOUSE, true);
         BindPlayerSetting(SInput.bMAP_ZOOM, false);
         BindPlayerSetting(SInput.bAUTOLEVEL, false);
         BindPlayerSetting(SInput.bSNAP_ROLL, false);

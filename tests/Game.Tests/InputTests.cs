@@ -128,7 +128,7 @@ public class InputTests : SceneTest {
         Axis(INAMES.PITCH, 0.5f);
         Axis(INAMES.PITCH_M, 2f);
         Axis(INAMES.YAW_M, 2f);
-        Frames(1);
+        Frames(10);
         Assert.Equal(-0.75f, rotate.Last().pitch, 3);
         Assert.Equal(0.25f, rotate.Last().yaw, 3);
         Setting<Dictionary<PlayerID, bool>>(main, SInput.bCTRL_INVERT_Y)[PlayerID.ONE] = true;
@@ -141,7 +141,6 @@ public class InputTests : SceneTest {
         Axis(INAMES.PITCH, 0f);
         Axis(INAMES.PITCH_M, 0f);
         Axis(INAMES.YAW_M, 0f);
-        Setting<Dictionary<PlayerID, bool>>(main, SInput.bSMOOTH_MOUSE)[PlayerID.ONE] = true;
         Setting<Dictionary<PlayerID, float>>(main, SInput.fMOUSE_SENSITIVITY)[PlayerID.ONE] = 2f;
         Frames(10);
         Axis(INAMES.YAW_M, 2f);
