@@ -40,8 +40,7 @@ public class ExplosionStreamer : MonoBehaviour {
 
         // move in direction we're facing (bit cheaper than World Velocity)
         float speed = Mathf.Lerp(_initSpeed, 0f, _t / _lifetime);
-        // Speed is added per frame, not scaled by deltaTime, so distance depends on frame rate.
-        transform.position += speed * transform.forward;
+        transform.position += speed * Time.deltaTime * transform.forward;
 
         // scale particles
         _ps.startSize = Mathf.Lerp(_initStartSize, _initStartSize*_finalSizeFactor, Interpolate.EaseStateless(_ease, _t / _lifetime));
