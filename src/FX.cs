@@ -84,7 +84,7 @@ public class AutoAimFX : MonoBehaviour {
 		for(int i = 1; i < points.Length - 1; i++) {
 			lenTillNow += segs[i-1]/arcLength;
 			points[i] = Vector3.Lerp(Vector3.Lerp(transform.position, bezierTarg, lenTillNow), Vector3.Lerp(bezierTarg, target, lenTillNow), lenTillNow) +
-			new Vector3(UnityEngine.Random.Range(-1, 1), UnityEngine.Random.Range(-1, 1), UnityEngine.Random.Range(-1, 1)).normalized*UnityEngine.Random.Range(minDeviation, maxDeviation);
+			new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f)).normalized*UnityEngine.Random.Range(minDeviation, maxDeviation);
 		}
 		points[points.Length-1] = target;
 

@@ -297,4 +297,23 @@ public class CombatTests : SceneTest {
         Get<EventInstance>(emitter, "_instance").getPlaybackState(ref state);
         Assert.Equal(PLAYBACK_STATE.PLAYING, state);
     }
+
+    [Fact]
+    public void StreamerFliesAsFarAtAnyFrameRate_ArcsJitterBothWays() {
+        foreach (float scale in new[] { 1f, 0.5f }) {
+            Time.timeScale = scale;
+            var streamer = new GameObject("Streamer", typeof(ParticleSystem)).AddComponent<ExplosionStreamer>();
+            SetAll(streamer, "_minSpeed", 10f, "_maxSpeed", 10f, "_maxRotRate", 0f);
+            Frames((int)(110 / scale));
+            // Slowing from 10 to rest over 2 s.
+            Assert.Equal(10f, streamer.transform.position.magnitude, 0);
+        }
+        var xs = new List<float>();
+        for (int i = 0; i < 10; i++) {
+            var arc = new GameObject("Arc", typeof(LineRenderer)).AddComponent<AutoAimFX>();
+            arc.Fire(Vector3.forward * 20f, main.transform);
+            xs.AddRange(Get<Vector3[]>(arc.GetComponent<LineRenderer>(), "_positions").Select(p => p.x));
+        }
+        Assert.True(xs.Min() < -0.5f && xs.Max() > 0.5f);
+    }
 }
