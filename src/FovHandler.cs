@@ -57,6 +57,11 @@ public class FovHandler : View {
 		_ease = Interpolate.Ease(easeType);
 	}
 
+	protected override void Start() {
+		base.Start();
+		UpdateFOV();
+	}
+
 	private void OnChangeFOV(float f) {
 		UpdateFOV();
 	}

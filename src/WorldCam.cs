@@ -45,6 +45,7 @@ public class WorldCam : WorldCamBase
     {
       _drawDistance = value;
       value.onChange.AddListener(OnChangeDrawDistance);
+      OnChangeDrawDistance(value.val);
     }
   }
 

@@ -93,10 +93,13 @@ public class CameraTests : SceneTest {
         var tone = go.AddComponent<Tonemapping>();
         var smaa = go.AddComponent<Smaa.SMAA>();
         go.AddComponent<WorldCam>();
-        rig.SetActive(true);
+        // A camera made after the settings takes them.
         var setting = b.GetInstance<ISettingWriter<float>>(SPerf.fFOV);
         setting.val = 90f;
-        Assert.Equal(90f, cam.fieldOfView);
+        b.GetInstance<ISettingWriter<float>>(SPerf.fDRAW_DISTANCE).val = 150f;
+        rig.SetActive(true);
+        Frames(1);
+        Assert.Equal((90f, 150f), (cam.fieldOfView, cam.farClipPlane));
         fov.ChangeFOV(1.5f, 1f, EaseType.EaseOutCubic);
         Frames(25);
         // Eased out: past the linear 112.5.
