@@ -93,6 +93,12 @@ public class WorldCam : WorldCamBase
     _culling.SetBoundingSphereCount(_cullers.Length);
     _culling.targetCamera = cams[0];
     _culling.SetDistanceReferencePoint(cams[0].transform);
+
+    // The level's fog takes the colour AppView gives its rooms' biome.
+    Color fog;
+    if (biomeColors.val != null && biomeColors.val.TryGetValue(rooms[0].biome, out fog)) {
+      SetFog(fog);
+    }
   }
 
   private void OnCullChange(CullingGroupEvent evt) {
@@ -168,6 +174,9 @@ public class WorldCam : WorldCamBase
     get;
     set;
   }
+
+  [Inject]
+  public ISetting<Dictionary<Biome, Color>> biomeColors { get; set; }
 
   private DirectionalBlur blur
   {

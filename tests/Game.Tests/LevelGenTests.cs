@@ -249,6 +249,28 @@ public class LevelGenTests : SceneTest {
     }
 
     [Fact]
+    public void TheLevelCameraTakesItsBiomesFogColour() {
+        var main = StartGame(app => {
+            var colours = Get<System.Collections.IList>(app, "biomeColors");
+            var t = typeof(AppView).GetNestedType("BiomeColor", System.Reflection.BindingFlags.NonPublic);
+            foreach (var (b, c) in new[] { (Biome.STATION, Color.red), (Biome.CAVERN, Color.green) })
+                colours.Add(Set(Set(System.Activator.CreateInstance(t), "biome", b), "color", c));
+        });
+        var gen = Level(main, 7, 1);
+        foreach (var r in gen.biome.rooms) r.GetComponent<Room>().biome = Biome.CAVERN;
+        Generate(main);
+        var cam = Child(main, "Cam");
+        cam.SetActive(false);
+        cam.AddComponent<Camera>();
+        var fog = cam.AddComponent<DepthFog>();
+        cam.AddComponent<WorldCam>();
+        cam.SetActive(true);
+        Frames(1);
+        Assert.Equal(Color.green, fog.color);
+        Assert.Equal(Color.green, RenderSettings.fogColor);
+    }
+
+    [Fact]
     public void PathnodesLinkThroughTheExitsSoAPathJoinsTheRooms() {
         var main = StartGame(app => { });
         var gen = Level(main, 11, 1);
