@@ -92,7 +92,6 @@ public class PerfMgr : IPerfMgr {
             // When unsupported, MSAA is forced to X1 but not saved, so the stored choice returns
             // once AA is supported.
             if(!aaSupported) {
-                data.guiAntialiasing = MSAAMode.X1;
                 // The enum value is cast directly, so its numbers must be Unity sample counts.
                 QualitySettings.antiAliasing = (int)MSAAMode.X1;
                 _msaa.val = MSAAMode.X1;
@@ -213,8 +212,7 @@ public class PerfMgr : IPerfMgr {
     }
 
     /// <summary>
-    /// Fullscreen is applied before resolution so SetRes uses the stored mode. Light mode, bloom
-    /// and vertex-lit are not reapplied here.
+    /// Fullscreen is applied before resolution so SetRes uses the stored mode.
     /// </summary>
     public void ApplyAll() {
         volumetricLights = data.volumetrics;
@@ -226,6 +224,9 @@ public class PerfMgr : IPerfMgr {
         lights = data.lights;
         drawDistance = data.drawDistance;
         fov = data.fov;
+        lightMode = data.lightMode;
+        bloom = data.bloom;
+        vertexLit = data.vertexLit;
     }
 
     /// <summary>
