@@ -144,7 +144,7 @@ public class LevelGenTests : SceneTest {
             foreach (var (b, c) in new[] { (Biome.STATION, Color.red), (Biome.CAVERN, Color.green) })
                 colours.Add(Set(Set(System.Activator.CreateInstance(t), "biome", b), "color", c));
         });
-        var gen = Level(main, 7, 1);
+        var gen = Mission(main, 7, 1);
         foreach (var r in gen.biome.rooms) r.GetComponent<Room>().biome = Biome.CAVERN;
         Generate(main);
         var cam = Child(main, "Cam");
