@@ -9,7 +9,7 @@ public abstract class ModuleWeapon_Mediator : Module_Mediator, IModuleWeapon_Med
 
     public AmmoData GetAmmoData(float charge) {
         AmmoData data = new AmmoData();
-        data.ammoSpec[ammoType] = weaponView.ammoCost * charge;
+        data.ammoSpec[ammoType] = Factored(ModuleFactor.AMMO_COST, weaponView.ammoCost) * charge;
         return data;
     }
 }

@@ -26,6 +26,18 @@ public abstract class Module_Mediator : Mediator, IModule_Mediator {
     }
 
     /// <summary>
+    /// A stat of the module as its factors of that kind and its chassis' scale it: 10 with a factor
+    /// of 0.3 and a chassis factor of 0.5 gives 19.5.
+    /// </summary>
+    public float Factored(ModuleFactor type, float val) {
+        foreach (FactorInfo fi in factorInfos)
+            if (fi.factorType == type)
+                val *= 1f + fi.factor;
+        float f;
+        return chassisModel != null && chassisModel.factors.TryGetValue(type, out f) ? val * (1f + f) : val;
+    }
+
+    /// <summary>
     /// The modifier entry of the factor furthest from 0; an empty key without factors.
     /// </summary>
     public LangKeyData moduleNameModifier {

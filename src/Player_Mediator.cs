@@ -7,9 +7,10 @@ using strange.extensions.signal.impl;
 using UnityEngine;
 
 /// <summary>
-/// The player's mediator is also its chassis: perks set its module factors and regen, and the world
-/// factors, which are the game's settings of that name. It picks up pickups, up to its view's
-/// limits of health and of each ammo type, and holds the inventory of its modules.
+/// The player's mediator is also its chassis: perks set its module factors (kept in its model, which
+/// its modules read) and regen, and the world factors, which are the game's settings of that name.
+/// It picks up pickups, up to its view's limits of health and of each ammo type, and holds the
+/// inventory of its modules.
 /// </summary>
 public class Player_Mediator : Mediator, IPlayer_Mediator, IChassis_Mediator, IPickerUp, IInventory {
     [Inject]
@@ -19,7 +20,6 @@ public class Player_Mediator : Mediator, IPlayer_Mediator, IChassis_Mediator, IP
     [Inject]
     public IPlayer_Model model { get; set; }
 
-    private Dictionary<ModuleFactor, float> _factors = new Dictionary<ModuleFactor, float>();
     private Regen _healthRegen = new Regen { rateFactor = 1f };
     private Dictionary<AmmoType, Regen> _ammoRegen = new Dictionary<AmmoType, Regen>();
     private Room _room;
@@ -95,6 +95,7 @@ public class Player_Mediator : Mediator, IPlayer_Mediator, IChassis_Mediator, IP
     public void AddModule(IModule_Mediator module) {
         _modules.Add(module);
         module.inventory = this;
+        module.chassisModel = model;
         module.transform.SetParent(transform, false);
         module.transform.gameObject.SetActive(module.currentSlot > -1);
     }
@@ -109,7 +110,7 @@ public class Player_Mediator : Mediator, IPlayer_Mediator, IChassis_Mediator, IP
     /// Factors last: perks, the only callers, pass a duration of -1.
     /// </summary>
     public void SetFactor(ModuleFactor type, float val, float duration) {
-        _factors[type] = val;
+        model.factors[type] = val;
     }
 
     public void SetFactor(WorldFactor type, float val, bool add, float duration) {

@@ -255,7 +255,7 @@ public class PickupTests : SceneTest {
         Assert.Throws<UnassignedReferenceException>(() => viewer.module = m);
         viewer.chassisModel = player.model;
         viewer.module = m;
-        Assert.Equal("<rarity_plus_3>0.modifier Blaster</rarity_plus_3>", Shown(go, "_name"));
+        Assert.Equal("<rarity_plus_3>Heavy Blaster</rarity_plus_3>", Shown(go, "_name"));
         Assert.Equal("Quick bolts of light fire.", Shown(go, "_flavour"));
         Assert.Equal("PRIMARY", Shown(go, "_icon"));
         var shown = go.GetComponentsInChildren<HUDElement>().Single();
