@@ -16,6 +16,8 @@ public interface IInputReader {
     InputSignal onQEquip { get; }
     InputSignal onMap { get; }
     InputSignal onMenu { get; }
+    InputSignal onInventory { get; }
+    InputSignal onDrop { get; }
     InputSignal onUINextPage { get; }
     InputSignal onUIPrevPage { get; }
     InputSignal onUIConfirm { get; }

@@ -3,7 +3,7 @@ using strange.extensions.command.impl;
 
 /// <summary>
 /// A player starts in the campaign's level once it is made and populated: its input, paused while
-/// the level was made, runs again.
+/// the level was made, runs again, and the camera rigs its ship holds get the player.
 /// </summary>
 public class OnPlayerStartCmpCmd : Command {
     [Inject]
@@ -13,5 +13,8 @@ public class OnPlayerStartCmpCmd : Command {
 
     public override void Execute() {
         pauseInput.val[player.playerID] = false;
+        foreach (CameraController rig in ((IChassis_Mediator)player).transform.GetComponentsInChildren<CameraController>(true)) {
+            rig.SetupPlayer(player);
+        }
     }
 }

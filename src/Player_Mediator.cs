@@ -10,7 +10,8 @@ using UnityEngine;
 /// The player's mediator is also its chassis: perks set its module factors (kept in its model, which
 /// its modules read) and regen, and the world factors, which are the game's settings of that name.
 /// It picks up pickups, up to its view's limits of health and of each ammo type, and holds the
-/// inventory of its modules.
+/// inventory of its modules. Once it starts in the level, its Use press takes the item crate in
+/// reach, else uses a useable it touches; a held Use takes the crate and equips it.
 /// </summary>
 public class Player_Mediator : Mediator, IPlayer_Mediator, IChassis_Mediator, IPickerUp, IInventory {
     [Inject]
@@ -35,8 +36,35 @@ public class Player_Mediator : Mediator, IPlayer_Mediator, IChassis_Mediator, IP
     [Inject]
     public OnPlayerStartSignal onPlayerStart { get; set; }
 
+    private IInputReader _input;
+
     public void PostGenerate() {
+        _input = injectionBinder.GetInstance<IInputReader>(playerID);
+        _input.onUse.AddListener(OnUse);
+        _input.onQEquip.AddListener(OnQEquip);
         onPlayerStart.Dispatch(this);
+    }
+
+    public override void OnRemove() {
+        if (_input != null) {
+            _input.onUse.RemoveListener(OnUse);
+            _input.onQEquip.RemoveListener(OnQEquip);
+        }
+    }
+
+    private void OnUse(InputEvent e) {
+        if (_itemsInReach.Count > 0) {
+            _itemsInReach[0].PickUp(this);
+            return;
+        }
+        UseableBase useable = Object.FindObjectsOfType<UseableBase>().FirstOrDefault(u => u.Touches(this));
+        if (useable != null)
+            useable.Use(this);
+    }
+
+    private void OnQEquip(InputEvent e) {
+        if (_itemsInReach.Count > 0)
+            _itemsInReach[0].PickUpAndEquip(this);
     }
 
     public override void OnRegister() {

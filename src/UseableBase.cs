@@ -21,6 +21,11 @@ public abstract class UseableBase : MonoBehaviour {
 
     protected abstract void OnUse(IPlayer_Mediator user);
 
+    /// <summary>Whether the player touches it, and so may use it.</summary>
+    public bool Touches(IPlayer_Mediator player) {
+        return _touching.Contains(player);
+    }
+
     public virtual void PostUse() {
     }
 

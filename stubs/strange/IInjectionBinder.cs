@@ -7,6 +7,12 @@ namespace strange.extensions.injector.api {
         T GetInstance<T>();
         T GetInstance<T>(object name);
         object GetInstance(Type type, object name);
+        IInjector injector { get; }
+    }
+
+    /// <summary>Injects an object made outside the binder, such as a view that has not woken.</summary>
+    public interface IInjector {
+        object Inject(object target);
     }
 
     /// <summary>What a Bind call returns; the calls chain in any order.</summary>

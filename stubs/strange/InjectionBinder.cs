@@ -31,7 +31,7 @@ namespace strange.extensions.injector.impl {
     /// never match). The latest binding for a type and name wins. Singletons and bound values are
     /// injected once, when first handed out; instances of a bound type are made and injected per request.
     /// </summary>
-    public class InjectionBinder : IInjectionBinder {
+    public class InjectionBinder : IInjectionBinder, IInjector {
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         const BindingFlags Raw = BindingFlags.DoNotWrapExceptions;
         sealed class Plan {
@@ -45,6 +45,10 @@ namespace strange.extensions.injector.impl {
         internal Dictionary<(Type, object), InjectionBinding> _index;
 
         public InjectionBinder() { Bind<IInjectionBinder>().ToValue(this); }
+
+        public IInjector injector { get { return this; } }
+        /// <summary>As a view's own waking would: an object already injected is left as it is.</summary>
+        public object Inject(object target) { InjectOnce(target); return target; }
 
         public IInjectionBinding Bind<T>() { return Bind(typeof(T)); }
         internal IInjectionBinding Bind(Type type) {
