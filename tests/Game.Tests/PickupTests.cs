@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using Xunit;
 
 public class PickupTests : SceneTest {
@@ -18,7 +16,7 @@ public class PickupTests : SceneTest {
             app.ammoDecay = 1f; app.naniteDecay = 0.5f;
             app.pickupBulletsSettings = app.pickupNanitesSettings = app.pickupHPShardSettings = look;
         });
-        Blank("Pickups/Blank/BlankAmmoPickup"); Blank("Pickups/Blank/BlankPickup_PRIMARY");
+        Blank("Pickups/Blank/BlankAmmoPickup");
         foreach (var n in new[] { "Blaster", "TwinBlaster" }) Module<WeaponPrimary_View>(n);
         foreach (var n in new[] { "LightHull", "HeavyHull" }) Module<ModuleHull_View>(n);
         Module<ModuleItem_View>("RepairKit");
@@ -55,12 +53,12 @@ public class PickupTests : SceneTest {
         Child(Child(trigger, "Container").AddComponent<PickupContainer>().gameObject, "Shell").AddComponent<MeshRenderer>();
     }
 
-    /// <summary>A module prefab: its mesh, a collider and factors of +34%.</summary>
+    /// <summary>A module prefab: its mesh with a collider, and its factors.</summary>
     static void Module<T>(string name) where T : Module_View {
         var go = Asset("Prefabs/Modules/" + name);
         var mesh = Child(go, "Mesh");
         mesh.AddComponent<ModuleMesh>(); mesh.AddComponent<MeshRenderer>(); mesh.AddComponent<BoxCollider>();
-        Child(go, "Factors").AddComponent<ModuleFactors>().factorInfos.Add(new FactorInfo { factor = 0.34f, val = 12.4f });
+        Child(go, "Factors").AddComponent<ModuleFactors>();
         go.AddComponent<T>();
     }
 
@@ -142,29 +140,6 @@ public class PickupTests : SceneTest {
     }
 
     [Fact]
-    public void ItemPickupWaitsInReachThenAddsItsModuleWithItsFactors_OrEquipsIt() {
-        ItemPickup Drop(Vector3 at) {
-            var item = Bound<IModuleManager>(P).Spawn("Blaster");
-            item.transform.position = at;
-            return ItemPickup.Drop(item).GetComponentInChildren<ItemPickup>();
-        }
-        var near = Drop(Vector3.zero);
-        Get<GameObject>(near, "_factors").GetComponent<ModuleFactors>().factorInfos[0].factor = -0.26f;
-        Frames(5);
-        Assert.True(near);
-        Assert.Contains(near, Get<List<ItemPickup>>(player, "_itemsInReach"));
-        near.PickUp(player);
-        Frames(1);
-        Assert.True(!near);
-        Assert.Empty(Get<List<ItemPickup>>(player, "_itemsInReach"));
-        var carried = Assert.Single(Modules(P));
-        Assert.Equal(("Blaster", -1, false), (carried.moduleName.obj, carried.currentSlot, carried.transform.gameObject.activeSelf));
-        Assert.Equal(-0.26f, carried.factorInfos[0].factor);
-        Drop(new Vector3(0, 0, 40)).PickUpAndEquip(player);
-        Assert.Equal(new[] { -1, 0 }, Modules(P).Select(m => m.currentSlot));
-    }
-
-    [Fact]
     public void EquipTakesTheLowestFreeSlotOrSwaps_HullHasOneSlot_DequipStows() {
         var a = Add("Blaster", P, true);
         var b = Add("Blaster", P, true);
@@ -198,94 +173,5 @@ public class PickupTests : SceneTest {
         Frames(1);
         Assert.Empty(Modules(ModuleType.ITEM));
         Assert.True(!(Object)kit);
-    }
-
-    static T UI<T>(GameObject parent, string name) where T : Component {
-        var go = Child(parent, name);
-        go.AddComponent<Text>();
-        return go.AddComponent<T>();
-    }
-
-    [Fact]
-    public void InventoryListHighlightsAndScrollsToTheModulesTiles_SubtileOffersEquipOrDequip() {
-        new GameObject("Events").AddComponent<EventSystem>();
-        var mods = new[] { Add("Blaster", P), Add("Blaster", P, true), Add("TwinBlaster", P) };
-        var list = Child(main, "List").AddComponent<InventoryList>();
-        var bar = Child(main, "Bar").AddComponent<Scrollbar>();
-        Set(list.gameObject.AddComponent<ScrollBarMgr>(), "_scrollbar", bar);
-        var tiles = Modules(P).Select(m => {
-            var t = Child(main, "Tile").AddComponent<ModuleTile>();
-            t.module = m;
-            Set(t, "_highlight", Child(t.gameObject, "Glow")).highlighted = false;
-            return t;
-        }).ToArray();
-        list.AddItems(tiles);
-        list.Highlight(new List<IModule_Mediator> { mods[2], mods[1] });
-        Assert.Equal(new[] { false, true, true }, tiles.Select(t => t.highlighted));
-        Assert.Equal(0.5f, bar.value);
-        list.Highlight();
-        Assert.DoesNotContain(tiles, t => t.highlighted);
-
-        var sub = Child(main, "Sub"); sub.SetActive(false);
-        var subtile = sub.AddComponent<InventorySubtile>();
-        var buttons = new[] { "_equip", "_drop", "_dequip" }.Select(f => Get<UIInteractable>(Set(subtile, f, UI<UIInteractable>(sub, f)), f).gameObject).ToArray();
-        subtile.Activate(mods[1]);
-        Assert.Equal((false, true, true), (buttons[0].activeSelf, buttons[1].activeSelf, buttons[2].activeSelf));
-        Assert.Same(buttons[2], EventSystem.current.currentSelectedGameObject);
-        subtile.Activate(mods[0]);
-        Assert.False(buttons[0].activeSelf);
-        subtile.Deactivate();
-        subtile.Activate(mods[0]);
-        Assert.Equal((true, false), (buttons[0].activeSelf, buttons[2].activeSelf));
-    }
-
-    static string Shown(GameObject parent, string name) { return parent.GetComponentsInChildren<Text>().First(t => t.name == name).text; }
-
-    [Fact]
-    public void ItemViewerShowsNameFactorsAndIcon_HudShowsAWeaponsAmmo() {
-        var m = Add("Blaster", P);
-        var row = Asset("UI/Stat").AddComponent<HUDElement>();
-        Set(Set(Set(row, "_label", UI<LangText>(row.gameObject, "Label")), "_val", UI<Text>(row.gameObject, "Val")), "_note", UI<Text>(row.gameObject, "Note"));
-        var go = Child(main, "Viewer"); go.SetActive(false);
-        var viewer = go.AddComponent<ItemViewer>();
-        foreach (var f in new[] { "_name", "_flavour", "_icon" }) Set(viewer, f, UI<LangText>(go, f));
-        var mount = Child(go, "Mount");
-        Set(Set(Set(viewer, "_statPrefab", row), "_statsList", Child(go, "Stats")), "_primParent", mount.transform);
-        go.SetActive(true);
-        Assert.Throws<UnassignedReferenceException>(() => viewer.module = m);
-        viewer.chassisModel = player.model;
-        viewer.module = m;
-        Assert.Equal("<rarity_plus_3>Heavy Blaster</rarity_plus_3>", Shown(go, "_name"));
-        Assert.Equal("Quick bolts of light fire.", Shown(go, "_flavour"));
-        Assert.Equal("PRIMARY", Shown(go, "_icon"));
-        var shown = go.GetComponentsInChildren<HUDElement>().Single();
-        Assert.Equal(("<stat_plus_3>12</stat_plus_3>", true), (shown.tVal, shown.note.Contains("stat_plus_3")));
-        Assert.Equal("Mesh(Clone)", mount.transform.GetChild(0).name);
-
-        var hud = Child(main, "Hud"); hud.SetActive(false);
-        var display = hud.AddComponent<HUDWepDisplay>();
-        Set(Set(Set(display, "_name", UI<LangText>(hud, "Name")), "_ammo", UI<LangText>(hud, "Ammo")), "_meshMount", hud.transform);
-        hud.SetActive(true);
-        display.weapon = (IModuleWeapon_Mediator)m;
-        Assert.Equal("Blaster", Shown(hud, "Name"));
-        Assert.Equal("1 bullets a shot BULLET", Shown(hud, "Ammo"));
-        display.weapon = null;
-        Frames(1);
-        Assert.Equal("", Shown(hud, "Ammo"));
-        Assert.Null(hud.GetComponentInChildren<ModuleMesh>());
-    }
-
-    [Fact]
-    public void UseableThatDeactivatesOnUseTurnsOffAfterOneUse() {
-        var terminal = Child(main, "Terminal");
-        var panel = Child(terminal, "Panel");
-        var useable = panel.AddComponent<DeactivateOnUse>();
-        Sphere(panel, 1f, true);
-        Frames(2);
-        Assert.Contains(player, Get<List<IPlayer_Mediator>>(useable, "_touching"));
-        useable.Use(player);
-        Assert.False(terminal.activeSelf);
-        Assert.Empty(Get<List<IPlayer_Mediator>>(useable, "_touching"));
-        Assert.False(useable.canUse);
     }
 }

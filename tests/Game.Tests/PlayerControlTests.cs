@@ -1,0 +1,181 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using static Rewired.VirtualDevice;
+
+/// <summary>
+/// From the start into Mission1 with the Brute's camera rig and HUD as its prefab holds them. The
+/// player starts off the rooms, at two item crates: a Blaster (+30% damage, +50% ammo cost) and a
+/// Twin Blaster.
+/// </summary>
+public class PlayerControlTests : SceneTest {
+    static readonly Vector3 At = new Vector3(0f, 30f, 0f);
+    readonly GameObject main, level, map, hud;
+    readonly Player_Mediator player;
+    readonly GuiInventory inv;
+
+    public PlayerControlTests() {
+        main = StartGame();
+        var gen = Mission(main, 3);
+        level = gen.gameObject;
+        Rig(Resources.Load<GameObject>("Prefabs/Players/Brute"));
+        gen.GetComponentInChildren<PlayerSpawner>().transform.position = At;
+        Add<EventSystem>(gen.gameObject, "Events");
+        Crate(gen, "Blaster", new FactorInfo { factor = 0.3f, val = 13f }, new FactorInfo { factorType = ModuleFactor.AMMO_COST, factor = 0.5f, val = 1.5f });
+        Crate(gen, "TwinBlaster");
+        var blank = Resources.Load<GameObject>("Pickups/Blank/BlankPickup_PRIMARY");
+        blank.AddComponent<Rigidbody>().useGravity = false;
+        Add<PickupContainer>(Trigger(Child(blank, "Trigger")), "Container");
+        Generate(main);
+        player = main.GetComponentInChildren<Player_Mediator>();
+        map = player.GetComponentInChildren<MapCam>(true).gameObject;
+        hud = player.GetComponentInChildren<HUDWepDisplay>().gameObject;
+        inv = player.GetComponentInChildren<GuiInventory>();
+    }
+
+    static GameObject Trigger(GameObject go) { go.AddComponent<SphereCollider>().isTrigger = true; return go; }
+
+    static void Fade(GameObject go, int layer) {
+        var f = go.AddComponent<CameraWorldFade>();
+        Set(f, "_fadeType", Enum.ToObject(Get<object>(f, "_fadeType").GetType(), layer));
+    }
+
+    /// <summary>
+    /// The rig: the top fade and a fade-in, the flight HUD with its weapon display, the closed map
+    /// (its camera mount with the map fade, cursor and legend) and the inventory menu.
+    /// </summary>
+    static void Rig(GameObject ship) {
+        var rig = Child(ship, "Rig");
+        rig.AddComponent<CameraController>();
+        Fade(Child(rig, "Top"), 2);
+        Add<FadeInAuto>(rig, "FadeIn");
+        var hud = Child(rig, "Hud");
+        var wep = hud.AddComponent<HUDWepDisplay>();
+        SetAll(wep, "_name", Add<LangText>(hud, "Name"), "_ammo", Add<LangText>(hud, "Ammo"), "_meshMount", hud.transform);
+        var map = Child(rig, "Map", false);
+        Fade(Add<MapCamMount>(map, "Mount").gameObject, 1);
+        SetAll(map.AddComponent<MapCam>(), "_shipMatShared", new Material(Shader.Find("Ship")), "_cursor", Child(map, "Cursor").transform,
+            "_hudToDeactivate", hud, "_transitionCurve", new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f)));
+        var legend = Add<GuiMapLegend>(map, "Legend").gameObject;
+        SetAll(legend.GetComponent<GuiMapLegend>(), "_legend", Child(legend, "Keys"), "_zoomCtrls", Add<LangText>(legend, "Zoom"),
+            "_moveCtrls", Add<LangText>(legend, "Move"), "_blueKey", Add<Image>(legend, "B"), "_yellowKey", Add<Image>(legend, "Y"), "_redKey", Add<Image>(legend, "R"));
+
+        var inv = Add<GuiInventory>(rig, "Inventory").gameObject;
+        var list = Add<InventoryList>(inv, "List");
+        Set(list.gameObject.AddComponent<ScrollBarMgr>(), "_scrollbar", Add<Scrollbar>(inv, "Bar"));
+        var tile = Prefab<ModuleTile>("UI/Tile");
+        Set(tile, "_highlight", Child(tile.gameObject, "Glow", false));
+        var row = Resources.Load<HUDElement>("UI/Stat");
+        SetAll(row, "_label", Add<LangText>(row.gameObject, "Label"), "_val", Add<Text>(row.gameObject, "Val"), "_note", Add<Text>(row.gameObject, "Note"));
+        var viewer = Add<ItemViewer>(inv, "Viewer");
+        SetAll(viewer, "_name", Add<LangText>(viewer.gameObject, "Name"), "_statPrefab", row, "_statsList", Child(viewer.gameObject, "Stats"));
+        var sub = Child(inv, "Sub", false).AddComponent<InventorySubtile>();
+        SetAll(sub, "_equip", Button(sub.gameObject, "Equip"), "_drop", Button(sub.gameObject, "Drop"), "_dequip", Button(sub.gameObject, "Dequip"));
+        SetAll(inv.GetComponent<GuiInventory>(), "_list", list, "_tilePrefab", tile, "_viewer", viewer, "_subtile", sub, "_weaponDisplay", wep);
+    }
+
+    /// <summary>A module prefab (mesh and factors) and, where the player starts, a crate of it.</summary>
+    static void Crate(SUBGEN2 gen, string name, params FactorInfo[] factors) {
+        var go = Resources.Load<GameObject>("Prefabs/Modules/" + name);
+        var mesh = Child(go, "Mesh");
+        mesh.AddComponent<ModuleMesh>(); mesh.AddComponent<MeshRenderer>(); mesh.AddComponent<BoxCollider>();
+        Add<ModuleFactors>(go, "Factors").factorInfos.AddRange(factors);
+        var crate = Trigger(Child(Child(gen.gameObject, "Crate", At), "Trigger"));
+        Add<PickupContainer>(crate, "Container");
+        Set(crate.AddComponent<ItemPickup>(), "_view", go.AddComponent<WeaponPrimary_View>());
+    }
+
+    static void Tap(string button, int frames = 2) {
+        SetButton(0, button, true);
+        Frames(frames);
+        SetButton(0, button, false);
+        Frames(2);
+    }
+
+    static Transform Part(Component c, string name) { return c.GetComponentsInChildren<Transform>(true).First(t => t.name == name); }
+    List<IModule_Mediator> Primaries() { return player.modules[ModuleType.PRIMARY].ToList(); }
+    ModuleTile[] Tiles() { Frames(1); return inv.GetComponentsInChildren<ModuleTile>(); }
+    void Equip(ModuleTile tile) { Click(tile); Click(inv.GetComponentInChildren<InventorySubtile>().GetComponentInChildren<UIInteractable>()); }
+
+    [Fact]
+    public void MapPressOpensTheMapTheStickFliesItItemTogglesTheLegendASecondPressCloses() {
+        Binder(main).GetInstance<ISetting<Dictionary<PlayerID, bool>>>(SInput.bMAP_ZOOM).val[PlayerID.ONE] = true;
+        Tap(INAMES.MAP);
+        Assert.True(map.activeSelf && !hud.activeSelf);
+        var legend = map.GetComponentInChildren<GuiMapLegend>();
+        Assert.Equal(("Zoom [MoveZ]", "Move [Fire1] [Fire2]"), (Text(Part(legend, "Zoom")), Text(Part(legend, "Move"))));
+        Frames(30);
+        SetAxis(0, INAMES.MOVE_X, 1f);
+        Frames(10);
+        SetAxis(0, INAMES.MOVE_X, 0f);
+        Assert.True(map.transform.localPosition.magnitude > 1f);
+        var keys = Part(legend, "Keys").gameObject;
+        Tap(INAMES.ITEM);
+        Assert.False(keys.activeSelf);
+        Tap(INAMES.MAP);
+        Assert.True(!map.activeSelf && hud.activeSelf);
+        Assert.Equal(Vector3.zero, map.transform.localPosition);
+        Tap(INAMES.ITEM);
+        Assert.False(keys.activeSelf);
+    }
+
+    [Fact]
+    public void InventoryListsTheShipsModules_EquipShowsOnTheHud_DropLeavesACrate() {
+        Tap(INAMES.USE);
+        Tap(INAMES.USE);
+        Tap(INAMES.INVENTORY);
+        Assert.Equal(new[] { "Blaster", "Twin Blaster" }, Tiles().Select(t => Text(t)));
+        Equip(Tiles()[1]);
+        Assert.Equal(new[] { -1, 0 }, Primaries().Select(m => m.currentSlot));
+        Assert.Equal("Twin Blaster", Text(Part(hud.transform, "Name")));
+        Assert.Equal(new[] { false, true }, Tiles().Select(t => t.highlighted));
+        // The first tile is shown again, and Drop drops it.
+        Tap(INAMES.INV_DROP);
+        Assert.Equal("TwinBlaster(Clone)", Assert.Single(Primaries()).transform.name);
+        var crate = Assert.Single(UnityEngine.Object.FindObjectsOfType<ItemPickup>());
+        Assert.Equal("Blaster(Clone)", crate.view.name);
+        Assert.Single(Tiles());
+        Tap(INAMES.INVENTORY);
+        Assert.False(inv.isOpen);
+    }
+
+    [Fact]
+    public void ViewerNamesTheStatsAndTheFactorsScaleTheModule() {
+        Tap(INAMES.USE);
+        Tap(INAMES.INVENTORY);
+        var viewer = inv.GetComponentInChildren<ItemViewer>();
+        Assert.Equal("<rarity_plus_4>Hungry Blaster</rarity_plus_4>", Text(Part(viewer, "Name")));
+        Assert.Equal(new[] { "<stat_plus_3>Damage</stat_plus_3>", "<stat_plus_5>Ammo cost</stat_plus_5>" },
+            viewer.GetComponentsInChildren<HUDElement>().Select(r => Text(r)));
+        Equip(Tiles()[0]);
+        Assert.Equal("1.5 bullets a shot BULLET", Text(Part(hud.transform, "Ammo")));
+    }
+
+    [Fact]
+    public void UseTakesTheCrateInReachThenSwitchesOffTheTerminal_HeldUseEquipsTheCrate() {
+        var terminal = Child(level, "Terminal", At + Vector3.forward);
+        Trigger(Child(terminal, "Panel")).AddComponent<DeactivateOnUse>();
+        Tap(INAMES.USE);
+        var blaster = Assert.Single(Primaries());
+        Assert.Equal((-1, 0.3f), (blaster.currentSlot, blaster.factorInfos[0].factor));
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<ItemPickup>());
+        Assert.True(terminal.activeSelf);
+        Tap(INAMES.USE, 20);
+        Assert.Equal(new[] { -1, 0 }, Primaries().Select(m => m.currentSlot));
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<ItemPickup>());
+        Tap(INAMES.USE);
+        Assert.False(terminal.activeSelf);
+    }
+
+    [Fact]
+    public void FadesRunWithTheMapClosed() {
+        var top = player.GetComponentInChildren<CameraWorldFade>();
+        Frames(110);
+        Assert.False(top.enabled);
+        Assert.Equal(0f, Get<Material>(top, "_m").GetFloat("_Fade"));
+    }
+}
