@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Makes a player's ship at the spawn point, under the context's parent, and registers it as that
 /// player's chassis. The ship is the one the spawn data names, else the one chosen for the player
-/// and stored with the level manager.
+/// and stored with the level manager. A player with neither is not spawned.
 /// </summary>
 public class SpawnPlayerCmd : Command {
     [Inject]
@@ -23,7 +23,8 @@ public class SpawnPlayerCmd : Command {
     public RegisterChassisSignal registerChassis { get; set; }
 
     public override void Execute() {
-        string ship = spawnData.name ?? levelMgr.GetPlayerSpawnData(playerID).name;
+        string ship = spawnData.name ?? levelMgr.GetPlayerSpawnData(playerID)?.name;
+        if (ship == null) { return; }
         GameObject player = playerMgr.Spawn(ship, spawnPoint.position, spawnPoint.rotation, contextParent.val);
         Player_Mediator mediator = player.GetComponent<Player_Mediator>();
         mediator.playerID = playerID;

@@ -91,6 +91,8 @@ public class LevelGenTests : SceneTest {
         var main = StartGame(app => { });
         var gen = Mission(main, 7, 1);
         Resources.Load<GameObject>("Prefabs/EnemyPortal").AddComponent<EnemyPortal>().gameObject.AddComponent<ParticleSystem>();
+        // A start for a player with no spawn data spawns none.
+        Child(gen.gameObject, "two").AddComponent<PlayerSpawner>().playerID = PlayerID.TWO;
         Generate(main);
 
         Assert.All(gen.rooms, r => Assert.True(r.radius > 0f && r.GetComponentsInChildren<Light>(true).All(l => l.range == 7f)));
