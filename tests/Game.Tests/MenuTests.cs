@@ -105,6 +105,9 @@ public class MenuTests : SceneTest {
         menu.UI_Continue();
         Assert.Equal(SaveMode.SAVE, levels.GetPlayerSpawnData().mode);
         Assert.Equal("Mission2", SceneManager.GetActiveScene().name);
+        Level(2);
+        Generate(main);
+        Assert.Single(main.GetComponentsInChildren<Player_Mediator>());
     }
 
     // --- pause menu ---

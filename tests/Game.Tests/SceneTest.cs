@@ -182,6 +182,7 @@ public abstract class SceneTest {
     /// </summary>
     protected static GameObject RoomPrefab(string name, params Vector3[] faces) {
         var prefab = Resources.Load<GameObject>("Rooms/" + name);
+        if (prefab.GetComponent<Room>()) return prefab;
         var room = prefab.AddComponent<Room>();
         TriggerBox(prefab, 10f);
         var verts = new List<Vector3>();
@@ -218,6 +219,7 @@ public abstract class SceneTest {
     /// <summary>A flange: two openings roomGap apart, the z-aligned one ahead, joined by a tube.</summary>
     protected static GameObject FlangePrefab(float gap) {
         var prefab = Resources.Load<GameObject>("Flanges/Flange");
+        if (prefab.GetComponent<Room>()) return prefab;
         var f = prefab.AddComponent<Room>();
         f.isRoom = false;
         var verts = new List<Vector3>();
@@ -232,9 +234,7 @@ public abstract class SceneTest {
 
     /// <summary>
     /// From the start into Mission1: the main menu's second ship (Brute, no tutorial) loads it; its
-    /// scene's level, at its own root, holds the generator with a biome of two rooms and a corridor
-    /// room, and the player's start at the origin; the prefabs that generation and spawning load.
-    /// Generation starts on the next frame.
+    /// scene's level is made by Level.
     /// </summary>
     protected SUBGEN2 Mission(GameObject main, int seed, int clusters = 1) {
         MenuScene();
@@ -242,16 +242,30 @@ public abstract class SceneTest {
         menu.UI_Campaign();
         Click(Ship(1));
         Frames(1);
+        return Level(seed, clusters);
+    }
+
+    /// <summary>
+    /// A mission's scene: its level, at its own root, holds the generator with a biome of two rooms
+    /// and a corridor room, and the player's start at the origin; the prefabs that generation and
+    /// spawning load (Brute's and the default Player's ships), made once a run. Generation starts on
+    /// the next frame.
+    /// </summary>
+    protected static SUBGEN2 Level(int seed, int clusters = 1) {
         var node = Resources.Load<GameObject>("SUBGEN2Prefabs/Pathnode");
-        node.AddComponent<Pathnode>();
-        var col = Child(node, "col");
-        col.layer = LayerMask.NameToLayer("Pathnode");
-        col.AddComponent<SphereCollider>();
-        var ship = Resources.Load<GameObject>("Prefabs/Players/Brute");
-        ship.AddComponent<Player_View>();
-        ship.AddComponent<Rigidbody>().useGravity = false;
-        ship.AddComponent<SphereCollider>();
-        Resources.Load<GameObject>("Prefabs/Ships/ArmorMob").AddComponent<AIChassis_View>();
+        if (!node.GetComponent<Pathnode>()) {
+            node.AddComponent<Pathnode>();
+            var col = Child(node, "col");
+            col.layer = LayerMask.NameToLayer("Pathnode");
+            col.AddComponent<SphereCollider>();
+            foreach (string name in new[] { "Brute", "Player" }) {
+                var ship = Resources.Load<GameObject>("Prefabs/Players/" + name);
+                ship.AddComponent<Player_View>();
+                ship.AddComponent<Rigidbody>().useGravity = false;
+                ship.AddComponent<SphereCollider>();
+            }
+            Resources.Load<GameObject>("Prefabs/Ships/ArmorMob").AddComponent<AIChassis_View>();
+        }
 
         var level = new GameObject("Level");
         Child(level, "start").AddComponent<PlayerSpawner>().playerID = PlayerID.ONE;
