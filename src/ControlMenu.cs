@@ -12,6 +12,7 @@ using UnityEngine.UI;
 /// </summary>
 public class ControlMenu : SubmenuBase {	
 	private IPlayerCtrlMgr _pCtrlMgr;
+	private IInputReader _input;
 	private ICtrlMgr _ctrlMgr;
 
 	[SerializeField] private Transform _prefsParent;
@@ -79,6 +80,13 @@ public class ControlMenu : SubmenuBase {
 	{
 		base.SetupPlayerID (pid);
 		_pCtrlMgr = injectionBinder.GetInstance<IPlayerCtrlMgr>(pid);
+		_input = injectionBinder.GetInstance<IInputReader>(pid);
+		_input.onUICancel.AddListener(OnCancel);
+	}
+
+	/// <summary>While the rebinding panel is up this page takes cancel: it closes only the panel.</summary>
+	void OnCancel(InputEvent evt) {
+		if (_rebinding != null && _rebinding.gameObject.activeSelf) { _rebinding.Close(); }
 	}
 
 	protected override Transform[] layoutsToRebuild {
@@ -324,7 +332,7 @@ public class ControlMenu : SubmenuBase {
 					_pCtrlMgr.SetController (ctrl);
 					UpdateCtrlLayout (ctrl);
 					Select (_ctrlBtns [index].defaultSelection, true);
-				}, _controllersParent, ctrl.name, " ");
+				}, _controllersParent, " ", ctrl.name);
 			}
 
 		}
@@ -419,5 +427,6 @@ public class ControlMenu : SubmenuBase {
 	{
 		base.OnDestroy ();
 		if(_ctrlMgr != null)_ctrlMgr.onControllersUpdated.RemoveListener(OnControllersUpdated);
+		if(_input != null)_input.onUICancel.RemoveListener(OnCancel);
 	}
 }

@@ -212,6 +212,7 @@ public class GuiMainMenu : GuiBase, IGuiMainMenu {
 
 		settingsMenu.SetupPlayerID(PlayerID.ONE);
 		logMenu.SetupPlayerID(PlayerID.ONE);
+		foreach (RebindingMenu rm in settingsMenu.GetComponentsInChildren<RebindingMenu>(true)) { SetupRebindingMenu(rm); }
 	}
 
 

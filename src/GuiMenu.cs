@@ -283,7 +283,7 @@ public class GuiMenu : GuiBase, IGuiMenu {
         yield return SL0.Wait.eof;
 
         GameObject toSel = menu.defaultElement;
-        if (toSel != null) {
+        if (toSel != null && isOpen) {
             Select(toSel, false);
         }
     }

@@ -113,19 +113,22 @@ public abstract class SceneTest {
     protected GuiMainMenu menu;
     protected GuiMenu settings, log;
     protected GameObject campaign, tutModal, credits, notCredits;
-    protected UIInteractable cont;
+    protected UIInteractable cont, startCmp;
     protected CanvasGroup under;
     protected Transform ships, diffs;
     protected LangText shipInfo, diffHeader, diffInfo;
 
-    protected void MainMenu() {
+    /// <summary>The main menu; pages, where given, builds the settings menu's pages under it.</summary>
+    protected void MainMenu(Action<GameObject> pages = null) {
         Add<CameraController>(ui, "Cams");
         settings = Add<GuiMenu>(ui, "Settings");
+        if (pages != null) { Tabbed(settings); pages(settings.gameObject); }
         log = Add<GuiMenu>(ui, "Log");
         GameObject go = Child(ui, "MainMenu");
         under = Add<CanvasGroup>(go, "Under");
         var mainGroup = Add<CanvasGroup>(under.gameObject, "Main");
         cont = Button(mainGroup.gameObject, "Continue");
+        startCmp = Button(mainGroup.gameObject, "NewGame");
         campaign = Child(under.gameObject, "Campaign", false);
         var select = campaign.AddComponent<PlayerSelectView>();
         ships = Child(campaign, "Ships").transform;
@@ -141,7 +144,7 @@ public abstract class SceneTest {
         var news = Child(go, "News");
 
         menu = go.AddComponent<GuiMainMenu>();
-        SetAll(menu, "settingsMenu", settings, "logMenu", log, "cont", cont, "startCmp", Button(campaign, "Start"),
+        SetAll(menu, "settingsMenu", settings, "logMenu", log, "cont", cont, "startCmp", startCmp,
             "campaign", campaign, "selectPlayerHelper", select, "playerSelectBtnPrefab", Prefab<UIInteractable>("UI/Ship"),
             "playerLockedBtnPrefab", Prefab<UIInteractable>("UI/Locked"), "tutModal", tutModal, "tutContinue", Button(tutModal, "TutContinue"),
             "underModalGroup", under, "mainGroup", mainGroup, "credits", credits, "creditsRedux", Child(go, "Redux"),
@@ -151,6 +154,33 @@ public abstract class SceneTest {
     }
 
     protected UIInteractable Ship(int i) { return ships.GetChild(i).GetComponent<UIInteractable>(); }
+
+    /// <summary>A tabbed menu's tab prefab, tabs parent and (empty) confirm panel.</summary>
+    protected static void Tabbed(GuiMenu m) {
+        MenuTabElement tab = Prefab<MenuTabElement>("UI/Tab");
+        Set(tab, "_selectedMark", Child(tab.gameObject, "Mark", false));
+        SetAll(m, "_tabPrefab", tab, "_tabsParent", Child(m.gameObject, "Tabs").transform, "_confirmModal", Child(m.gameObject, "Modal", false));
+    }
+
+    /// <summary>The menu pages' row prefabs.</summary>
+    protected static MenuStyle Style() {
+        var style = new MenuStyle { btn = ButtonRow("UI/Btn"), btnS = ButtonRow("UI/BtnS"), btnL = ButtonRow("UI/BtnL"),
+            label = Resources.Load<MenuLabelElement>("UI/Label"), slider = Resources.Load<MenuSliderElement>("UI/Slider"),
+            bidirA = Resources.Load<MenuBidirectionalApplyElement>("UI/Bidir"), divider = Resources.Load<GameObject>("UI/Divider") };
+        Add<LangText>(style.label.gameObject, "Text");
+        SetAll(style.slider, "_slider", Add<Slider>(style.slider.gameObject, "Slider"), "_label", Add<LangText>(style.slider.gameObject, "Label"));
+        GameObject b = style.bidirA.gameObject;
+        SetAll(style.bidirA, "_prevBtn", Button(b, "Prev"), "_nextBtn", Button(b, "Next"), "_value", Add<LangText>(b, "Value"),
+            "_applyBtn", Button(b, "Apply", true));
+        return style;
+    }
+
+    static MenuButtonElement ButtonRow(string path) {
+        var p = Resources.Load<MenuButtonElement>(path);
+        Add<LangText>(p.gameObject, "Label");
+        Button(p.gameObject, "Btn", true);
+        return p;
+    }
 
     /// <summary>The 4 vertices of an opening, around its centre.</summary>
     static readonly Vector3[] Ring = { new Vector3(2, 2, 0), new Vector3(2, -2, 0), new Vector3(-2, -2, 0), new Vector3(-2, 2, 0) };

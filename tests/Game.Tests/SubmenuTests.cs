@@ -10,33 +10,16 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The settings, controls and logs pages, each built under a tabbed menu under the started context
-/// as a scene holds them, from row prefabs; the menu gets its player before the page starts, as the
-/// main menu hands it on.
+/// The settings, controls and logs pages, each built in the main menu's settings menu under the
+/// started context as a scene holds them, from row prefabs; the main menu hands on the player.
 /// </summary>
 public class SubmenuTests : SceneTest {
-    GameObject main, ui;
+    GameObject main;
     MenuStyle style;
 
     public SubmenuTests() {
         main = StartGame();
-        ui = Child(main, "UI", false);
-        Add<EventSystem>(ui, "Events");
-        style = new MenuStyle { btn = ButtonRow("UI/Btn"), btnS = ButtonRow("UI/BtnS"), btnL = ButtonRow("UI/BtnL"),
-            label = Resources.Load<MenuLabelElement>("UI/Label"), slider = Resources.Load<MenuSliderElement>("UI/Slider"),
-            bidirA = Resources.Load<MenuBidirectionalApplyElement>("UI/Bidir"), divider = Resources.Load<GameObject>("UI/Divider") };
-        Add<LangText>(style.label.gameObject, "Text");
-        SetAll(style.slider, "_slider", Add<Slider>(style.slider.gameObject, "Slider"), "_label", Add<LangText>(style.slider.gameObject, "Label"));
-        GameObject b = style.bidirA.gameObject;
-        SetAll(style.bidirA, "_prevBtn", Button(b, "Prev"), "_nextBtn", Button(b, "Next"), "_value", Add<LangText>(b, "Value"),
-            "_applyBtn", Button(b, "Apply", true));
-    }
-
-    static MenuButtonElement ButtonRow(string path) {
-        var p = Resources.Load<MenuButtonElement>(path);
-        Add<LangText>(p.gameObject, "Label");
-        Button(p.gameObject, "Btn", true);
-        return p;
+        style = Style();
     }
 
     static string Value(MenuGuiElement e) { return e.defaultUii.GetComponentInChildren<Text>(true).text; }
@@ -47,27 +30,21 @@ public class SubmenuTests : SceneTest {
 
     T Setting<T>(object name) { return Binder(main).GetInstance<ISetting<T>>(name).val; }
 
-    /// <summary>The page under an open menu, built by build before it wakes.</summary>
-    T Page<T>(Action<T> build) where T : SubmenuBase {
-        GameObject go = Child(ui, "Menu");
-        GameObject tabs = Child(go, "Tabs");
-        T page = Child(go, "Page").AddComponent<T>();
-        Set(page, "_style", style);
-        build(page);
-        MenuTabElement tab = Resources.Load<MenuTabElement>("UI/Tab");
-        Button(tab.gameObject, "Btn", true);
-        var menu = go.AddComponent<GuiMenu>();
-        SetAll(menu, "_tabPrefab", tab, "_tabsParent", tabs.transform, "_confirmModal", Child(go, "Modal", false));
-        ui.SetActive(true);
-        menu.SetupPlayerID(PlayerID.ONE);
-        menu.Open();
-        Frames(1);
+    /// <summary>The page in the main menu's settings menu, built by build before it wakes, then opened.</summary>
+    T Page<T>(Action<T> build, bool open = true) where T : SubmenuBase {
+        T page = null;
+        MenuScene();
+        MainMenu(s => { page = Child(s, "Page").AddComponent<T>(); Set(page, "_style", style); build(page); });
+        if (open) { menu.UI_Settings(); Frames(1); }
         return page;
     }
 
     [Fact]
     public void GameSettingsStepTheirPrefsShowThemAndSaveThemWithVrRowsFollowingTheSwitch() {
-        var page = Page<GamePrefsMenu>(p => Set(p, "_prefsParent", Child(p.gameObject, "Prefs").transform));
+        var page = Page<GamePrefsMenu>(p => Set(p, "_prefsParent", Child(p.gameObject, "Prefs").transform), false);
+        // The closed settings menu leaves the start's selection on New game.
+        Assert.Same(startCmp.gameObject, EventSystem.current.currentSelectedGameObject);
+        menu.UI_Settings();
         MenuButtonElement Row(string field) => Get<MenuButtonElement>(page, field);
         Assert.Equal("Both sides", Value(Row("_hudLayout")));
         Assert.False(Row("_trackIr").gameObject.activeSelf);
@@ -123,6 +100,7 @@ public class SubmenuTests : SceneTest {
         Assert.Equal(1.5f, Setting<Dictionary<PlayerID, float>>(SInput.fMOUSE_SENSITIVITY)[PlayerID.ONE]);
 
         // Keyboard has no button; the pad's shows its layouts.
+        Assert.Equal(new[] { "Mouse", "Pad Pro" }, ctrls.GetComponentsInChildren<MenuButtonElement>().Select(Value));
         var layout = Get<MenuBidirectionalApplyElement>(page, "_ctrlLayout");
         Assert.False(layout.gameObject.activeSelf);
         Click(ctrls.GetChild(1).GetComponent<MenuButtonElement>().defaultUii);
@@ -142,10 +120,10 @@ public class SubmenuTests : SceneTest {
         Click(rebindBtn);
         Assert.True(rebinding.gameObject.activeSelf);
         Click(autolevel.defaultUii);
-        Binder(main).GetInstance<IInputReader>(PlayerID.ONE).onUICancel.Dispatch(new InputEvent());
-        Assert.True(page.parent.isOpen);
         Assert.True(Setting<Dictionary<PlayerID, bool>>(SInput.bAUTOLEVEL)[PlayerID.ONE]);
-        rebinding.Close();
+        Binder(main).GetInstance<IInputReader>(PlayerID.ONE).onUICancel.Dispatch(new InputEvent());
+        Assert.False(rebinding.gameObject.activeSelf);
+        Assert.True(page.parent.isOpen);
         Click(autolevel.defaultUii);
         Assert.False(Setting<Dictionary<PlayerID, bool>>(SInput.bAUTOLEVEL)[PlayerID.ONE]);
         Assert.Same(rebindBtn.gameObject, EventSystem.current.currentSelectedGameObject);
