@@ -47,12 +47,41 @@ public class GuiMenu : GuiBase, IGuiMenu {
     public QuitSignal _quit                     { get; set; }
     [Inject]
     public ModeRestartSignal _restart           { get; set; }
+    [Inject]
+    public OnPlayerStartSignal _playerStart     { get; set; }
 
     [SerializeField] bool pauseTime = true;
     protected override bool _pausesGame { get { return pauseTime; } }
     protected override bool _switchAlpha { get { return true; } }
 
     string _kMiscObj { get { return LangObjs.MENU_MAIN; } }
+
+    /// <summary>
+    /// Its pages need its player, so without one it sleeps until SetupPlayerID; the first player
+    /// to start in the level is its player, whose Menu press opens it or cancels.
+    /// </summary>
+    protected override void Awake() {
+        base.Awake();
+        _playerStart.AddListener(OnPlayerStart);
+        if (_input == null) { gameObject.SetActive(false); }
+    }
+
+    protected override void OnDestroy() {
+        base.OnDestroy();
+        if (_playerStart != null) { _playerStart.RemoveListener(OnPlayerStart); }
+        if (_input != null) { _input.onMenu.RemoveListener(OnMenu); }
+    }
+
+    void OnPlayerStart(IPlayer_Mediator player) {
+        if (_input != null) { return; }
+        SetupPlayerID(player.playerID);
+        _input.onMenu.AddListener(OnMenu);
+    }
+
+    void OnMenu(InputEvent evt) {
+        if (!isOpen) { Open(); }
+        else if (listenToInput) { Cancel(evt); }
+    }
 
     /// ==== Additional methods for registering with input
 
@@ -220,6 +249,7 @@ public class GuiMenu : GuiBase, IGuiMenu {
 	// This depends on the player
     protected override void PostSetupPlayerID(PlayerID pid) {
         base.PostSetupPlayerID(pid);
+        gameObject.SetActive(true);
 
         SubmenuBase firstSubmenu = null ;
 
@@ -294,11 +324,11 @@ public class GuiMenu : GuiBase, IGuiMenu {
             // With a confirm dialog up, cancel closes only the dialog and leaves the menu open.
             if (_confirmModal.activeSelf) {
                 UIDismiss();
+                ActivateModal(false);
             }
             else {
                 base.Cancel(evt);
             }
-            ActivateModal(false);
         }
     }
         

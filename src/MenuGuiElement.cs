@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.Events;
 using strange.extensions.mediation.impl;
+using strange.extensions.signal.impl;
 
 /// <summary>
 /// Base menu row that shows one player's setting and refreshes whenever it changes.
@@ -94,13 +95,26 @@ public class MenuGuiElement : View {
 		string[] fields = null
 	) {}
 	
+	System.Action _unlisten;
+
+	/// <summary>Subscribes until the row is destroyed.</summary>
+	void Listen<V>(Signal<V> onChange, System.Action<V> callback) {
+		onChange.AddListener(callback);
+		_unlisten += () => onChange.RemoveListener(callback);
+	}
+
+	protected override void OnDestroy() {
+		base.OnDestroy();
+		if (_unlisten != null) { _unlisten(); }
+	}
+
 	/// <summary>
 	/// Each overload stores the player, subscribes, then calls once with the current value so the
 	/// row fills immediately. A second call adds another listener and replaces the player.
 	/// </summary>
 	public void AddCallback (ISetting<Dictionary<PlayerID, bool>> setting, PlayerID pid, string t = null, string f = null) {
 		_pid = pid;
-		setting.onChange.AddListener(Callback);
+		Listen(setting.onChange, Callback);
 		// Optional texts shown for true and false; null or empty falls back to "True" or "False".
 		_trueValue = t;
 		_falseValue = f;
@@ -109,25 +123,25 @@ public class MenuGuiElement : View {
 	
 	public void AddCallback (ISetting<Dictionary<PlayerID, string>> setting, PlayerID pid) {
 		_pid = pid;
-		setting.onChange.AddListener(Callback);
+		Listen(setting.onChange, Callback);
 		Callback (setting.val);
 	}
 	
 	public void AddCallback (ISetting<Dictionary<PlayerID, float>> setting, PlayerID pid) {
 		_pid = pid;
-		setting.onChange.AddListener(Callback);
+		Listen(setting.onChange, Callback);
 		Callback(setting.val);
 	}
 	
 	public void AddCallback<T>(ISetting<Dictionary<PlayerID, T>> setting, PlayerID pid) where T : struct {
 		_pid = pid;
-		setting.onChange.AddListener(Callback<T>);
+		Listen(setting.onChange, Callback<T>);
 		Callback(setting.val);
 	}
 	
 	public void AddCallback (ISetting<bool> setting, PlayerID pid, string t = null, string f = null) {
 		_pid = pid;
-		setting.onChange.AddListener(Callback);
+		Listen(setting.onChange, Callback);
 		_trueValue = t;
 		_falseValue = f;
 		Callback(setting.val);
@@ -135,19 +149,19 @@ public class MenuGuiElement : View {
 	
 	public void AddCallback (ISetting<string> setting, PlayerID pid) {
 		_pid = pid;
-		setting.onChange.AddListener(Callback);
+		Listen(setting.onChange, Callback);
 		Callback(setting.val);	
 	}
 	
 	public void AddCallback (ISetting<float> setting, PlayerID pid) {
 		_pid = pid;
-		setting.onChange.AddListener(Callback);
+		Listen(setting.onChange, Callback);
 		Callback(setting.val);
 	}
 	
 	public void AddCallback<T>(ISetting<T> setting, PlayerID pid) where T : struct {
 		_pid = pid;
-		setting.onChange.AddListener(Callback<T>);
+		Listen(setting.onChange, Callback<T>);
 		Callback(setting.val);
 	}
 	

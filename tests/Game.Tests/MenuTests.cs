@@ -14,8 +14,6 @@ using Xunit;
 /// clicks and cancel come as the event system and the player's input send them.
 /// </summary>
 public class MenuTests : SceneTest {
-    class Page : SubmenuBase { protected override string kObj { get { return "page"; } } }
-
     GameObject main;
 
     public MenuTests() {
@@ -116,27 +114,46 @@ public class MenuTests : SceneTest {
     GameObject modal;
     UIInteractable confirm, noTut;
     LangText message;
-    Page[] pages;
+    SubmenuBase[] pages;
     MenuTabElement[] tabs;
+    MenuStyle style;
 
+    /// <summary>
+    /// Mission1's pause menu at its own root, with the event system, woken with the scene; then the
+    /// level is made and the player starts.
+    /// </summary>
     void PauseMenu() {
-        GameObject go = Child(ui, "Pause");
-        GameObject tabsParent = Child(go, "Tabs");
-        pages = new[] { Add<Page>(go, "P1"), Add<Page>(go, "P2"), Add<Page>(go, "P3") };
+        Mission(main, 3);
+        GameObject go = new GameObject("Pause");
+        go.SetActive(false);
+        Add<EventSystem>(go, "Events");
+        style = style ?? Style();
+        var game = Add<GamePrefsMenu>(go, "Game");
+        var ctrls = Add<ControlMenu>(go, "Controls");
+        pages = new SubmenuBase[] { game, ctrls };
+        SetAll(game, "_style", style, "_prefsParent", Child(game.gameObject, "Prefs").transform);
+        SetAll(ctrls, "_style", style, "_prefsParent", Child(ctrls.gameObject, "Prefs").transform, "_layoutsParent", Child(ctrls.gameObject, "Layouts").transform,
+            "_layoutsLabel", Child(ctrls.gameObject, "LayoutsLabel"), "_controllersParent", Child(ctrls.gameObject, "Ctrls").transform, "_applyWarning", Child(ctrls.gameObject, "Warning"));
         modal = Child(go, "Modal", false);
         modal.AddComponent<CanvasGroup>().ignoreParentGroups = true;
         confirm = Button(modal, "Confirm", true);
         noTut = Button(modal, "NoTut", true);
-        MenuTabElement tab = Prefab<MenuTabElement>("UI/Tab");
-        Set(tab, "_selectedMark", Child(tab.gameObject, "Mark", false));
 
         pause = go.AddComponent<GuiMenu>();
-        SetAll(pause, "_tabPrefab", tab, "_tabsParent", tabsParent.transform, "_confirmModal", modal, "_confirmBtn", confirm,
+        Tabbed(pause);
+        SetAll(pause, "_confirmModal", modal, "_confirmBtn", confirm,
             "_confirmNoTutBtn", noTut, "_confirmMsg", message = Add<LangText>(modal, "Message"), "_confirmBtnLabel", confirm.GetComponentInChildren<LangText>(true),
             "_confirmBtnNoTutLabel", noTut.GetComponentInChildren<LangText>(true), "_dismissSound", "event:/ui/dismiss");
-        Wake();
-        pause.SetupPlayerID(PlayerID.ONE);
-        tabs = tabsParent.GetComponentsInChildren<MenuTabElement>();
+        go.SetActive(true);
+        Generate(main);
+        tabs = go.GetComponentsInChildren<MenuTabElement>();
+    }
+
+    static void Press(string button) {
+        Rewired.VirtualDevice.SetButton(0, button, true);
+        Frames(1);
+        Rewired.VirtualDevice.SetButton(0, button, false);
+        Frames(1);
     }
 
     int Shown() {
@@ -147,9 +164,10 @@ public class MenuTests : SceneTest {
     }
 
     [Fact]
-    public void PauseMenuPausesWhileOpenAndPagesSwitchTabs() {
+    public void MenuPressInTheLevelPausesWithThePlayersMenuWhosePagesSwitchTabs() {
         PauseMenu();
-        pause.Open();
+        Press(INAMES.MENU);
+        Assert.True(pause.isOpen);
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(0, Shown());
 
@@ -157,42 +175,52 @@ public class MenuTests : SceneTest {
         Assert.Equal(1, Shown());
         input.onUIPrevPage.Dispatch(new InputEvent());
         input.onUIPrevPage.Dispatch(new InputEvent());
-        Assert.Equal(2, Shown());
+        Assert.Equal(1, Shown());
         Click(tabs[0].defaultUii);
         Assert.Equal(0, Shown());
 
         pause.UI_Resume();
         Assert.Equal(1f, Time.timeScale);
-    }
+        Press(INAMES.MENU);
+        Press(INAMES.MENU);
+        Assert.False(pause.isOpen);
+        Assert.Equal(1f, Time.timeScale);
 
-    [Fact]
-    public void QuitRestartAndQuitToMenuConfirmThenRunTheirCommands() {
-        PauseMenu();
-        pause.Open();
+        Press(INAMES.MENU);
         pause.UI_Quit();
         Assert.StartsWith("Quit the game?", Text(message));
         Click(confirm);
         Assert.True(EngineLoop.quitRequested);
+    }
 
+    [Fact]
+    public void QuitToMenuConfirmsThenANewCampaignStartsFromTheMenuAndRestartsWithoutTheTutorial() {
+        PauseMenu();
+        Press(INAMES.MENU);
+        pause.UI_QuitToMenu();
+        Assert.Equal("Quit to menu", Text(confirm));
+        Click(confirm);
+        Assert.Null(levels.GetPlayerSpawnData());
+        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        Frames(1);
+
+        // The start scene comes back with a copy of the kept context's object.
+        StartGame();
+        PauseMenu();
+        Press(INAMES.MENU);
+        Click(Get<MenuButtonElement>(pages[0], "_tutorial").defaultUii);
         pause.UI_Restart();
         Assert.True(noTut.gameObject.activeSelf);
         Click(noTut);
         Assert.False(prefs.tutorial);
         Assert.Equal("Mission1", SceneManager.GetActiveScene().name);
         Assert.Equal(1f, Time.timeScale);
-
-        levels.SetPlayerSpawnData(new Dictionary<PlayerID, PlayerSpawnData> { { PlayerID.ONE, new PlayerSpawnData() } });
-        pause.UI_QuitToMenu();
-        Assert.Equal("Quit to menu", Text(confirm));
-        Click(confirm);
-        Assert.Null(levels.GetPlayerSpawnData());
-        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
     }
 
     [Fact]
-    public void CancelWithTheConfirmationUpClosesOnlyIt() {
+    public void CancelWithTheConfirmationUpClosesOnlyItThenTheMenu() {
         PauseMenu();
-        pause.Open();
+        Press(INAMES.MENU);
         pause.UI_QuitToMenu();
         Assert.False(pause.GetComponent<CanvasGroup>().interactable);
 
@@ -204,6 +232,7 @@ public class MenuTests : SceneTest {
 
         input.onUICancel.Dispatch(new InputEvent());
         Assert.False(pause.isOpen);
+        Assert.False(pause.GetComponent<CanvasGroup>().interactable);
         Assert.Equal(1f, Time.timeScale);
     }
 
