@@ -550,14 +550,14 @@ public class Room : Pathnode
 		
 		float nodeGridSize = gridSize;
 		Bounds mainMeshBounds = mainMesh.GetComponent<MeshFilter>().sharedMesh.bounds;
-	 	// The step is gridSize divided by the local scale, so the spacing in world units is
+	 	// The step is gridSize divided by the mesh's world scale, so the spacing in world units is
 	 	// gridSize. For example, gridSize 4 at scale 2 gives a step of 2 local units, which is 4
 	 	// world units. Nodes start at the bounds minimum, and the maximum is excluded.
-	 	for(float x = mainMeshBounds.min.x; x < mainMeshBounds.max.x; x += Mathf.Abs(nodeGridSize / mainMesh.transform.localScale.x))
+	 	for(float x = mainMeshBounds.min.x; x < mainMeshBounds.max.x; x += Mathf.Abs(nodeGridSize / mainMesh.transform.lossyScale.x))
 	 	{
-	 		for(float y = mainMeshBounds.min.y; y < mainMeshBounds.max.y; y += Mathf.Abs(nodeGridSize / mainMesh.transform.localScale.y))
+	 		for(float y = mainMeshBounds.min.y; y < mainMeshBounds.max.y; y += Mathf.Abs(nodeGridSize / mainMesh.transform.lossyScale.y))
 	 		{
-		 		for(float z = mainMeshBounds.min.z; z < mainMeshBounds.max.z; z += Mathf.Abs(nodeGridSize / mainMesh.transform.localScale.z))
+		 		for(float z = mainMeshBounds.min.z; z < mainMeshBounds.max.z; z += Mathf.Abs(nodeGridSize / mainMesh.transform.lossyScale.z))
 		 		{
 							GameObject node = (GameObject)Instantiate(pathnodePrefab);
 					 		node.transform.parent = mainMesh.transform;       

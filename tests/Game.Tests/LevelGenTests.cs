@@ -162,6 +162,7 @@ public class LevelGenTests : SceneTest {
     public void PathnodesLinkThroughTheExitsSoAPathJoinsTheRooms() {
         var main = StartGame(app => { });
         var gen = Mission(main, 11, 1);
+        gen.config.worldScale = 2f;
         Generate(main);
 
         var reached = new HashSet<Pathnode> { gen.rooms[0].pathnodes[0].GetComponent<Pathnode>() };
