@@ -79,6 +79,8 @@ public class SUBGEN2 : MonoBehaviour {
         world.transform.localScale = Vector3.one * config.worldScale;
         rooms = world.GetComponentsInChildren<Room>();
         foreach (Room r in rooms) {
+            // Props, kept off while the rooms were placed, are solid from here on, so paths go round them.
+            r.EnablePropColliders();
             yield return Steps(r.AddPathnodes(config.pathnodeGridSize, config.pathnodeSize));
         }
         SL0Wrapper.SetLoadingPercentage(75f);

@@ -159,6 +159,16 @@ public class LevelGenTests : SceneTest {
     }
 
     [Fact]
+    public void PropsAreSolidInTheFinishedLevel() {
+        var main = StartGame(app => { });
+        var gen = Mission(main, 7, 1);
+        Generate(main);
+        var props = gen.world.GetComponentsInChildren<BoxCollider>().Where(c => c.name == "prop");
+        Assert.NotEmpty(props);
+        Assert.All(props, c => Assert.True(c.enabled));
+    }
+
+    [Fact]
     public void PathnodesLinkThroughTheExitsSoAPathJoinsTheRooms() {
         var main = StartGame(app => { });
         var gen = Mission(main, 11, 1);

@@ -178,7 +178,7 @@ public abstract class SceneTest {
 
     /// <summary>
     /// A room prefab as its art holds it: a box of 10 with a trigger volume, meshes, a visnode, a
-    /// lamp, a mob spawner, an event mob, crate and door, and an opening on each face in faces.
+    /// lamp, a solid prop, a mob spawner, an event mob, crate and door, and an opening on each face in faces.
     /// </summary>
     protected static GameObject RoomPrefab(string name, params Vector3[] faces) {
         var prefab = Resources.Load<GameObject>("Rooms/" + name);
@@ -200,6 +200,7 @@ public abstract class SceneTest {
         TriggerBox(vis, 10.5f);
         vis.AddComponent<Visnode>();
         Child(prefab, "lamp").AddComponent<EnableOnRoomEnter>().gameObject.AddComponent<Light>().range = 7f;
+        Child(prefab, "prop", new Vector3(-3f, 3f, 3f)).AddComponent<BoxCollider>();
         foreach (var (spawner, at) in new[] { ("mob", -3f), ("eventMob", 3f) }) {
             var mob = Child(prefab, spawner, new Vector3(0f, at, 0f)).AddComponent<MobSpawner>();
             mob.chassisType = ChassisType.SHIP;
