@@ -14,6 +14,8 @@ public class BiomeSettings {
     /// <summary>Pieces welded across the gap between two joined exits.</summary>
     public GameObject[] flanges;
     public GameObject[] doors;
+    /// <summary>Closes an exit that leads nowhere: set in its opening, facing as the exit faces; its mesh is made solid.</summary>
+    public GameObject blocker;
 
     public int numClusters = 1;
     /// <summary>How far beyond an open exit of a cluster the next cluster grows.</summary>

@@ -7,7 +7,7 @@ using UnityEngine;
 /// <summary>
 /// The level generator, held by the level scene (menus have none, so GET is null there). From its
 /// seed it grows the biome's clusters of rooms under world, joins each cluster to the one before by
-/// a corridor, lays and links the rooms' pathnodes, then hands the level to SL0Wrapper, which
+/// a corridor, closes the exits that lead nowhere, lays and links the rooms' pathnodes, then hands the level to SL0Wrapper, which
 /// spawns it. rooms lists every room of the generated level.
 /// </summary>
 public class SUBGEN2 : MonoBehaviour {
@@ -73,6 +73,15 @@ public class SUBGEN2 : MonoBehaviour {
             yield return Steps(clusterGen.GenerateClusterLoops(cluster));
             last = cluster;
             SL0Wrapper.SetLoadingPercentage(50f * (i + 1) / biome.numClusters);
+        }
+
+        // An exit that leads nowhere is closed by the biome's blocker, set in the opening and turned
+        // as that exit faces, and solid, so that no path leads out through it either.
+        foreach (Room r in world.GetComponentsInChildren<Room>().Where(r => r.isRoom)) {
+            foreach (RoomExit exit in r.otherExits.Append(r.zAlignedExit).Where(e => e.connectingExit == null)) {
+                exit.blockedExit = Instantiate(biome.blocker, exit.exit.transform);
+            }
+            r.AddBlockedExitColliders();
         }
 
         // Rooms are laid out at unit scale; the finished level is scaled as a whole.

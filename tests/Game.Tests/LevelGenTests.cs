@@ -169,6 +169,20 @@ public class LevelGenTests : SceneTest {
     }
 
     [Fact]
+    public void AnExitThatLeadsNowhereIsClosedByTheBiomesBlocker() {
+        var main = StartGame(app => { });
+        var gen = Mission(main, 7, 2);
+        Generate(main);
+        var exits = gen.rooms.Where(r => r.isRoom).SelectMany(r => r.otherExits.Append(r.zAlignedExit)).ToList();
+        Assert.Contains(exits, e => e.connectingExit == null);
+        Assert.All(exits, e => {
+            Transform t = e.exit.transform;
+            bool shut = Physics.Linecast(t.position - t.forward, t.position + t.forward, out RaycastHit hit, ~0) && hit.collider.gameObject == e.blockedExit;
+            Assert.Equal(e.connectingExit == null, shut);
+        });
+    }
+
+    [Fact]
     public void PathnodesLinkThroughTheExitsSoAPathJoinsTheRooms() {
         var main = StartGame(app => { });
         var gen = Mission(main, 11, 1);

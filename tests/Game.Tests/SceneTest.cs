@@ -233,8 +233,8 @@ public abstract class SceneTest {
 
     /// <summary>
     /// From the start into Mission1: the main menu's second ship (Brute, no tutorial) loads it; its
-    /// scene's level, at its own root, holds the generator with a biome of two rooms and a corridor
-    /// room, and the player's start at the origin; the prefabs that generation and spawning load.
+    /// scene's level, at its own root, holds the generator with a biome of two rooms, a corridor
+    /// room and an exit blocker (a slab), and the player's start at the origin; the prefabs that generation and spawning load.
     /// Generation starts on the next frame.
     /// </summary>
     protected SUBGEN2 Mission(GameObject main, int seed, int clusters = 1) {
@@ -264,6 +264,8 @@ public abstract class SceneTest {
         corridor.GetComponent<Room>().isClusterCorridor = true;
         b.clusterCorridors = new[] { corridor };
         b.flanges = new[] { FlangePrefab(b.roomGap = 2f) };
+        b.blocker = Resources.Load<GameObject>("Blockers/Blocker");
+        b.blocker.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { new Vector3(-3, -3, -.5f), new Vector3(3, 3, .5f) } };
         b.numClusters = clusters;
         b.clusterDistance = 30f;
         b.targetClusterSize = 7;
