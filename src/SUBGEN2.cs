@@ -7,8 +7,8 @@ using UnityEngine;
 /// <summary>
 /// The level generator, held by the level scene (menus have none, so GET is null there). From its
 /// seed it grows the biome's clusters of rooms under world, joins each cluster to the one before by
-/// a corridor, closes the exits that lead nowhere, lays and links the rooms' pathnodes, then hands the level to SL0Wrapper, which
-/// spawns it. rooms lists every room of the generated level.
+/// a corridor, closes the exits that lead nowhere, lays and links the rooms' pathnodes, then hands
+/// the level to SL0Wrapper, which spawns it. rooms lists every room of the generated level.
 /// </summary>
 public class SUBGEN2 : MonoBehaviour {
     public static SUBGEN2 GET { get; private set; }
