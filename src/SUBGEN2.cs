@@ -38,6 +38,7 @@ public class SUBGEN2 : MonoBehaviour {
 
     private IEnumerator Start() {
         Random.InitState(seed);
+        Rand.InitState(seed);
         SL0Wrapper.OnPreGenerate();
         SL0Wrapper.SetLoadingPercentage(0f);
         _sw.Start();

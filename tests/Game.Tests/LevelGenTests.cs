@@ -4,11 +4,15 @@ using UnityEngine;
 using Xunit;
 
 public class LevelGenTests : SceneTest {
-    /// <summary>Clusters deep enough for rooms to run into each other.</summary>
+    /// <summary>
+    /// Clusters deep enough for rooms to run into each other, from a generator that tries long for a
+    /// room not used yet, so that growing them takes frames.
+    /// </summary>
     static SUBGEN2 Branching(SUBGEN2 gen) {
         gen.biome.targetClusterNumLevels = 4;
         gen.biome.targetClusterSize = 10;
         gen.biome.clusterRoomCorridorChance = 0.5f;
+        gen.config.usedRoomCheckIterations = 20000;
         return gen;
     }
 
@@ -23,7 +27,7 @@ public class LevelGenTests : SceneTest {
 
     [Fact]
     public void GenerationGrowsClustersOfJoinedRoomsFromItsSeedAndReportsProgress() {
-        string Signature(SUBGEN2 g) => string.Join(";", g.rooms.Select(r => r.name + r.transform.position));
+        string Signature(SUBGEN2 g) => string.Join(";", g.rooms.Select(r => r.name + r.transform.position.x + r.transform.position.y + r.transform.position.z));
         var main = StartGame(app => { });
         var screens = new List<bool>();
         var screen = Child(main, "LoadScreen", false);
@@ -62,6 +66,13 @@ public class LevelGenTests : SceneTest {
         EngineLoop.Reset();
         main = StartGame(app => { });
         gen = Branching(Mission(main, 8, 2));
+        // A boss about, whose tree draws random numbers every frame, changes nothing.
+        var design = new Behave.Runtime.Tree();
+        design.Add(new RandomWait(), "w", 0f);
+        Behave.Runtime.Library.Design("Wait", design);
+        var boss = Resources.Load<GameObject>("Prefabs/Ships/ArmorMob");
+        boss.AddComponent<MobAgent>().treeName = "Wait";
+        Object.Instantiate(boss);
         Generate(main);
         Assert.Equal(first, Signature(gen));
     }
