@@ -37,6 +37,7 @@ public class SUBGEN2 : MonoBehaviour {
     }
 
     private IEnumerator Start() {
+        // The layout draws from Rand's own generator, which nothing else draws from meanwhile.
         Random.InitState(seed);
         Rand.InitState(seed);
         SL0Wrapper.OnPreGenerate();
@@ -76,8 +77,8 @@ public class SUBGEN2 : MonoBehaviour {
             SL0Wrapper.SetLoadingPercentage(50f * (i + 1) / biome.numClusters);
         }
 
-        // An exit that leads nowhere is closed by the biome's blocker, set in the opening and turned
-        // as that exit faces, and solid, so that no path leads out through it either.
+        // An exit that leads nowhere is closed by the biome's blocker, set in its opening and turned as
+        // that exit faces, and made solid, so that no path leads out through it either.
         foreach (Room r in world.GetComponentsInChildren<Room>().Where(r => r.isRoom)) {
             foreach (RoomExit exit in r.otherExits.Append(r.zAlignedExit).Where(e => e.connectingExit == null)) {
                 exit.blockedExit = Instantiate(biome.blocker, exit.exit.transform);
