@@ -234,8 +234,8 @@ public abstract class SceneTest {
     /// <summary>
     /// From the start into Mission1: the main menu's second ship (Brute, no tutorial) loads it; its
     /// scene's level, at its own root, holds the generator with a biome of two rooms, a corridor
-    /// room and an exit blocker (a slab), and the player's start at the origin; the prefabs that generation and spawning load.
-    /// Generation starts on the next frame.
+    /// room and an exit blocker (a slab), and the player's start at the origin; the prefabs that
+    /// generation and spawning load. Generation starts on the next frame.
     /// </summary>
     protected SUBGEN2 Mission(GameObject main, int seed, int clusters = 1) {
         MenuScene();
