@@ -7,8 +7,8 @@ using UnityEngine;
 /// <summary>
 /// The level generator, held by the level scene (menus have none, so GET is null there). From its
 /// seed it grows the biome's clusters of rooms under world, joins each cluster to the one before by
-/// a corridor, lays and links the rooms' pathnodes, then hands the level to SL0Wrapper, which
-/// spawns it. rooms lists every room of the generated level.
+/// a corridor, closes the exits that lead nowhere, lays and links the rooms' pathnodes, then hands
+/// the level to SL0Wrapper, which spawns it. rooms lists every room of the generated level.
 /// </summary>
 public class SUBGEN2 : MonoBehaviour {
     public static SUBGEN2 GET { get; private set; }
@@ -37,7 +37,9 @@ public class SUBGEN2 : MonoBehaviour {
     }
 
     private IEnumerator Start() {
+        // The layout draws from Rand's own generator, which nothing else draws from meanwhile.
         Random.InitState(seed);
+        Rand.InitState(seed);
         SL0Wrapper.OnPreGenerate();
         SL0Wrapper.SetLoadingPercentage(0f);
         _sw.Start();
@@ -75,10 +77,21 @@ public class SUBGEN2 : MonoBehaviour {
             SL0Wrapper.SetLoadingPercentage(50f * (i + 1) / biome.numClusters);
         }
 
+        // An exit that leads nowhere is closed by the biome's blocker, set in its opening and turned as
+        // that exit faces, and made solid, so that no path leads out through it either.
+        foreach (Room r in world.GetComponentsInChildren<Room>().Where(r => r.isRoom)) {
+            foreach (RoomExit exit in r.otherExits.Append(r.zAlignedExit).Where(e => e.connectingExit == null)) {
+                exit.blockedExit = Instantiate(biome.blocker, exit.exit.transform);
+            }
+            r.AddBlockedExitColliders();
+        }
+
         // Rooms are laid out at unit scale; the finished level is scaled as a whole.
         world.transform.localScale = Vector3.one * config.worldScale;
         rooms = world.GetComponentsInChildren<Room>();
         foreach (Room r in rooms) {
+            // Props, kept off while the rooms were placed, are solid from here on, so paths go round them.
+            r.EnablePropColliders();
             yield return Steps(r.AddPathnodes(config.pathnodeGridSize, config.pathnodeSize));
         }
         SL0Wrapper.SetLoadingPercentage(75f);

@@ -4,11 +4,15 @@ using UnityEngine;
 using Xunit;
 
 public class LevelGenTests : SceneTest {
-    /// <summary>Clusters deep enough for rooms to run into each other.</summary>
+    /// <summary>
+    /// Clusters deep enough for rooms to run into each other, from a generator that tries long for a
+    /// room not used yet, so that growing them takes frames.
+    /// </summary>
     static SUBGEN2 Branching(SUBGEN2 gen) {
         gen.biome.targetClusterNumLevels = 4;
         gen.biome.targetClusterSize = 10;
         gen.biome.clusterRoomCorridorChance = 0.5f;
+        gen.config.usedRoomCheckIterations = 20000;
         return gen;
     }
 
@@ -23,7 +27,7 @@ public class LevelGenTests : SceneTest {
 
     [Fact]
     public void GenerationGrowsClustersOfJoinedRoomsFromItsSeedAndReportsProgress() {
-        string Signature(SUBGEN2 g) => string.Join(";", g.rooms.Select(r => r.name + r.transform.position));
+        string Signature(SUBGEN2 g) => string.Join(";", g.rooms.Select(r => r.name + r.transform.position.x + r.transform.position.y + r.transform.position.z));
         var main = StartGame(app => { });
         var screens = new List<bool>();
         var screen = Child(main, "LoadScreen", false);
@@ -62,6 +66,13 @@ public class LevelGenTests : SceneTest {
         EngineLoop.Reset();
         main = StartGame(app => { });
         gen = Branching(Mission(main, 8, 2));
+        // A boss about, whose tree draws random numbers every frame, changes nothing.
+        var design = new Behave.Runtime.Tree();
+        design.Add(new RandomWait(), "w", 0f);
+        Behave.Runtime.Library.Design("Wait", design);
+        var boss = Resources.Load<GameObject>("Prefabs/Ships/ArmorMob");
+        boss.AddComponent<MobAgent>().treeName = "Wait";
+        Object.Instantiate(boss);
         Generate(main);
         Assert.Equal(first, Signature(gen));
     }
@@ -161,9 +172,34 @@ public class LevelGenTests : SceneTest {
     }
 
     [Fact]
+    public void PropsAreSolidInTheFinishedLevel() {
+        var main = StartGame(app => { });
+        var gen = Mission(main, 7, 1);
+        Generate(main);
+        var props = gen.world.GetComponentsInChildren<BoxCollider>().Where(c => c.name == "prop");
+        Assert.NotEmpty(props);
+        Assert.All(props, c => Assert.True(c.enabled));
+    }
+
+    [Fact]
+    public void AnExitThatLeadsNowhereIsClosedByTheBiomesBlocker() {
+        var main = StartGame(app => { });
+        var gen = Mission(main, 7, 2);
+        Generate(main);
+        var exits = gen.rooms.Where(r => r.isRoom).SelectMany(r => r.otherExits.Append(r.zAlignedExit)).ToList();
+        Assert.Contains(exits, e => e.connectingExit == null);
+        Assert.All(exits, e => {
+            Transform t = e.exit.transform;
+            bool shut = Physics.Linecast(t.position - t.forward, t.position + t.forward, out RaycastHit hit, ~0) && hit.collider.gameObject == e.blockedExit;
+            Assert.Equal(e.connectingExit == null, shut);
+        });
+    }
+
+    [Fact]
     public void PathnodesLinkThroughTheExitsSoAPathJoinsTheRooms() {
         var main = StartGame(app => { });
         var gen = Mission(main, 11, 1);
+        gen.config.worldScale = 2f;
         Generate(main);
 
         var reached = new HashSet<Pathnode> { gen.rooms[0].pathnodes[0].GetComponent<Pathnode>() };

@@ -208,7 +208,7 @@ public abstract class SceneTest {
 
     /// <summary>
     /// A room prefab as its art holds it: a box of 10 with a trigger volume, meshes, a visnode, a
-    /// lamp, a mob spawner, an event mob, crate and door, and an opening on each face in faces.
+    /// lamp, a solid prop, a mob spawner, an event mob, crate and door, and an opening on each face in faces.
     /// </summary>
     protected static GameObject RoomPrefab(string name, params Vector3[] faces) {
         var prefab = Resources.Load<GameObject>("Rooms/" + name);
@@ -231,6 +231,7 @@ public abstract class SceneTest {
         TriggerBox(vis, 10.5f);
         vis.AddComponent<Visnode>();
         Child(prefab, "lamp").AddComponent<EnableOnRoomEnter>().gameObject.AddComponent<Light>().range = 7f;
+        Child(prefab, "prop", new Vector3(-3f, 3f, 3f)).AddComponent<BoxCollider>();
         foreach (var (spawner, at) in new[] { ("mob", -3f), ("eventMob", 3f) }) {
             var mob = Child(prefab, spawner, new Vector3(0f, at, 0f)).AddComponent<MobSpawner>();
             mob.chassisType = ChassisType.SHIP;
@@ -276,8 +277,8 @@ public abstract class SceneTest {
     }
 
     /// <summary>
-    /// A mission's scene: its level, at its own root, holds the generator with a biome of two rooms
-    /// and a corridor room, and the player's start at the origin; the prefabs that generation and
+    /// A mission's scene: its level, at its own root, holds the generator with a biome of two rooms,
+    /// a corridor room and an exit blocker (a slab), and the player's start at the origin; the prefabs that generation and
     /// spawning load (Brute's and the default Player's ships), made once a run. Generation starts on
     /// the next frame.
     /// </summary>
@@ -295,6 +296,7 @@ public abstract class SceneTest {
                 ship.AddComponent<SphereCollider>();
             }
             Resources.Load<GameObject>("Prefabs/Ships/ArmorMob").AddComponent<AIChassis_View>();
+            Resources.Load<GameObject>("Blockers/Blocker").AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { new Vector3(-3, -3, -.5f), new Vector3(3, 3, .5f) } };
         }
 
         var level = new GameObject("Level");
@@ -307,6 +309,7 @@ public abstract class SceneTest {
         corridor.GetComponent<Room>().isClusterCorridor = true;
         b.clusterCorridors = new[] { corridor };
         b.flanges = new[] { FlangePrefab(b.roomGap = 2f) };
+        b.blocker = Resources.Load<GameObject>("Blockers/Blocker");
         b.numClusters = clusters;
         b.clusterDistance = 30f;
         b.targetClusterSize = 7;
