@@ -18,7 +18,11 @@ namespace UnityEngine {
         /// <summary>Each path loads one asset, the same object on every load, as the engine's do.</summary>
         static readonly Dictionary<string, Object> _loaded = new Dictionary<string, Object>();
 
-        internal static void UnloadAll() { _loaded.Clear(); }
+        /// <summary>A new start loads new assets: those of the last, still held in statics, read as destroyed.</summary>
+        internal static void UnloadAll() {
+            foreach (Object asset in _loaded.Values) asset._destroyed = true;
+            _loaded.Clear();
+        }
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
