@@ -1,12 +1,21 @@
 using System.Collections.Generic;
+using strange.extensions.injector.api;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 
 /// <summary>
 /// Base of the module mediators. A module's language entries are under its manager key (its name
-/// without "(Clone)"); its icon is its type's.
+/// without "(Clone)"); its icon is its type's. While it is active on a chassis (a child of the ship,
+/// as the prefab holds it or equipped from the inventory) it listens to that chassis' input: a
+/// mob's AI input, or its player's.
 /// </summary>
 public abstract class Module_Mediator : Mediator, IModule_Mediator {
+    [Inject]
+    public IInjectionBinder injectionBinder { get; set; }
+
+    private IInputReader _input;
+    private bool _started;
+
     private string key { get { return name.Replace("(Clone)", string.Empty); } }
 
     public LangKeyData moduleName { get { return new LangKeyData(key, LangObjs.KEY_NAME); } }
@@ -37,5 +46,39 @@ public abstract class Module_Mediator : Mediator, IModule_Mediator {
             return new LangKeyData(LangObjs.FACTORS, strongest == null ? string.Empty
                 : string.Format(LangObjs.SUBKEY_FMT, Tools.ToString(strongest.factorType), LangObjs.KEY_MODIFIER));
         }
+    }
+
+    /// <summary>The mob it is on, if any.</summary>
+    protected AIChassis_Mediator mob { get { return GetComponentInParent<AIChassis_Mediator>(); } }
+    /// <summary>The player it is on, if any.</summary>
+    protected Player_Mediator player { get { return GetComponentInParent<Player_Mediator>(); } }
+    /// <summary>The body of its chassis.</summary>
+    protected Rigidbody body { get { return GetComponentInParent<Rigidbody>(); } }
+
+    // A player's ID is set once its ship is made, so the input is looked up from the first frame on.
+    private void Start() {
+        _started = true;
+        OnEnable();
+    }
+
+    private void OnEnable() {
+        if (!_started) {
+            return;
+        }
+        _input = mob != null ? mob.input : player != null ? injectionBinder.GetInstance<IInputReader>(player.playerID) : null;
+        if (_input != null) {
+            Listen(_input, true);
+        }
+    }
+
+    private void OnDisable() {
+        if (_input != null) {
+            Listen(_input, false);
+            _input = null;
+        }
+    }
+
+    /// <summary>Starts (on) or stops listening to the chassis' input.</summary>
+    protected virtual void Listen(IInputReader input, bool on) {
     }
 }
