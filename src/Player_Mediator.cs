@@ -58,6 +58,17 @@ public class Player_Mediator : Mediator, IPlayer_Mediator, IChassis_Mediator, IP
         _ammo[ammoType] = Mathf.Min(Ammo(ammoType) + ammo, view.maxAmmo);
     }
 
+    /// <summary>
+    /// Takes a shot's ammo; with less than that it takes none and answers false.
+    /// </summary>
+    public bool SpendAmmo(AmmoType ammoType, float ammo) {
+        if (Ammo(ammoType) < ammo) {
+            return false;
+        }
+        _ammo[ammoType] = Ammo(ammoType) - ammo;
+        return true;
+    }
+
     public bool CanPickUp(float hp, bool delayed) {
         return _health < view.maxHealth;
     }

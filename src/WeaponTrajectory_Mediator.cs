@@ -1,6 +1,4 @@
-using strange.extensions.mediation.impl;
-
-public class WeaponTrajectory_Mediator : Mediator {
+public class WeaponTrajectory_Mediator : ModuleWeapon_Mediator {
     [Inject]
     public WeaponTrajectory_View view { get; set; }
 }

@@ -1,4 +1,6 @@
-using strange.extensions.mediation.impl;
-
-public class WeaponTrajectory_View : View {
+/// <summary>
+/// A secondary weapon; its projectile prefab sets the path its shots fly.
+/// </summary>
+public class WeaponTrajectory_View : ModuleWeapon_View {
+    public override ModuleType moduleType { get { return ModuleType.SECONDARY; } }
 }

@@ -2,27 +2,32 @@ using System.Collections.Generic;
 using System.Linq;
 using Behave.Runtime;
 using UnityEngine;
-using UnityEngine.Events;
 using Xunit;
 using static Rewired.VirtualDevice;
 
 public class FlightTests : SceneTest {
     GameObject main;
-    SUBGEN2 gen;
 
     /// <summary>
     /// Mission1 from the start, its ship and mob prefabs holding their modules as children: an
-    /// engine; the ship its camera rig too, the mob its body and mind.
+    /// engine and a primary gun; the ship its camera rig too, the mob its body and mind; and the
+    /// ammo pickup's prefab.
     /// </summary>
     Rigidbody Begin(string tree = "", System.Action before = null) {
         main = StartGame(app => {
+            app._projectileLayers = new ProjectileLayers { playerPrjLayer = "Transparent", enemyPrjLayer = "Transparent" };
+            app.psPFast = 50f;
             app.aiRate = 0.1f;
+            app.pickupBulletsSettings = app.pickupEnergySettings = new PickupTypeSettings();
         });
-        gen = Mission(main, 7);
+        Mission(main, 7);
+        var shot = Resources.Load<GameObject>("Prefabs/Shot").AddComponent<Projectile_View>();
+        SetAll(shot, "_mode", ProjectileMode.PATHRAY, "prjSpeed", ProjectileSpeed.P_FAST, "_inheritVelocity", 1f);
         GameObject ship = null;
         foreach (var path in new[] { "Prefabs/Ships/ArmorMob", "Prefabs/Players/Brute" }) {
             ship = Resources.Load<GameObject>(path);
             Child(ship, "Engine").AddComponent<ShipEngine_View>();
+            SetAll(Child(ship, "Gun").AddComponent<WeaponPrimary_View>(), "_projectile", shot, "_fireRate", 10f);
         }
         var mob = Resources.Load<GameObject>("Prefabs/Ships/ArmorMob");
         mob.AddComponent<Rigidbody>().useGravity = false;
@@ -34,6 +39,13 @@ public class FlightTests : SceneTest {
         cam.AddComponent<FovHandler>();
         cam.AddComponent<DirectionalBlur>();
         cam.AddComponent<WorldCam>();
+        var pickup = Resources.Load<GameObject>("Pickups/Blank/BlankAmmoPickup");
+        pickup.AddComponent<Rigidbody>().useGravity = false;
+        pickup.AddComponent<Flasher>();
+        Child(pickup, "Body").AddComponent<SphereCollider>();
+        var trigger = Child(pickup, "Trigger");
+        trigger.AddComponent<SphereCollider>().isTrigger = true;
+        Child(Add<PickupContainer>(trigger, "Box").gameObject, "Shell").AddComponent<MeshRenderer>();
         before?.Invoke();
         Generate(main);
         return main.GetComponentInChildren<Player_Mediator>().GetComponent<Rigidbody>();
@@ -75,20 +87,77 @@ public class FlightTests : SceneTest {
     }
 
     [Fact]
-    public void AMobFliesToThePlayerAsItsTreeSteersIt() {
-        // Each tick: it turns to the player and, once the player is in angle and sight, closes in.
+    public void TheFirePressSpendsAmmoAndShotsFlyFromTheShip_NoneWithoutIt() {
+        var ship = Begin();
+        Projectile_View[] Shots() => Object.FindObjectsOfType<Projectile_View>();
+        SetButton(0, INAMES.FIRE_1, true);
+        Frames(10);
+        Assert.Empty(Shots());
+        SetButton(0, INAMES.FIRE_1, false);
+        // Ammo picked up behind the start, then flying ahead.
+        AmmoPickup.Drop(AmmoType.BULLET, 3, Vector3.back * 20f, Quaternion.identity, 0);
+        SetAxis(0, INAMES.MOVE_Z, -1f);
+        Frames(100);
+        SetAxis(0, INAMES.MOVE_Z, 1f);
+        Frames(100);
+        SetButton(0, INAMES.FIRE_1, true);
+        Frames(40);
+        var shots = Shots();
+        Assert.Equal(3, shots.Length);
+        Assert.All(shots, s => Assert.Equal(Vector3.forward, s.transform.forward));
+        var stats = Get<Dictionary<PlayerID, Dictionary<StatName, StatNameData>>>(Binder(main).GetInstance<IStatsMgr>(), "_stats");
+        Assert.Equal(3f, stats[PlayerID.ONE][StatName.ROUNDS_FIRED].totals.total);
+        Assert.Equal(0f, Get<Dictionary<AmmoType, float>>(ship.GetComponent<Player_Mediator>(), "_ammo")[AmmoType.BULLET]);
+        // A shot flies at its speed (1 a frame) plus the ship's as it left, less than the ship's now.
+        var last = shots[2].transform;
+        float z = last.position.z, v = ship.velocity.z;
+        Frames(1);
+        Assert.InRange(last.position.z - z, 1.2f, 1f + v * 0.02f);
+    }
+
+    [Fact]
+    public void ABeamScansWhileFireIsHeldSpendingItsAmmoByTheSecond() {
+        var ship = Begin(before: () => {
+            var beam = Resources.Load<GameObject>("Prefabs/Beam").AddComponent<PrjBeam_View>();
+            Child(beam.gameObject, "Sparks").AddComponent<ParticleSystem>();
+            Child(beam.gameObject, "Trail").AddComponent<LineRenderer>();
+            SetAll(Child(Resources.Load<GameObject>("Prefabs/Players/Brute"), "Beam").AddComponent<WeaponBeam_View>(),
+                "_projectile", beam, "_ammoType", AmmoType.ENERGY, "_ammoCost", 10f);
+        });
+        float Energy() => Get<Dictionary<AmmoType, float>>(ship.GetComponent<Player_Mediator>(), "_ammo")[AmmoType.ENERGY];
+        AmmoPickup.Drop(AmmoType.ENERGY, 5, Vector3.back * 20f, Quaternion.identity, 0);
+        SetAxis(0, INAMES.MOVE_Z, -1f);
+        Frames(100);
+        SetAxis(0, INAMES.MOVE_Z, 0f);
+        SetButton(0, INAMES.FIRE_1, true);
+        Frames(10);
+        var trail = ship.GetComponentInChildren<PrjBeam_View>().GetComponentInChildren<LineRenderer>();
+        Assert.True(trail.enabled);
+        Assert.Equal(new Vector3(0, 0, 500), Get<Vector3[]>(trail, "_positions")[1]);
+        Assert.Equal(3f, Energy(), 1);
+        Frames(30);
+        Assert.True(Energy() < 0.2f && !trail.enabled);
+        Assert.Single(Object.FindObjectsOfType<Projectile_View>());
+    }
+
+    [Fact]
+    public void AMobFliesToThePlayerAndFiresWhileItHasThePlayerInAngleAndSight() {
+        // Each tick: it turns to the player, fires while the player is in angle and sight, and
+        // then closes in.
         var hunt = new Tree();
-        foreach (var (a, f) in new (IActionClass, float)[] { (new StopThrusting(), 0), (new PollPlayer(), 100),
+        foreach (var (a, f) in new (IActionClass, float)[] { (new StopShooting(), 0), (new StopThrusting(), 0), (new PollPlayer(), 100),
                 (new SetTargetAsPlayer(), 0), (new RotateToTarget(), 30), (new TargetInAngle(), 10), (new TargetVisible(), 0),
-                (new TargetDistanceGreaterThan(), 1), (new ThrustToTarget(), 0) })
+                (new StartShooting(), 0), (new TargetDistanceGreaterThan(), 1), (new ThrustToTarget(), 0) })
             hunt.Add(a, "p", f);
         Library.Design("Hunt", hunt);
         var ship = Begin("Hunt").transform;
         var mob = main.GetComponentsInChildren<AIChassis_Mediator>().OrderBy(m => Vector3.Distance(m.transform.position, ship.position)).First().transform;
+        Projectile_View[] Shots() => Object.FindObjectsOfType<Projectile_View>();
         Frames(10);
-        Assert.True(Vector3.Angle(mob.forward, ship.position - mob.position) > 30f);
+        Assert.True(Vector3.Angle(mob.forward, ship.position - mob.position) > 30f && Shots().Length == 0);
         float near = 9f;
         for (int i = 0; i < 100; i++, Frames(1)) near = Mathf.Min(near, Vector3.Distance(mob.position, ship.position));
         Assert.True(near < 1.5f);
+        Assert.NotEmpty(Shots());
     }
 }
