@@ -5,7 +5,8 @@ using strange.extensions.mediation.impl;
 
 /// <summary>
 /// Runs events when the tutorial manager turns the chosen stage on or off, each with an optional
-/// delay.
+/// delay. Placed with an ActionOnPlayerTrigger that calls ActivateStage, it turns its stage on
+/// where the player reaches it.
 /// </summary>
 public class ActionOnTutorialStage : View {
     ITutorialMgr _mgr;
@@ -36,6 +37,13 @@ public class ActionOnTutorialStage : View {
         if (mgr.tutorial) {
             _onTutEnabled.Invoke();
         }
+    }
+
+    /// <summary>
+    /// Turns the chosen stage on through the tutorial manager.
+    /// </summary>
+    public void ActivateStage() {
+        mgr.onActivateStage.Dispatch(_stage, true);
     }
 
     void OnActivateStage(TutorialStage s, bool on) {

@@ -2,11 +2,13 @@ using System.Collections.Generic;
 using System.Linq;
 using Behave.Runtime;
 using UnityEngine;
+using UnityEngine.Events;
 using Xunit;
 using static Rewired.VirtualDevice;
 
 public class FlightTests : SceneTest {
     GameObject main;
+    SUBGEN2 gen;
 
     /// <summary>
     /// Mission1 from the start, its ship and mob prefabs holding their modules as children: an
@@ -20,7 +22,7 @@ public class FlightTests : SceneTest {
             app.aiRate = 0.1f;
             app.pickupBulletsSettings = app.pickupEnergySettings = new PickupTypeSettings();
         });
-        Mission(main, 7);
+        gen = Mission(main, 7);
         var shot = Resources.Load<GameObject>("Prefabs/Shot").AddComponent<Projectile_View>();
         SetAll(shot, "_mode", ProjectileMode.PATHRAY, "prjSpeed", ProjectileSpeed.P_FAST, "_inheritVelocity", 1f);
         GameObject ship = null;
@@ -84,6 +86,28 @@ public class FlightTests : SceneTest {
         SetButton(0, INAMES.BOOST, false);
         Frames(50);
         Assert.Equal(80f, cam.fieldOfView, 1);
+    }
+
+    [Fact]
+    public void WithTheTutorialOnAStageTurnsOnWhereThePlayerReachesIt() {
+        var boosts = new List<float>();
+        // The places a level's designer sets: the engine's at the start, the boost's ahead.
+        var ship = Begin(before: () => {
+            Binder(main).GetInstance<IGamePrefsMgr>().tutorial = true;
+            foreach (var (stage, z) in new[] { (TutorialStage.ENGINE, 0f), (TutorialStage.BOOST, 10f) }) {
+                var place = Child(gen.gameObject, "Stage", new Vector3(0, 0, z));
+                place.AddComponent<SphereCollider>().isTrigger = true;
+                var action = Set(place.AddComponent<ActionOnTutorialStage>(), "_stage", stage);
+                Get<UnityEvent>(place.AddComponent<ActionOnPlayerTrigger>(), "_onTrigger").AddListener(action.ActivateStage);
+            }
+        });
+        Binder(main).GetInstance<IInputReader>(PlayerID.ONE).onBoost.AddListener(e => boosts.Add(ship.transform.position.z));
+        SetAxis(0, INAMES.MOVE_Z, 1f);
+        SetButton(0, INAMES.BOOST, true);
+        Frames(150);
+        Assert.True(ship.transform.position.z > 10f);
+        Assert.NotEmpty(boosts);
+        Assert.True(boosts.Min() > 9f);
     }
 
     [Fact]
