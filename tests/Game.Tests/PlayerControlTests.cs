@@ -37,47 +37,6 @@ public class PlayerControlTests : SceneTest {
         inv = player.GetComponentInChildren<GuiInventory>();
     }
 
-    static GameObject Trigger(GameObject go) { go.AddComponent<SphereCollider>().isTrigger = true; return go; }
-
-    static void Fade(GameObject go, int layer) {
-        var f = go.AddComponent<CameraWorldFade>();
-        Set(f, "_fadeType", Enum.ToObject(Get<object>(f, "_fadeType").GetType(), layer));
-    }
-
-    /// <summary>
-    /// The rig: the top fade and a fade-in, the flight HUD with its weapon display, the closed map
-    /// (its camera mount with the map fade, cursor and legend) and the inventory menu.
-    /// </summary>
-    static void Rig(GameObject ship) {
-        var rig = Child(ship, "Rig");
-        rig.AddComponent<CameraController>();
-        Fade(Child(rig, "Top"), 2);
-        Add<FadeInAuto>(rig, "FadeIn");
-        var hud = Child(rig, "Hud");
-        var wep = hud.AddComponent<HUDWepDisplay>();
-        SetAll(wep, "_name", Add<LangText>(hud, "Name"), "_ammo", Add<LangText>(hud, "Ammo"), "_meshMount", hud.transform);
-        var map = Child(rig, "Map", false);
-        Fade(Add<MapCamMount>(map, "Mount").gameObject, 1);
-        SetAll(map.AddComponent<MapCam>(), "_shipMatShared", new Material(Shader.Find("Ship")), "_cursor", Child(map, "Cursor").transform,
-            "_hudToDeactivate", hud, "_transitionCurve", new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f)));
-        var legend = Add<GuiMapLegend>(map, "Legend").gameObject;
-        SetAll(legend.GetComponent<GuiMapLegend>(), "_legend", Child(legend, "Keys"), "_zoomCtrls", Add<LangText>(legend, "Zoom"),
-            "_moveCtrls", Add<LangText>(legend, "Move"), "_blueKey", Add<Image>(legend, "B"), "_yellowKey", Add<Image>(legend, "Y"), "_redKey", Add<Image>(legend, "R"));
-
-        var inv = Add<GuiInventory>(rig, "Inventory").gameObject;
-        var list = Add<InventoryList>(inv, "List");
-        Set(list.gameObject.AddComponent<ScrollBarMgr>(), "_scrollbar", Add<Scrollbar>(inv, "Bar"));
-        var tile = Prefab<ModuleTile>("UI/Tile");
-        Set(tile, "_highlight", Child(tile.gameObject, "Glow", false));
-        var row = Resources.Load<HUDElement>("UI/Stat");
-        SetAll(row, "_label", Add<LangText>(row.gameObject, "Label"), "_val", Add<Text>(row.gameObject, "Val"), "_note", Add<Text>(row.gameObject, "Note"));
-        var viewer = Add<ItemViewer>(inv, "Viewer");
-        SetAll(viewer, "_name", Add<LangText>(viewer.gameObject, "Name"), "_statPrefab", row, "_statsList", Child(viewer.gameObject, "Stats"));
-        var sub = Child(inv, "Sub", false).AddComponent<InventorySubtile>();
-        SetAll(sub, "_equip", Button(sub.gameObject, "Equip"), "_drop", Button(sub.gameObject, "Drop"), "_dequip", Button(sub.gameObject, "Dequip"));
-        SetAll(inv.GetComponent<GuiInventory>(), "_list", list, "_tilePrefab", tile, "_viewer", viewer, "_subtile", sub, "_weaponDisplay", wep);
-    }
-
     /// <summary>A module prefab (mesh and factors) and, where the player starts, a crate of it.</summary>
     static void Crate(SUBGEN2 gen, string name, params FactorInfo[] factors) {
         var go = Resources.Load<GameObject>("Prefabs/Modules/" + name);
