@@ -54,7 +54,7 @@ public abstract class ModuleWeapon_Mediator : Module_Mediator, IModuleWeapon_Med
             return;
         }
         _nextShot = Time.time + 1f / weaponView.fireRate;
-        ProjectileData data = new ProjectileData { damage = weaponView.damage, fireRate = weaponView.fireRate, isDiscrete = isDiscrete,
+        ProjectileData data = new ProjectileData { damage = Factored(ModuleFactor.DAMAGE, weaponView.damage), fireRate = weaponView.fireRate, isDiscrete = isDiscrete,
             ammoCosts = new Dictionary<AmmoType, float> { { ammoType, cost } } };
         PlayerID id = p != null ? p.playerID : PlayerID.AI;
         Rigidbody b = body;
