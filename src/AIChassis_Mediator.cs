@@ -7,9 +7,10 @@ using UnityEngine;
 /// A mob's chassis as its behaviour tree drives it (IAIInterface). Every frame, unless stunned, it
 /// sends the thrust, rotation, fire and boost states that the actions set through its own AI input
 /// reader, as a player's input would be sent. It keeps what it sees of the players and hears when
-/// they fire.
+/// they fire. It starts with its view's full health; hits take it and are kept for its tree, and at
+/// none it dies: it stops, its room hears it, and it goes. As a chassis it keeps the room it is in.
 /// </summary>
-public class AIChassis_Mediator : Mediator, IAIInterface {
+public class AIChassis_Mediator : Mediator, IAIInterface, IChassis_Mediator, IDamageable {
     [Inject]
     public AIChassis_View view { get; set; }
     [Inject]
@@ -32,6 +33,7 @@ public class AIChassis_Mediator : Mediator, IAIInterface {
     private bool _stunned;
     private float _persistentShake;
     private FMOD.Studio.EventInstance _reactorDeath;
+    private Room _room;
 
     public Rigidbody rb { get { return view.GetComponent<Rigidbody>(); } }
     public Transform hullMesh { get { return view.hullMesh; } }
@@ -58,7 +60,11 @@ public class AIChassis_Mediator : Mediator, IAIInterface {
     public float lastTimePlayerFired2 { get; private set; } = float.NegativeInfinity;
     public Vector3 thrustState { get; private set; }
 
+    public string entityName { get { return name.Replace("(Clone)", string.Empty); } }
+    public PlayerID playerID { get { return PlayerID.AI; } }
+
     public override void OnRegister() {
+        model.maxHealth = model.health = view.maxHealth;
         foreach (PlayerID id in Tools.EnumValues<PlayerID>()) {
             if (id != PlayerID.NONE && id != PlayerID.AI) {
                 IInputReader reader = injectionBinder.GetInstance<IInputReader>(id);
@@ -87,7 +93,7 @@ public class AIChassis_Mediator : Mediator, IAIInterface {
     }
 
     private void Update() {
-        if (_stunned) {
+        if (_stunned || isDead) {
             return;
         }
         float dT = Time.deltaTime;
@@ -127,6 +133,47 @@ public class AIChassis_Mediator : Mediator, IAIInterface {
             view.preFireFX.SetActive(on);
         }
     }
+
+    public void Damage(IDamager damager, Vector3 point, Collider col = null) { Damage(damager, 1f, point, col); }
+    public void Damage(IDamager damager, Vector3 point, Vector3 normal, Collider col = null) { Damage(damager, 1f, point, col); }
+    public void Damage(IDamager damager, float splashFactor, Vector3 point, Vector3 normal, Collider col = null) { Damage(damager, splashFactor, point, col); }
+
+    /// <summary>
+    /// A dead or invincible mob takes no hits; a player's hit is remembered as the last.
+    /// </summary>
+    public void Damage(IDamager damager, float splashFactor, Vector3 point, Collider col = null) {
+        if (isDead || invincible) {
+            return;
+        }
+        DamageEvent hit = DamageEvent.Of(damager, splashFactor, this, PlayerID.AI, point, model.health, model.maxHealth);
+        model.health = hit.newHealth;
+        hits.Add(hit);
+        if (damager.playerID != PlayerID.NONE && damager.playerID != PlayerID.AI) {
+            lastPlayerHitBy = damager.playerID;
+        }
+        if (model.health <= 0f) {
+            isDead = true;
+            if (_room != null) {
+                _room.OnMobDie(this);
+            }
+            Destroy(gameObject);
+        }
+    }
+
+    public void AddForce(Vector3 force, IDamager damager) {
+        rb.AddForce(force);
+    }
+
+    public void EnterRoom(Room room) {
+        _room = room;
+    }
+
+    // A mob has no perks or regen.
+    public void SetFactor(ModuleFactor type, float val, float duration) { }
+    public void SetFactor(WorldFactor type, float val, bool add, float duration) { }
+    public void ModAllAmmoRegen(float delayAdd, float rateFactor, float limitFracAdd) { }
+    public void ModAmmoRegen(AmmoType ammoType, float delayAdd, float rateFactor, float limitFracAdd) { }
+    public void ModHealthRegen(float delayAdd, float rateFactor, float limitFracAdd) { }
 
     public List<RaycastHit> PollProximitySensor(SensorDensity density, float distance) {
         List<Vector3> dirs = new List<Vector3>();

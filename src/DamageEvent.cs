@@ -23,6 +23,17 @@ public class DamageEvent
     public float stunChance;
     public float stunTimeMin;
     public float stunTimeMax;
+
+    /// <summary>
+    /// A hit of the damager's damage times factor (a splash's share) on damaged at position, from
+    /// health to newHealth (no less than 0) of maxHealth; its stun is the damager's.
+    /// </summary>
+    public static DamageEvent Of(IDamager damager, float factor, IDamageable damaged, PlayerID damagedPlayer, Vector3 position, float health, float maxHealth) {
+        float damage = damager.damage * factor;
+        return new DamageEvent { damager = damager, damaged = damaged, damagerPlayer = damager.playerID, damagedPlayer = damagedPlayer,
+            damagedName = damaged.entityName, damage = damage, maxHealth = maxHealth, newHealth = Mathf.Max(0f, health - damage), position = position,
+            stunChance = damager.stunChance, stunTimeMin = damager.stunTimeMin, stunTimeMax = damager.stunTimeMax };
+    }
 }
 
 /// <summary>

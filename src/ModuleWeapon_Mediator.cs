@@ -54,11 +54,11 @@ public abstract class ModuleWeapon_Mediator : Module_Mediator, IModuleWeapon_Med
             return;
         }
         _nextShot = Time.time + 1f / weaponView.fireRate;
-        ProjectileData data = new ProjectileData { damage = Factored(ModuleFactor.DAMAGE, weaponView.damage), fireRate = weaponView.fireRate, isDiscrete = isDiscrete,
+        ProjectileData data = new ProjectileData { damage = Factored(ModuleFactor.DAMAGE, weaponView.damage), fireRate = weaponView.fireRate, isDiscrete = isDiscrete, splash = weaponView.splash,
             ammoCosts = new Dictionary<AmmoType, float> { { ammoType, cost } } };
         PlayerID id = p != null ? p.playerID : PlayerID.AI;
         Rigidbody b = body;
-        Shot(e.dT).Fire(data, b.velocity, p != null ? this : null, p, b.GetComponentsInChildren<Collider>(), null, id);
+        Shot(e.dT).Fire(data, b.velocity, this, p != null ? p : (IChassis_Mediator)mob, b.GetComponentsInChildren<Collider>(), null, id);
         if (p != null && (isDiscrete || e.state == InputState.STARTED)) {
             statsMgr.AddStat(StatName.ROUNDS_FIRED, 1, id, new Dictionary<StatCat, string> { { StatCat.WEAPON, moduleName.ToString() } });
         }

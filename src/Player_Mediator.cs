@@ -11,9 +11,10 @@ using UnityEngine;
 /// its modules read) and regen, and the world factors, which are the game's settings of that name.
 /// It picks up pickups, up to its view's limits of health and of each ammo type, and holds the
 /// inventory of its modules. Once it starts in the level, its Use press takes the item crate in
-/// reach, else uses a useable it touches; a held Use takes the crate and equips it.
+/// reach, else uses a useable it touches; a held Use takes the crate and equips it. Hits take its
+/// health, and at none it dies: KillPlayerSignal.
 /// </summary>
-public class Player_Mediator : Mediator, IPlayer_Mediator, IChassis_Mediator, IPickerUp, IInventory {
+public class Player_Mediator : Mediator, IPlayer_Mediator, IChassis_Mediator, IPickerUp, IInventory, IDamageable {
     [Inject]
     public Player_View view { get; set; }
     [Inject]
@@ -35,6 +36,8 @@ public class Player_Mediator : Mediator, IPlayer_Mediator, IChassis_Mediator, IP
 
     [Inject]
     public OnPlayerStartSignal onPlayerStart { get; set; }
+    [Inject]
+    public KillPlayerSignal killPlayer { get; set; }
 
     private IInputReader _input;
 
@@ -103,6 +106,28 @@ public class Player_Mediator : Mediator, IPlayer_Mediator, IChassis_Mediator, IP
 
     public void PickUp(float hp, bool delayed) {
         _health = Mathf.Min(_health + hp, view.maxHealth);
+    }
+
+    public void Damage(IDamager damager, Vector3 point, Collider col = null) { Damage(damager, 1f, point, col); }
+    public void Damage(IDamager damager, Vector3 point, Vector3 normal, Collider col = null) { Damage(damager, 1f, point, col); }
+    public void Damage(IDamager damager, float splashFactor, Vector3 point, Vector3 normal, Collider col = null) { Damage(damager, splashFactor, point, col); }
+
+    /// <summary>
+    /// A dead player takes no more hits.
+    /// </summary>
+    public void Damage(IDamager damager, float splashFactor, Vector3 point, Collider col = null) {
+        if (_health <= 0f) {
+            return;
+        }
+        DamageEvent hit = DamageEvent.Of(damager, splashFactor, this, playerID, point, _health, view.maxHealth);
+        _health = hit.newHealth;
+        if (_health <= 0f) {
+            killPlayer.Dispatch(this, hit);
+        }
+    }
+
+    public void AddForce(Vector3 force, IDamager damager) {
+        GetComponent<Rigidbody>().AddForce(force);
     }
 
     /// <summary>
