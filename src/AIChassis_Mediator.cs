@@ -128,9 +128,16 @@ public class AIChassis_Mediator : Mediator, IAIInterface, IChassis_Mediator, IDa
         _stunned = stunned;
     }
 
+    /// <summary>
+    /// On, the effect shows and its telegraph fires.
+    /// </summary>
     public void PreFireFX(bool on) {
         if (view.preFireFX != null) {
             view.preFireFX.SetActive(on);
+            MobTelegraphFX telegraph = view.preFireFX.GetComponentInChildren<MobTelegraphFX>();
+            if (on && telegraph != null) {
+                telegraph.Fire(true);
+            }
         }
     }
 
