@@ -3,9 +3,10 @@ using strange.extensions.mediation.impl;
 using UnityEngine;
 
 /// <summary>
-/// A mob's mind, beside its chassis: it holds the chassis' aiInterface and its own blackboard, hands
-/// them to the actions of its tree and ticks the tree every SPerf.fAI_RATE seconds (every frame at
-/// 0). reinforcements are the pools that it calls help from.
+/// A mob's mind, beside its chassis: it holds the chassis' aiInterface (from the frame it is made, as
+/// other mobs' actions may ask for it) and its own blackboard, hands them to the actions of its tree
+/// and ticks the tree every SPerf.fAI_RATE seconds (every frame at 0). reinforcements are the pools
+/// that it calls help from.
 /// </summary>
 public class MobAgent : View {
     [Inject(SPerf.fAI_RATE)]
@@ -17,8 +18,8 @@ public class MobAgent : View {
     /// <summary>This mob's own instance of its designed tree.</summary>
     public Tree tree;
 
-    [HideInInspector]
-    public IAIInterface aiInterface;
+    private IAIInterface _aiInterface;
+    public IAIInterface aiInterface { get { return _aiInterface ?? (_aiInterface = GetComponent<IAIInterface>()); } }
     [HideInInspector]
     public Blackboard blackboard;
 
@@ -30,11 +31,6 @@ public class MobAgent : View {
             tree = Library.InstantiateTree(treeName);
         }
         base.Awake();
-    }
-
-    protected override void Start() {
-        base.Start();
-        aiInterface = GetComponent<IAIInterface>();
     }
 
     private void Update() {
