@@ -18,9 +18,12 @@ namespace UnityEngine {
         /// <summary>Each path loads one asset, the same object on every load, as the engine's do.</summary>
         static readonly Dictionary<string, Object> _loaded = new Dictionary<string, Object>();
 
-        /// <summary>A new start loads new assets: those of the last, still held in statics, read as destroyed.</summary>
+        /// <summary>A new start loads new assets: those of the last (a prefab with its components), still held in statics, read as destroyed.</summary>
         internal static void UnloadAll() {
-            foreach (Object asset in _loaded.Values) asset._destroyed = true;
+            foreach (Object asset in _loaded.Values) {
+                asset._destroyed = true;
+                if (asset is GameObject go) foreach (Component c in go._components) c._destroyed = true;
+            }
             _loaded.Clear();
         }
 
