@@ -140,7 +140,17 @@ public class CampaignTests : SceneTest {
 
     [Fact]
     public void DeathLoadsTheLoseSceneAndRestartTheFirstMission() {
-        Binder(StartIn("Mission2")).GetInstance<KillPlayerSignal>().Dispatch(null, null);
+        var main = StartGame();
+        var gen = Mission(main, 7);
+        // Lava at the start takes the player's health, 15 a second, to none.
+        var lava = Child(gen.gameObject, "Lava");
+        lava.AddComponent<SphereCollider>().isTrigger = true;
+        lava.AddComponent<DamageZone>();
+        Generate(main);
+        Frames(100);
+        Assert.InRange(Get<float>(main.GetComponentInChildren<Player_Mediator>(), "_health"), 60f, 80f);
+        Assert.NotEqual("Lose", scene);
+        Frames(300);
         Assert.Equal("Lose", scene);
         Binder(StartIn("Lose")).GetInstance<ModeRestartSignal>().Dispatch(new SignalDummy());
         Assert.Equal("Mission1", scene);

@@ -1,33 +1,10 @@
 using System.Collections.Generic;
+using Behave.Runtime;
 using System.Linq;
-using System.Reflection;
 using FMOD.Studio;
 using FMODUnity;
 using UnityEngine;
 using Xunit;
-
-/// <summary>A damageable, as a mob would be, that logs its hits and pushes.</summary>
-public class HitLog : MonoBehaviour, IDamageable {
-    public readonly List<(float damage, float factor)> hits = new List<(float, float)>();
-    public Vector3 pushed;
-    public string entityName { get { return name; } }
-    public void Damage(IDamager d, Vector3 p, Collider c = null) { Damage(d, 1f, p, c); }
-    public void Damage(IDamager d, Vector3 p, Vector3 n, Collider c = null) { Damage(d, 1f, p, c); }
-    public void Damage(IDamager d, float f, Vector3 p, Collider c = null) { hits.Add((d.damage, f)); }
-    public void Damage(IDamager d, float f, Vector3 p, Vector3 n, Collider c = null) { Damage(d, f, p, c); }
-    public void AddForce(Vector3 force, IDamager d) { pushed += force; }
-}
-
-/// <summary>The weapon and chassis a projectile is fired by, answering what it asks.</summary>
-public class Fake : DispatchProxy {
-    Dictionary<string, object> _values;
-    protected override object Invoke(MethodInfo m, object[] args) { return _values[m.Name]; }
-    public static T Of<T>(params (string, object)[] values) {
-        T t = Create<T, Fake>();
-        ((Fake)(object)t)._values = values.ToDictionary(v => v.Item1, v => v.Item2);
-        return t;
-    }
-}
 
 public class CombatTests : SceneTest {
     const string Env = "Environment", Props = "Props", PPrj = "Transparent";
@@ -38,7 +15,7 @@ public class CombatTests : SceneTest {
         main = StartGame(app => {
             app._projectileLayers = new ProjectileLayers {
                 playerPrjLayer = PPrj, playerPrjCol = LayerMask.GetMask(Env, Props, "EnemyShields", PPrj),
-                penetratableLayers = LayerMask.GetMask(Props) };
+                enemyPrjLayer = PPrj, enemyPrjCol = LayerMask.GetMask(Env, Props), penetratableLayers = LayerMask.GetMask(Props) };
             app._shieldTag = "Shield"; app.psPFast = 50f; app._autoaimLayers = LayerMask.GetMask(Props);
         });
     }
@@ -51,7 +28,10 @@ public class CombatTests : SceneTest {
         return go;
     }
 
-    HitLog Log(string name, float x, float y, float z, bool sphere = false) { return Put(name, x, y, z, Props, sphere).AddComponent<HitLog>(); }
+    /// <summary>A mob's chassis, as a target that keeps its hits.</summary>
+    AIChassis_Mediator Mob(string name, float x, float y, float z, bool sphere = false, string layer = Props) {
+        return Put(name, x, y, z, layer, sphere).AddComponent<AIChassis_View>().GetComponent<AIChassis_Mediator>();
+    }
 
     static GameObject Child(Component parent, string name) {
         var go = new GameObject(name);
@@ -117,7 +97,7 @@ public class CombatTests : SceneTest {
         Assert.True(shot == null);
         Assert.Single(RuntimeManager.oneShots);
 
-        var narrow = Log("Narrow", 0.5f, 10, 5);
+        var narrow = Mob("Narrow", 0.5f, 10, 5);
         narrow.GetComponent<BoxCollider>().size = Vector3.one * 0.2f;
         Fire(Shot<Projectile_View>(0, 10, 0, "_mode", ProjectileMode.HITSCAN));
         Frames(1);
@@ -151,20 +131,20 @@ public class CombatTests : SceneTest {
     public void SplashFallsOffWithDistanceInItsRadius() {
         ((ExplosionSplashFX)Resources.Load("FX/ExplosionSplash", typeof(ExplosionSplashFX))).gameObject.AddComponent<MeshRenderer>();
         Put("Wall", 0, 0, 5);
-        HitLog near = Log("Near", 0, 0, 2.5f, true), far = Log("Far", 3, 0, 3.5f, true), outside = Log("Out", 0, 0, -2, true);
+        AIChassis_Mediator near = Mob("Near", 0, 0, 2.5f, true), far = Mob("Far", 3, 0, 3.5f, true), outside = Mob("Out", 0, 0, -2, true);
         var body = Body(near);
 
         Fire(Shot<Projectile_View>(0, 0, 3.8f), splash: 1);
         Frames(2);
-        Assert.Equal(0.4375f, near.hits.Single().factor, 3);
-        Assert.Equal(0.288f, far.hits.Single().factor, 3);
+        Assert.Equal(4.375f, near.hits.Single().damage, 3);
+        Assert.Equal(2.88f, far.hits.Single().damage, 2);
         Assert.Empty(outside.hits);
         Assert.True(body.velocity.z < 0);
     }
 
     [Fact]
     public void BeamDamagesWhatItScansDrawsThereAndFades() {
-        var target = Log("Target", 0, 0, 5);
+        var target = Mob("Target", 0, 0, 5);
         var beam = Shot<PrjBeam_View>(0, 0, 0, "_mode", ProjectileMode.RIGID);
         var sparks = Child(beam, "Sparks").AddComponent<ParticleSystem>();
         var trail = Child(beam, "Trail").AddComponent<LineRenderer>();
@@ -229,17 +209,16 @@ public class CombatTests : SceneTest {
         Assert.Equal(sizes[1], sizes[6], 3);
         Assert.NotEqual(sizes[1], sizes[3]);
 
-        HitLog ship = Log("Ship", 0, -22, 0), a = Log("A", 2, -20, 0, true), b = Log("B", 0, -20, 4, true), c = Log("C", -4, -20, 0, true);
+        AIChassis_Mediator ship = Mob("Ship", 0, -22, 0), a = Mob("A", 2, -20, 0, true), b = Mob("B", 0, -20, 4, true), c = Mob("C", -4, -20, 0, true);
         var body = Body(a);
         Put("Wall", -2.5f, -20, 0);
         var charge = Shot<PrjShockpulseCharge>(0, -20, 0, "_distance", 5f);
         Set(charge, "_shockEffect", Child(charge, "Shock")).gameObject.SetActive(true);
-        var weapon = Fake.Of<IModuleWeapon_Mediator>(("get_moduleName", new LangKeyData("wep", "charge")), ("get_moduleType", ModuleType.SECONDARY));
-        var chassis = Fake.Of<IChassis_Mediator>(("get_transform", ship.transform), ("get_entityName", null));
-        charge.Fire(new ProjectileData { damage = 10, isDiscrete = true, fireRate = 1, chargeFactor = 0.5f }, Vector3.zero, weapon, chassis, null, null, PlayerID.ONE);
+        var weapon = Child(ship, "Charger").AddComponent<WeaponSecondary_View>().GetComponent<WeaponSecondary_Mediator>();
+        charge.Fire(new ProjectileData { damage = 10, isDiscrete = true, fireRate = 1, chargeFactor = 0.5f }, Vector3.zero, weapon, ship, null, null, PlayerID.ONE);
         Frames(4);
-        Assert.Equal(1f, a.hits.Single().factor);
-        Assert.Equal(0.7f, b.hits.Single().factor, 3);
+        Assert.Equal(10f, a.hits.Single().damage);
+        Assert.Equal(7f, b.hits.Single().damage, 3);
         Assert.Equal(6f, body.velocity.x, 3);
         Frames(3);
         Assert.True(charge == null);
@@ -252,11 +231,11 @@ public class CombatTests : SceneTest {
         lava.transform.localScale = Vector3.one * 4;
         lava.GetComponent<SphereCollider>().isTrigger = true;
         Set(lava.AddComponent<DamageZone>(), "_radialForce", 10f);
-        var crate = Log("Crate", 0, 0, 1);
-        Body(crate);
+        var crate = Mob("Crate", 0, 0, 1);
+        var body = Body(crate);
         Frames(40);
         Assert.Equal(new[] { 5f, 5f, 5f }, crate.hits.Select(h => h.damage));
-        Assert.Equal(new Vector3(0, 0, 30), crate.pushed);
+        Assert.Equal(0.6f, body.velocity.z, 3);
         crate.transform.position = new Vector3(0, 0, 10);
         Frames(60);
         Assert.Equal(3, crate.hits.Count);
@@ -264,7 +243,7 @@ public class CombatTests : SceneTest {
         var burst = Child(main.transform, "Burst");
         burst.transform.position = new Vector3(20, 0, 0);
         var zone = Set(burst.AddComponent<DamageZone>(), "_oneHit", true);
-        HitLog near = Log("Near", 25, 0, 0), rock = Put("Rock", 22, 0, 0).AddComponent<HitLog>();
+        AIChassis_Mediator near = Mob("Near", 25, 0, 0), rock = Mob("Rock", 22, 0, 0, layer: Env);
         Frames(3);
         Assert.Equal(15f, near.hits.Single().damage);
         Assert.Empty(rock.hits);
@@ -315,5 +294,79 @@ public class CombatTests : SceneTest {
             xs.AddRange(Get<Vector3[]>(arc.GetComponent<LineRenderer>(), "_positions").Select(p => p.x));
         }
         Assert.True(xs.Min() < -0.5f && xs.Max() > 0.5f);
+    }
+
+    /// <summary>
+    /// Mission1 from the start (seed 7: a mob 3 to the left of the player's start, another 3 above and
+    /// 12 ahead), its ship and mobs armed, the mobs running a tree of the leaves given; before makes
+    /// the level's and prefabs' other parts. Gives the player.
+    /// </summary>
+    Player_Mediator Level(System.Action<GameObject> before, params (IActionClass, string, float)[] leaves) {
+        var tree = new Tree();
+        foreach (var (a, s, f) in leaves) tree.Add(a, s, f);
+        Library.Design("Tree", tree);
+        var gen = Mission(main, 7);
+        Arm("Tree");
+        before(gen.gameObject);
+        Generate(main);
+        return main.GetComponentInChildren<Player_Mediator>();
+    }
+
+    static float Health(Player_Mediator p) { return Get<float>(p, "_health"); }
+
+    [Fact]
+    public void AMobTelegraphsThenFiresAtThePlayerWhoseHealthFallsByItsShots() {
+        var player = Level(level => {
+            var mob = Resources.Load<AIChassis_View>("Prefabs/Ships/ArmorMob");
+            mob.preFireFX = Child(mob, "Telegraph");
+            mob.preFireFX.SetActive(false);
+            var em = Child(mob.preFireFX.AddComponent<MobTelegraphFX>(), "Glow").AddComponent<ParticleSystem>().emission;
+            em.enabled = false;
+        }, (new PollPlayer(), "", 100), (new SetTargetAsPlayer(), "p", 0), (new TargetVisible(), "p", 0), (new RotateToTarget(), "p", 30),
+            (new TargetInAngle(), "p", 5), (new PreFire(), "", 1), (new Wait(), "w", 0.2f), (new StartShooting(), "", 0));
+        var glow = main.GetComponentsInChildren<AIChassis_Mediator>().Single(m => m.transform.position == new Vector3(-3, 0, 0))
+            .GetComponentInChildren<ParticleSystem>(true);
+        int shown = -1, fired = -1;
+        for (int i = 0; i < 200 && fired < 0; i++) {
+            Frames(1);
+            if (shown < 0 && glow.emission.enabled) shown = i;
+            if (Object.FindObjectsOfType<Projectile_View>().Length > 0) fired = i;
+        }
+        Assert.InRange(shown, 0, fired - 10);
+        Frames(10);
+        Assert.Equal(90f, Health(player));
+    }
+
+    [Fact]
+    public void ThePlayersShotsAndSplashWoundAndPushMobs_AMobHitCallsItsReinforcements_AtZeroAMobGoes() {
+        var portal = new Vector3(0, 3, 3);
+        Level(level => {
+            var gun = Resources.Load<GameObject>("Prefabs/Players/Brute").GetComponentInChildren<WeaponPrimary_View>(true);
+            SetAll(gun, "_damage", 30f, "_splash", 1f, "_ammoCost", 0f);
+            Resources.Load<ExplosionSplashFX>("FX/ExplosionSplash").gameObject.AddComponent<MeshRenderer>();
+            Resources.Load<MobAgent>("Prefabs/Ships/ArmorMob").reinforcements = new[] { MobPoolName.LIGHT };
+            var room = Resources.Load<Room>("Rooms/RoomA");
+            var spawners = new[] { Child(room.gameObject, "portal", new Vector3(3, 0, 3)), Child(level, "ahead", new Vector3(0, 0, 9)) }
+                .Select(go => go.AddComponent<MobSpawner>()).ToArray();
+            room.manualMobs2 = new[] { spawners[0] };
+            spawners[0].auto = false;
+            spawners[0].gameObject.AddComponent<ParticleSystem>();
+            spawners[1].prefabName = "ArmorMob";
+            foreach (var s in spawners) s.chassisType = ChassisType.SHIP;
+        }, (new InverseNormalizeHealthToField(), "rage", 1), (new PollMobHit(), "hit", 0), (new IsFieldBool(), "hit", 1),
+            (new SpawnManualMobs2(), "RoomA", 1), (new GatherSwarm(), "", 15));
+        AIChassis_Mediator Mob(Vector3 at) => main.GetComponentsInChildren<AIChassis_Mediator>().FirstOrDefault(m => m.transform.position == at);
+        AIChassis_Mediator target = Mob(new Vector3(0, 0, 9)), above = Mob(new Vector3(0, 3, 12));
+        Assert.Null(Mob(portal));
+        Rewired.VirtualDevice.SetButton(0, INAMES.FIRE_1, true);
+        Frames(12);
+        // The first shot: its 30 and its splash's 15; the splash reaches the mob above too.
+        Assert.Equal(55f, target.health);
+        Assert.Equal(0.45f, (float)target.GetComponent<MobAgent>().blackboard.Fetch("rage"), 3);
+        Assert.True(target.rb.velocity.z > 0f && above.health < 100f);
+        Frames(40);
+        Assert.True(target == null && target.isDead);
+        // Each mob hit called its help through the first room's portal, each a mob of its pool.
+        Assert.NotNull(Mob(portal));
     }
 }

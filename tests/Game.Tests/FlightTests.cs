@@ -11,9 +11,7 @@ public class FlightTests : SceneTest {
     SUBGEN2 gen;
 
     /// <summary>
-    /// Mission1 from the start, its ship and mob prefabs holding their modules as children: an
-    /// engine and a primary gun; the ship its camera rig too, the mob its body and mind; and the
-    /// ammo pickup's prefab.
+    /// Mission1 from the start, its ship and mob armed, and the ammo pickup's prefab.
     /// </summary>
     Rigidbody Begin(string tree = "", System.Action before = null) {
         main = StartGame(app => {
@@ -23,20 +21,7 @@ public class FlightTests : SceneTest {
             app.pickupBulletsSettings = app.pickupEnergySettings = new PickupTypeSettings();
         });
         gen = Mission(main, 7);
-        var shot = Resources.Load<GameObject>("Prefabs/Shot").AddComponent<Projectile_View>();
-        SetAll(shot, "_mode", ProjectileMode.PATHRAY, "prjSpeed", ProjectileSpeed.P_FAST, "_inheritVelocity", 1f);
-        GameObject ship = null;
-        foreach (var path in new[] { "Prefabs/Ships/ArmorMob", "Prefabs/Players/Brute" }) {
-            ship = Resources.Load<GameObject>(path);
-            Child(ship, "Engine").AddComponent<ShipEngine_View>();
-            SetAll(Child(ship, "Gun").AddComponent<WeaponPrimary_View>(), "_projectile", shot, "_fireRate", 10f);
-        }
-        var mob = Resources.Load<GameObject>("Prefabs/Ships/ArmorMob");
-        mob.AddComponent<Rigidbody>().useGravity = false;
-        mob.AddComponent<SphereCollider>();
-        mob.AddComponent<MobAgent>().treeName = tree;
-        ship.layer = LayerMask.NameToLayer("Props");
-        Rig(ship);
+        Arm(tree);
         var pickup = Resources.Load<GameObject>("Pickups/Blank/BlankAmmoPickup");
         pickup.AddComponent<Rigidbody>().useGravity = false;
         pickup.AddComponent<Flasher>();

@@ -363,6 +363,30 @@ public abstract class SceneTest {
         return gen;
     }
 
+    /// <summary>
+    /// The mob's and Brute's prefabs hold their modules as children, an engine and a primary gun
+    /// firing the Shot prefab; the mob its body and mind (running tree), the ship its camera rig;
+    /// both on Props. Gives the ship's prefab.
+    /// </summary>
+    protected static GameObject Arm(string tree) {
+        var shot = Resources.Load<GameObject>("Prefabs/Shot").AddComponent<Projectile_View>();
+        SetAll(shot, "_mode", ProjectileMode.PATHRAY, "prjSpeed", ProjectileSpeed.P_FAST, "_inheritVelocity", 1f);
+        GameObject ship = null;
+        foreach (var path in new[] { "Prefabs/Ships/ArmorMob", "Prefabs/Players/Brute" }) {
+            ship = Resources.Load<GameObject>(path);
+            ship.layer = LayerMask.NameToLayer("Props");
+            Child(ship, "Engine").AddComponent<ShipEngine_View>();
+            SetAll(Child(ship, "Gun").AddComponent<WeaponPrimary_View>(), "_projectile", shot, "_fireRate", 10f);
+        }
+        var mob = Resources.Load<GameObject>("Prefabs/Ships/ArmorMob");
+        mob.tag = "Enemies";
+        mob.AddComponent<Rigidbody>().useGravity = false;
+        mob.AddComponent<SphereCollider>();
+        mob.AddComponent<MobAgent>().treeName = tree;
+        Rig(ship);
+        return ship;
+    }
+
     protected static void Generate(GameObject main) {
         var state = Binder(main).GetInstance<ISetting<GameState>>();
         for (int i = 0; i < 5000 && state.val != GameState.SPAWNING; i++) Frames(1);
