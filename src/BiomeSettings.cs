@@ -16,6 +16,8 @@ public class BiomeSettings {
     public GameObject[] doors;
     /// <summary>Closes an exit that leads nowhere: set in its opening, facing as the exit faces; its mesh is made solid.</summary>
     public GameObject blocker;
+    /// <summary>The way out of the level (an ExitPortal): set in an open exit of the last cluster, where a next cluster would grow.</summary>
+    public GameObject exitPortal;
 
     public int numClusters = 1;
     /// <summary>How far beyond an open exit of a cluster the next cluster grows.</summary>

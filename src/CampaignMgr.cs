@@ -90,9 +90,11 @@ public class CampaignMgr : LevelMgr {
 
     public override int currentLevel {
         get {
-            // -999 marks "not yet resolved". After the first lookup the value is -1 or a valid
-            // slot index, and the scene name is matched against every variant of each slot.
-            if(_currentLevel < -1) {
+            // -999 marks "not yet resolved", as does another scene than the one resolved. After a
+            // lookup the value is -1 or a valid slot index, and the scene name is matched against
+            // every variant of each slot.
+            if(_currentLevel < -1 || _resolvedLevelName != loadedLevelName) {
+                _resolvedLevelName = loadedLevelName;
                 _currentLevel = -1;
                 for(int i = 0; i < ll.playlist.Count; ++i) {
                     if(ll.playlist[i].Contains(loadedLevelName)) {
@@ -141,6 +143,7 @@ public class CampaignMgr : LevelMgr {
     private static int _difficulty;
 
     private int _currentLevel = -999;
+    private string _resolvedLevelName;
 
     public override int defaultDifficulty {
         get {

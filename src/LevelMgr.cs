@@ -15,9 +15,9 @@ public abstract class LevelMgr : ILevelMgr {
 
     protected string loadedLevelName {
         get { 
-            // Cached from the active scene on first read; later scene changes are not picked up by
-            // this instance.
-            if(_loadedLevelName == null)
+            // Cached from the active scene, and read again once another scene is active: the
+            // manager is kept across loads.
+            if(_loadedLevelName != SceneManager.GetActiveScene().name)
                 _loadedLevelName = SceneManager.GetActiveScene().name;
             return _loadedLevelName; 
         }

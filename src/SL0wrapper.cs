@@ -65,6 +65,8 @@ public class SL0Wrapper {
 	}
 
 	public static void OnPreGenerate() {
+		// Each level is generated anew, the context kept from the last.
+		_instance._gameState.val = GameState.GENERATING;
 		// Only players already present in the pause map are paused; no entries are added.
 		foreach (PlayerID id in Tools.EnumValues<PlayerID>()) {
 			if (_instance._pauseInput.val.ContainsKey(id)) {

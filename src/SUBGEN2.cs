@@ -7,8 +7,9 @@ using UnityEngine;
 /// <summary>
 /// The level generator, held by the level scene (menus have none, so GET is null there). From its
 /// seed it grows the biome's clusters of rooms under world, joins each cluster to the one before by
-/// a corridor, closes the exits that lead nowhere, lays and links the rooms' pathnodes, then hands
-/// the level to SL0Wrapper, which spawns it. rooms lists every room of the generated level.
+/// a corridor, sets the way out in an open exit of the last cluster, closes the other exits that
+/// lead nowhere, lays and links the rooms' pathnodes, then hands the level to SL0Wrapper, which
+/// spawns it. rooms lists every room of the generated level.
 /// </summary>
 public class SUBGEN2 : MonoBehaviour {
     public static SUBGEN2 GET { get; private set; }
@@ -77,10 +78,17 @@ public class SUBGEN2 : MonoBehaviour {
             SL0Wrapper.SetLoadingPercentage(50f * (i + 1) / biome.numClusters);
         }
 
-        // An exit that leads nowhere is closed by the biome's blocker, set in its opening and turned as
-        // that exit faces, and made solid, so that no path leads out through it either.
+        // The way out lies where a next cluster would grow: an open exit of the last cluster holds the
+        // biome's exit portal, turned as that exit faces.
+        RoomExit way = last != null && last.unusedExits.Count > 0 ? last.unusedExits[Rand.R(0, last.unusedExits.Count)] : null;
+        if (way != null) {
+            Instantiate(biome.exitPortal, way.exit.transform);
+        }
+
+        // Any other exit that leads nowhere is closed by the biome's blocker, set in its opening and
+        // turned as that exit faces, and made solid, so that no path leads out through it either.
         foreach (Room r in world.GetComponentsInChildren<Room>().Where(r => r.isRoom)) {
-            foreach (RoomExit exit in r.otherExits.Append(r.zAlignedExit).Where(e => e.connectingExit == null)) {
+            foreach (RoomExit exit in r.otherExits.Append(r.zAlignedExit).Where(e => e.connectingExit == null && e != way)) {
                 exit.blockedExit = Instantiate(biome.blocker, exit.exit.transform);
             }
             r.AddBlockedExitColliders();

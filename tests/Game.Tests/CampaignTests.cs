@@ -124,18 +124,24 @@ public class CampaignTests : SceneTest {
         Assert.Equal(1, lm.PerksEarned(900, 2200));
     }
 
-    [Fact]
-    public void NextLevelSignalLoadsTheNextCampaignScene() {
-        Binder(StartIn("Intro")).GetInstance<NextLevelSignal>().Dispatch();
-        Assert.Equal("Mission1", scene);
+    /// <summary>The player flies into the level's exit.</summary>
+    static void Exit(GameObject main) {
+        main.GetComponentInChildren<Player_Mediator>().transform.position = UnityEngine.Object.FindObjectOfType<ExitPortal>().transform.position;
+        Frames(2);
     }
 
     [Fact]
-    public void WinningLoadsTheNextMissionAndAfterTheLastTheWinScene() {
-        Binder(StartIn("Mission1")).GetInstance<EnterPortalSignal>().Dispatch(null);
-        Assert.Equal("Mission2", scene);
-        Binder(StartIn("Mission3")).GetInstance<WinLevelSignal>().Dispatch();
-        Assert.Equal("Win", scene);
+    public void ReachingTheExitLoadsTheNextMissionAndAfterTheLastTheWinScene() {
+        var main = StartGame();
+        // The new campaign's first scene is the playlist's first slot, the intro's.
+        Mission(main, 3);
+        foreach (string next in new[] { "Mission1", "Mission2", "Mission3", "Win" }) {
+            Generate(main);
+            Assert.Single(main.GetComponentsInChildren<Player_Mediator>());
+            Exit(main);
+            Assert.Equal(next, scene);
+            if (next != "Win") Level(3);
+        }
     }
 
     [Fact]

@@ -191,7 +191,8 @@ public class LevelGenTests : SceneTest {
         Assert.All(exits, e => {
             Transform t = e.exit.transform;
             bool shut = Physics.Linecast(t.position - t.forward, t.position + t.forward, out RaycastHit hit, ~0) && hit.collider.gameObject == e.blockedExit;
-            Assert.Equal(e.connectingExit == null, shut);
+            // Only the way out stays open.
+            Assert.Equal(e.connectingExit == null && !e.exit.GetComponentInChildren<ExitPortal>(), shut);
         });
     }
 

@@ -325,9 +325,9 @@ public abstract class SceneTest {
 
     /// <summary>
     /// A mission's scene: its level, at its own root, holds the generator with a biome of two rooms,
-    /// a corridor room and an exit blocker (a slab), and the player's start at the origin; the prefabs that generation and
-    /// spawning load (Brute's and the default Player's ships), made once a run. Generation starts on
-    /// the next frame.
+    /// a corridor room, an exit blocker (a slab) and the exit portal (a trigger), and the player's
+    /// start at the origin; the prefabs that generation and spawning load (Brute's and the default
+    /// Player's ships), made once a run. Generation starts on the next frame.
     /// </summary>
     protected static SUBGEN2 Level(int seed, int clusters = 1) {
         var node = Resources.Load<GameObject>("SUBGEN2Prefabs/Pathnode");
@@ -344,6 +344,7 @@ public abstract class SceneTest {
             }
             Resources.Load<GameObject>("Prefabs/Ships/ArmorMob").AddComponent<AIChassis_View>();
             Resources.Load<GameObject>("Blockers/Blocker").AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { new Vector3(-3, -3, -.5f), new Vector3(3, 3, .5f) } };
+            Trigger(Resources.Load<GameObject>("Portals/Exit")).AddComponent<ExitPortal>();
         }
 
         var level = new GameObject("Level");
@@ -357,6 +358,7 @@ public abstract class SceneTest {
         b.clusterCorridors = new[] { corridor };
         b.flanges = new[] { FlangePrefab(b.roomGap = 2f) };
         b.blocker = Resources.Load<GameObject>("Blockers/Blocker");
+        b.exitPortal = Resources.Load<GameObject>("Portals/Exit");
         b.numClusters = clusters;
         b.clusterDistance = 30f;
         b.targetClusterSize = 7;
@@ -365,6 +367,7 @@ public abstract class SceneTest {
 
     protected static void Generate(GameObject main) {
         var state = Binder(main).GetInstance<ISetting<GameState>>();
+        Frames(1);
         for (int i = 0; i < 5000 && state.val != GameState.SPAWNING; i++) Frames(1);
         Frames(5);
     }
