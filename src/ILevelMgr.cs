@@ -8,6 +8,8 @@ public interface ILevelMgr {
     string GetLevel(int l);
     string firstLevel { get; }
     string nextLevel { get; }
+    /// <summary>The next level's slot; -1 after the last.</summary>
+    int nextLevelNum { get; }
     string loseLevel { get; }
     bool endLevel { get; }
     int difficulty { get; }
@@ -15,5 +17,7 @@ public interface ILevelMgr {
     int maxDifficulty { get; }
     PlayerSpawnData GetPlayerSpawnData(PlayerID pid = PlayerID.ONE);
     void SetPlayerSpawnData(Dictionary<PlayerID, PlayerSpawnData> playerData);
+    /// <summary>The player's stored spawn data takes the save from now on.</summary>
+    void SetPlayerSaved(PlayerID pid = PlayerID.ONE);
     void Clear();
 }

@@ -167,6 +167,7 @@ public class MainContext : Context {
         injectionBinder.Bind<IPerfMgr>().To<PerfMgr>().ToSingleton();
         injectionBinder.Bind<IRebindingDataService>().To<RebindingDataServiceExt>().ToSingleton();
         injectionBinder.Bind<IStatsDataService>().To<StatsDataServiceExt>().ToSingleton();
+        injectionBinder.Bind<IPlayerDataService>().To<PlayerDataServiceExt>().ToSingleton();
         injectionBinder.Bind<ILangMgr>().To<LangMgr>().ToSingleton();
         injectionBinder.Bind<IUnlockMgr>().To<UnlockMgr>().ToSingleton();
         injectionBinder.Bind<IWorldFactorMgr>().To<WorldFactorMgr>().ToSingleton();

@@ -1,14 +1,14 @@
 using System.Collections.ObjectModel;
-using System.IO;
 using System.Linq;
-using Newtonsoft.Json;
-using UnityEngine;
 
 /// <summary>
-/// The player ships (classes) that can be chosen. The saved player is its spawn data, the JSON file
-/// save/player.json under Application.persistentDataPath.
+/// The player ships (classes) that can be chosen. The saved player is its spawn data, kept by the
+/// player data service.
 /// </summary>
 public class PlayerManager : ManagerBase, IPlayerManager {
+    [Inject]
+    public IPlayerDataService _service { get; set; }
+
     private ReadOnlyCollection<ActorMeta> _actors;
     public ReadOnlyCollection<ActorMeta> actors {
         get {
@@ -20,8 +20,8 @@ public class PlayerManager : ManagerBase, IPlayerManager {
 
     public int levelToLoad {
         get {
-            string path = Path.Combine(Application.persistentDataPath, "save", "player.json");
-            return File.Exists(path) ? JsonConvert.DeserializeObject<PlayerSpawnData>(File.ReadAllText(path)).level : -1;
+            PlayerSpawnData saved = _service.GetPlayer();
+            return saved != null ? saved.level : -1;
         }
     }
 

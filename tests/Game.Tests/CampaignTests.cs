@@ -145,6 +145,34 @@ public class CampaignTests : SceneTest {
     }
 
     [Fact]
+    public void ContinueAfterAWonLevelStartsTheNextLevelWithTheSavedShip() {
+        var main = StartGame();
+        Crate(Mission(main, 3), Module("Blaster", new FactorInfo { factor = 0.3f }), Vector3.zero);
+        Generate(main);
+        // A held Use takes the crate and equips it.
+        Rewired.VirtualDevice.SetButton(0, INAMES.USE, true);
+        Frames(20);
+        Rewired.VirtualDevice.SetButton(0, INAMES.USE, false);
+        Exit(main);
+
+        // The next run, from the main menu.
+        EngineLoop.Reset();
+        main = StartGame();
+        MenuScene();
+        MainMenu();
+        Module("Blaster");
+        Assert.True(cont.gameObject.activeSelf);
+        Click(cont);
+        Assert.Equal("Mission1", scene);
+        Level(3);
+        Generate(main);
+        var player = Assert.Single(main.GetComponentsInChildren<Player_Mediator>());
+        Assert.Equal("Brute(Clone)", player.name);
+        var blaster = Assert.Single(player.modules[ModuleType.PRIMARY]);
+        Assert.Equal((0, 0.3f), (blaster.currentSlot, blaster.factorInfos[0].factor));
+    }
+
+    [Fact]
     public void DeathLoadsTheLoseSceneAndRestartTheFirstMission() {
         Binder(StartIn("Mission2")).GetInstance<KillPlayerSignal>().Dispatch(null, null);
         Assert.Equal("Lose", scene);

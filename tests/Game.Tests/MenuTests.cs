@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using FMODUnity;
 using Sigtrap.BetterUI;
@@ -91,21 +90,6 @@ public class MenuTests : SceneTest {
         Click(Ship(1));
         Assert.False(prefs.tutorial);
         Assert.Equal("Brute", levels.GetPlayerSpawnData().name);
-    }
-
-    [Fact]
-    public void ContinueShowsWithASaveAndLoadsTheSavedLevel() {
-        Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "save"));
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, "save", "player.json"), "{\"level\": 2}");
-        MainMenu();
-        Assert.True(cont.gameObject.activeSelf);
-
-        menu.UI_Continue();
-        Assert.Equal(SaveMode.SAVE, levels.GetPlayerSpawnData().mode);
-        Assert.Equal("Mission2", SceneManager.GetActiveScene().name);
-        Level(2);
-        Generate(main);
-        Assert.Single(main.GetComponentsInChildren<Player_Mediator>());
     }
 
     // --- pause menu ---

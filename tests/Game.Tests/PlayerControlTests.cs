@@ -25,8 +25,8 @@ public class PlayerControlTests : SceneTest {
         Rig(Resources.Load<GameObject>("Prefabs/Players/Brute"));
         gen.GetComponentInChildren<PlayerSpawner>().transform.position = At;
         Add<EventSystem>(gen.gameObject, "Events");
-        Crate(gen, "Blaster", new FactorInfo { factor = 0.3f, val = 13f }, new FactorInfo { factorType = ModuleFactor.AMMO_COST, factor = 0.5f, val = 1.5f });
-        Crate(gen, "TwinBlaster");
+        Crate(gen, Module("Blaster", new FactorInfo { factor = 0.3f, val = 13f }, new FactorInfo { factorType = ModuleFactor.AMMO_COST, factor = 0.5f, val = 1.5f }), At);
+        Crate(gen, Module("TwinBlaster"), At);
         var blank = Resources.Load<GameObject>("Pickups/Blank/BlankPickup_PRIMARY");
         blank.AddComponent<Rigidbody>().useGravity = false;
         Add<PickupContainer>(Trigger(Child(blank, "Trigger")), "Container");
@@ -35,17 +35,6 @@ public class PlayerControlTests : SceneTest {
         map = player.GetComponentInChildren<MapCam>(true).gameObject;
         hud = player.GetComponentInChildren<HUDWepDisplay>().gameObject;
         inv = player.GetComponentInChildren<GuiInventory>();
-    }
-
-    /// <summary>A module prefab (mesh and factors) and, where the player starts, a crate of it.</summary>
-    static void Crate(SUBGEN2 gen, string name, params FactorInfo[] factors) {
-        var go = Resources.Load<GameObject>("Prefabs/Modules/" + name);
-        var mesh = Child(go, "Mesh");
-        mesh.AddComponent<ModuleMesh>(); mesh.AddComponent<MeshRenderer>(); mesh.AddComponent<BoxCollider>();
-        Add<ModuleFactors>(go, "Factors").factorInfos.AddRange(factors);
-        var crate = Trigger(Child(Child(gen.gameObject, "Crate", At), "Trigger"));
-        Add<PickupContainer>(crate, "Container");
-        Set(crate.AddComponent<ItemPickup>(), "_view", go.AddComponent<WeaponPrimary_View>());
     }
 
     static void Tap(string button, int frames = 2) {

@@ -144,6 +144,7 @@ public abstract class SceneTest {
         var news = Child(go, "News");
 
         menu = go.AddComponent<GuiMainMenu>();
+        cont.onBtnClick.AddListener(menu.UI_Continue);
         SetAll(menu, "settingsMenu", settings, "logMenu", log, "cont", cont, "startCmp", startCmp,
             "campaign", campaign, "selectPlayerHelper", select, "playerSelectBtnPrefab", Prefab<UIInteractable>("UI/Ship"),
             "playerLockedBtnPrefab", Prefab<UIInteractable>("UI/Locked"), "tutModal", tutModal, "tutContinue", Button(tutModal, "TutContinue"),
@@ -264,6 +265,22 @@ public abstract class SceneTest {
     }
 
     protected static GameObject Trigger(GameObject go) { go.AddComponent<SphereCollider>().isTrigger = true; return go; }
+
+    /// <summary>A weapon module's prefab as it holds its parts: the view, a mesh child and its factors.</summary>
+    protected static WeaponPrimary_View Module(string name, params FactorInfo[] factors) {
+        var go = Resources.Load<GameObject>("Prefabs/Modules/" + name);
+        var mesh = Child(go, "Mesh");
+        mesh.AddComponent<ModuleMesh>(); mesh.AddComponent<MeshRenderer>(); mesh.AddComponent<BoxCollider>();
+        Add<ModuleFactors>(go, "Factors").factorInfos.AddRange(factors);
+        return go.AddComponent<WeaponPrimary_View>();
+    }
+
+    /// <summary>An item crate of the module, placed in the level.</summary>
+    protected static void Crate(SUBGEN2 gen, Module_View view, Vector3 at) {
+        var crate = Trigger(Child(Child(gen.gameObject, "Crate", at), "Trigger"));
+        Add<PickupContainer>(crate, "Container");
+        Set(crate.AddComponent<ItemPickup>(), "_view", view);
+    }
 
     static void Fade(GameObject go, int layer) {
         var f = go.AddComponent<CameraWorldFade>();
