@@ -24,14 +24,25 @@ public class IntroSequence : View {
     bool _allowSkip = true;
     int stage;
 
+    IInputReader _reader;
+
     /// <summary>
-    /// Listeners are added at injection and never removed.
+    /// Listeners are added at injection and removed when the intro goes with its scene.
     /// </summary>
     [Inject(PlayerID.ONE)]
     public IInputReader _input {
         set {
+            _reader = value;
             value.onUse.AddListener(Next);
             value.onQEquip.AddListener(Skip);
+        }
+    }
+
+    protected override void OnDestroy() {
+        base.OnDestroy();
+        if (_reader != null) {
+            _reader.onUse.RemoveListener(Next);
+            _reader.onQEquip.RemoveListener(Skip);
         }
     }
 

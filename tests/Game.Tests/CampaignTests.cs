@@ -75,7 +75,7 @@ public class CampaignTests : SceneTest {
     }
 
     [Fact]
-    public void DifficultyIsKeptAcrossManagersUntilClear() {
+    public void DifficultyIsKeptAcrossManagers() {
         var lm = Levels(StartIn("Mission1"));
         Assert.Equal(1, lm.difficulty);
         Assert.Equal(2, lm.maxDifficulty);
@@ -86,10 +86,8 @@ public class CampaignTests : SceneTest {
         Assert.Equal(2, Levels(main).difficulty);
         // The new manager pushed its difficulty into the world factors.
         Assert.Equal(1.25f, Factor(main, WorldFactor.NANOCART_COST));
-
-        Binder(main).GetInstance<QuitToMenuSignal>().Dispatch(true);
-        Assert.Equal("Main", scene);
-        Assert.Equal(1, Levels(StartIn("Mission1")).difficulty);
+        // Quitting to the menu drops it (MenuTests); the static outlives this run, so it is put back.
+        Static(typeof(CampaignMgr), "_difficulty").SetValue(null, 1);
     }
 
     [Fact]

@@ -87,14 +87,18 @@ public class FlightTests : SceneTest {
     [Fact]
     public void WithTheTutorialOnAStageTurnsOnWhereThePlayerReachesIt() {
         var boosts = new List<float>();
-        // The places a level's designer sets: the engine's at the start, the boost's ahead.
+        var events = new List<int>();
+        // The places a level's designer sets: the engine's at the start, the boost's ahead, whose own
+        // events run with the tutorial on and, half a second on, with its stage.
         var ship = Begin(before: () => {
             Binder(main).GetInstance<IGamePrefsMgr>().tutorial = true;
             foreach (var (stage, z) in new[] { (TutorialStage.ENGINE, 0f), (TutorialStage.BOOST, 10f) }) {
                 var place = Child(gen.gameObject, "Stage", new Vector3(0, 0, z));
                 place.AddComponent<SphereCollider>().isTrigger = true;
-                var action = Set(place.AddComponent<ActionOnTutorialStage>(), "_stage", stage);
+                var action = Set(Set(place.AddComponent<ActionOnTutorialStage>(), "_stage", stage), "_onDelay", z / 20f);
                 Get<UnityEvent>(place.AddComponent<ActionOnPlayerTrigger>(), "_onTrigger").AddListener(action.ActivateStage);
+                Get<UnityEvent>(action, "_onTutEnabled").AddListener(() => events.Add(-1));
+                Get<UnityEvent>(action, "_onStageOn").AddListener(() => events.Add(boosts.Count));
             }
         });
         Binder(main).GetInstance<IInputReader>(PlayerID.ONE).onBoost.AddListener(e => boosts.Add(ship.transform.position.z));
@@ -104,6 +108,7 @@ public class FlightTests : SceneTest {
         Assert.True(ship.transform.position.z > 10f);
         Assert.NotEmpty(boosts);
         Assert.True(boosts.Min() > 9f);
+        Assert.Equal(new[] { -1, -1, 0, 25 }, events);
     }
 
     [Fact]

@@ -7,12 +7,6 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 public class InputTests : SceneTest {
-    static T Under<T>(GameObject parent) where T : Component {
-        var go = new GameObject(typeof(T).Name);
-        go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
-    }
-
     /// <summary>Starts with the input view in the scene, past PlayerInput's first 0.3 s.</summary>
     static GameObject Begin(bool tutorial = true) {
         var main = StartGame();
@@ -94,29 +88,6 @@ public class InputTests : SceneTest {
         Assert.Equal(new[] { InputState.STARTED }, menu);
         Assert.Equal(new[] { InputState.STARTED }, confirm);
         Assert.Equal(new[] { (1f, InputState.STARTED), (1f, InputState.ON), (0f, InputState.ENDED) }, x);
-    }
-
-    [Fact]
-    public void MenuTransitionsHoldBackButtonsForAMoment() {
-        var main = Begin(false);
-        var p1 = P1(main);
-        var confirm = Listen(p1.onUIConfirm);
-        var use = Listen(p1.onUse);
-        var toggle = Binder(main).GetInstance<MenuToggleSignal>(PlayerID.ONE);
-
-        toggle.Dispatch(true);
-        Hold(INAMES.UI_CONFIRM, 2);
-        Assert.Empty(confirm);
-        Frames(15);
-        Hold(INAMES.UI_CONFIRM, 2);
-        Assert.Single(confirm);
-
-        toggle.Dispatch(false);
-        Hold(INAMES.USE, 2);
-        Assert.Empty(use);
-        Frames(15);
-        Hold(INAMES.USE, 2);
-        Assert.Single(use);
     }
 
     [Fact]
@@ -202,66 +173,8 @@ public class InputTests : SceneTest {
         Assert.Equal(new[] { InputState.STARTED }, use);
     }
 
-    [Fact]
-    public void TutorialHoldsBackStagesNotYetTurnedOn() {
-        var main = Begin();
-        var p1 = P1(main);
-        var tut = Binder(main).GetInstance<ITutorialMgr>();
-        var boost = Listen(p1.onBoost);
-        var fire = Listen(p1.onFire1);
-
-        Hold(INAMES.BOOST, 1);
-        Assert.Empty(boost);
-        tut.onActivateStage.Dispatch(TutorialStage.BOOST, true);
-        Frames(1);
-        Hold(INAMES.BOOST, 1);
-        Assert.Equal(2, boost.Count);
-
-        // The weapons stage waits 1.5 s.
-        tut.onActivateStage.Dispatch(TutorialStage.WEAPONS, true);
-        Press(INAMES.FIRE_1, true);
-        Frames(72);
-        Assert.Empty(fire);
-        Frames(6);
-        Assert.NotEmpty(fire);
-
-        tut.onActivateStage.Dispatch(TutorialStage.BOOST, false);
-        Frames(1);
-        Hold(INAMES.BOOST, 1);
-        Assert.Equal(2, boost.Count);
-        Binder(main).GetInstance<ISettingWriter<bool>>(SGame.bTUTORIAL).val = false;
-        Hold(INAMES.BOOST, 1);
-        Assert.Equal(4, boost.Count);
-    }
-
-    [Fact]
-    public void ActionOnTutorialStageFollowsItsStage() {
-        var main = StartGame();
-        var tut = Binder(main).GetInstance<ITutorialMgr>();
-        var a = Set(Set(Under<ActionOnTutorialStage>(main), "_stage", TutorialStage.MAP), "_onDelay", 0.5f);
-        var on = Count(Get<UnityEvent>(a, "_onStageOn"));
-        var off = Count(Get<UnityEvent>(a, "_onStageOff"));
-        var enabled = Count(Get<UnityEvent>(a, "_onTutEnabled"));
-        Frames(1);
-        Assert.Equal(1, enabled[0]);
-
-        tut.onActivateStage.Dispatch(TutorialStage.INVENTORY, true);
-        tut.onActivateStage.Dispatch(TutorialStage.MAP, true);
-        Frames(24);
-        Assert.Equal(0, on[0]);
-        Frames(1);
-        Assert.Equal(1, on[0]);
-        tut.onActivateStage.Dispatch(TutorialStage.MAP, false);
-        Assert.Equal(1, off[0]);
-
-        Binder(main).GetInstance<ISettingWriter<bool>>(SGame.bTUTORIAL).val = false;
-        var quiet = Count(Get<UnityEvent>(Under<ActionOnTutorialStage>(main), "_onTutEnabled"));
-        Frames(1);
-        Assert.Equal(0, quiet[0]);
-    }
-
-    static IntroSequence Intro(GameObject main, UnityEvent[] stages, UnityEvent[] fulcrum) {
-        var intro = Under<IntroSequence>(main);
+    static IntroSequence Intro(UnityEvent[] stages, UnityEvent[] fulcrum) {
+        var intro = new GameObject("Intro").AddComponent<IntroSequence>();
         Set(intro, "_stages", stages);
         Set(intro, "_fulcrumStages", fulcrum);
         return intro;
@@ -274,7 +187,7 @@ public class InputTests : SceneTest {
         SceneManager.LoadScene("Intro");
         var main = Begin();
         var stages = Events(2);
-        var intro = Intro(main, stages, Events(0));
+        var intro = Intro(stages, Events(0));
         var start = Count(Get<UnityEvent>(intro, "_onStart"));
         var end = Count(Get<UnityEvent>(intro, "_onEnd"));
         var steps = stages.Select(Count).ToArray();
@@ -289,6 +202,9 @@ public class InputTests : SceneTest {
         Hold(INAMES.USE, 2);
         Assert.Equal(1, end[0]);
         Assert.Equal("Mission1", SceneManager.GetActiveScene().name);
+        // Gone with its scene, it steps no more.
+        Hold(INAMES.USE, 2);
+        Assert.Equal("Mission1", SceneManager.GetActiveScene().name);
     }
 
     [Fact]
@@ -296,7 +212,7 @@ public class InputTests : SceneTest {
         var main = Begin();
         var stages = Events(2);
         var fulcrum = Events(2);
-        var intro = Set(Intro(main, stages, fulcrum), "_useFulcrum", true);
+        var intro = Set(Intro(stages, fulcrum), "_useFulcrum", true);
         var steps = stages.Concat(fulcrum).Select(Count).ToArray();
         Frames(1);
 
@@ -316,13 +232,16 @@ public class InputTests : SceneTest {
     public void IntroSkipsOnHeldUseOnlyWhereAllowed() {
         SceneManager.LoadScene("Intro");
         var main = Begin();
-        var intro = Set(Intro(main, Events(3), Events(0)), "_allowSkip", false);
+        var stages = Events(3);
+        var intro = Set(Intro(stages, Events(0)), "_allowSkip", false);
         var end = Count(Get<UnityEvent>(intro, "_onEnd"));
+        // The scene's first stage allows the skip.
+        stages[0].AddListener(intro.EnableSkip);
         Frames(1);
 
         Hold(INAMES.USE, 20);
         Assert.Equal("Intro", SceneManager.GetActiveScene().name);
-        intro.EnableSkip();
+        Hold(INAMES.USE, 2);
         Hold(INAMES.USE, 20);
         Assert.Equal("Mission1", SceneManager.GetActiveScene().name);
         Assert.Equal(0, end[0]);

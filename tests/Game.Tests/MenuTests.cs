@@ -183,8 +183,11 @@ public class MenuTests : SceneTest {
         Press(INAMES.MENU);
         pause.UI_QuitToMenu();
         Assert.Equal("Quit to menu", Text(confirm));
+        // The run's difficulty, as the static field holds it, goes with the run.
+        typeof(CampaignMgr).GetField("_difficulty", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 2);
         Click(confirm);
         Assert.Null(levels.GetPlayerSpawnData());
+        Assert.Equal(1, levels.difficulty);
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
         Frames(1);
 

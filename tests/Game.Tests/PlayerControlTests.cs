@@ -120,6 +120,27 @@ public class PlayerControlTests : SceneTest {
     }
 
     [Fact]
+    public void OpeningOrClosingTheInventoryHoldsBackButtonsForAMoment() {
+        var input = Binder(main).GetInstance<IInputReader>(PlayerID.ONE);
+        var n = new int[2];
+        input.onUIConfirm.AddListener(e => n[0]++);
+        input.onUse.AddListener(e => n[1]++);
+        Tap(INAMES.INVENTORY);
+        Tap(INAMES.UI_CONFIRM);
+        Assert.Equal(0, n[0]);
+        Frames(15);
+        Tap(INAMES.UI_CONFIRM);
+        Assert.Equal(1, n[0]);
+        Tap(INAMES.INVENTORY);
+        Assert.False(inv.isOpen);
+        Tap(INAMES.USE);
+        Assert.Equal(0, n[1]);
+        Frames(15);
+        Tap(INAMES.USE);
+        Assert.Equal(1, n[1]);
+    }
+
+    [Fact]
     public void FadesRunWithTheMapClosed() {
         var top = player.GetComponentInChildren<CameraWorldFade>();
         Frames(110);
