@@ -75,7 +75,7 @@ public class CampaignTests : SceneTest {
     }
 
     [Fact]
-    public void DifficultyIsKeptAcrossManagersUntilClear() {
+    public void DifficultyIsKeptAcrossManagers() {
         var lm = Levels(StartIn("Mission1"));
         Assert.Equal(1, lm.difficulty);
         Assert.Equal(2, lm.maxDifficulty);
@@ -86,10 +86,8 @@ public class CampaignTests : SceneTest {
         Assert.Equal(2, Levels(main).difficulty);
         // The new manager pushed its difficulty into the world factors.
         Assert.Equal(1.25f, Factor(main, WorldFactor.NANOCART_COST));
-
-        Binder(main).GetInstance<QuitToMenuSignal>().Dispatch(true);
-        Assert.Equal("Main", scene);
-        Assert.Equal(1, Levels(StartIn("Mission1")).difficulty);
+        // Quitting to the menu drops it (MenuTests); the static outlives this run, so it is put back.
+        Static(typeof(CampaignMgr), "_difficulty").SetValue(null, 1);
     }
 
     [Fact]
@@ -124,18 +122,52 @@ public class CampaignTests : SceneTest {
         Assert.Equal(1, lm.PerksEarned(900, 2200));
     }
 
-    [Fact]
-    public void NextLevelSignalLoadsTheNextCampaignScene() {
-        Binder(StartIn("Intro")).GetInstance<NextLevelSignal>().Dispatch();
-        Assert.Equal("Mission1", scene);
+    /// <summary>The player flies into the level's exit.</summary>
+    static void Exit(GameObject main) {
+        main.GetComponentInChildren<Player_Mediator>().transform.position = UnityEngine.Object.FindObjectOfType<ExitPortal>().transform.position;
+        Frames(2);
     }
 
     [Fact]
-    public void WinningLoadsTheNextMissionAndAfterTheLastTheWinScene() {
-        Binder(StartIn("Mission1")).GetInstance<EnterPortalSignal>().Dispatch(null);
-        Assert.Equal("Mission2", scene);
-        Binder(StartIn("Mission3")).GetInstance<WinLevelSignal>().Dispatch();
-        Assert.Equal("Win", scene);
+    public void ReachingTheExitLoadsTheNextMissionAndAfterTheLastTheWinScene() {
+        var main = StartGame();
+        // The new campaign's first scene is the playlist's first slot, the intro's.
+        Mission(main, 3);
+        foreach (string next in new[] { "Mission1", "Mission2", "Mission3", "Win" }) {
+            Generate(main);
+            Assert.Single(main.GetComponentsInChildren<Player_Mediator>());
+            Exit(main);
+            Assert.Equal(next, scene);
+            if (next != "Win") Level(3);
+        }
+    }
+
+    [Fact]
+    public void ContinueAfterAWonLevelStartsTheNextLevelWithTheSavedShip() {
+        var main = StartGame();
+        Crate(Mission(main, 3), Module("Blaster", new FactorInfo { factor = 0.3f }), Vector3.zero);
+        Generate(main);
+        // A held Use takes the crate and equips it.
+        Rewired.VirtualDevice.SetButton(0, INAMES.USE, true);
+        Frames(20);
+        Rewired.VirtualDevice.SetButton(0, INAMES.USE, false);
+        Exit(main);
+
+        // The next run, from the main menu.
+        EngineLoop.Reset();
+        main = StartGame();
+        MenuScene();
+        MainMenu();
+        Module("Blaster");
+        Assert.True(cont.gameObject.activeSelf);
+        Click(cont);
+        Assert.Equal("Mission1", scene);
+        Level(3);
+        Generate(main);
+        var player = Assert.Single(main.GetComponentsInChildren<Player_Mediator>());
+        Assert.Equal("Brute(Clone)", player.name);
+        var blaster = Assert.Single(player.modules[ModuleType.PRIMARY]);
+        Assert.Equal((0, 0.3f), (blaster.currentSlot, blaster.factorInfos[0].factor));
     }
 
     [Fact]

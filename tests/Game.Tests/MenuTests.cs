@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using FMODUnity;
 using Sigtrap.BetterUI;
@@ -93,21 +92,6 @@ public class MenuTests : SceneTest {
         Assert.Equal("Brute", levels.GetPlayerSpawnData().name);
     }
 
-    [Fact]
-    public void ContinueShowsWithASaveAndLoadsTheSavedLevel() {
-        Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "save"));
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, "save", "player.json"), "{\"level\": 2}");
-        MainMenu();
-        Assert.True(cont.gameObject.activeSelf);
-
-        menu.UI_Continue();
-        Assert.Equal(SaveMode.SAVE, levels.GetPlayerSpawnData().mode);
-        Assert.Equal("Mission2", SceneManager.GetActiveScene().name);
-        Level(2);
-        Generate(main);
-        Assert.Single(main.GetComponentsInChildren<Player_Mediator>());
-    }
-
     // --- pause menu ---
 
     GuiMenu pause;
@@ -199,8 +183,11 @@ public class MenuTests : SceneTest {
         Press(INAMES.MENU);
         pause.UI_QuitToMenu();
         Assert.Equal("Quit to menu", Text(confirm));
+        // The run's difficulty, as the static field holds it, goes with the run.
+        typeof(CampaignMgr).GetField("_difficulty", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 2);
         Click(confirm);
         Assert.Null(levels.GetPlayerSpawnData());
+        Assert.Equal(1, levels.difficulty);
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
         Frames(1);
 

@@ -144,6 +144,7 @@ public abstract class SceneTest {
         var news = Child(go, "News");
 
         menu = go.AddComponent<GuiMainMenu>();
+        cont.onBtnClick.AddListener(menu.UI_Continue);
         SetAll(menu, "settingsMenu", settings, "logMenu", log, "cont", cont, "startCmp", startCmp,
             "campaign", campaign, "selectPlayerHelper", select, "playerSelectBtnPrefab", Prefab<UIInteractable>("UI/Ship"),
             "playerLockedBtnPrefab", Prefab<UIInteractable>("UI/Locked"), "tutModal", tutModal, "tutContinue", Button(tutModal, "TutContinue"),
@@ -265,6 +266,22 @@ public abstract class SceneTest {
 
     protected static GameObject Trigger(GameObject go) { go.AddComponent<SphereCollider>().isTrigger = true; return go; }
 
+    /// <summary>A weapon module's prefab as it holds its parts: the view, a mesh child and its factors.</summary>
+    protected static WeaponPrimary_View Module(string name, params FactorInfo[] factors) {
+        var go = Resources.Load<GameObject>("Prefabs/Modules/" + name);
+        var mesh = Child(go, "Mesh");
+        mesh.AddComponent<ModuleMesh>(); mesh.AddComponent<MeshRenderer>(); mesh.AddComponent<BoxCollider>();
+        Add<ModuleFactors>(go, "Factors").factorInfos.AddRange(factors);
+        return go.AddComponent<WeaponPrimary_View>();
+    }
+
+    /// <summary>An item crate of the module, placed in the level.</summary>
+    protected static void Crate(SUBGEN2 gen, Module_View view, Vector3 at) {
+        var crate = Trigger(Child(Child(gen.gameObject, "Crate", at), "Trigger"));
+        Add<PickupContainer>(crate, "Container");
+        Set(crate.AddComponent<ItemPickup>(), "_view", view);
+    }
+
     static void Fade(GameObject go, int layer) {
         var f = go.AddComponent<CameraWorldFade>();
         Set(f, "_fadeType", Enum.ToObject(Get<object>(f, "_fadeType").GetType(), layer));
@@ -325,9 +342,9 @@ public abstract class SceneTest {
 
     /// <summary>
     /// A mission's scene: its level, at its own root, holds the generator with a biome of two rooms,
-    /// a corridor room and an exit blocker (a slab), and the player's start at the origin; the prefabs that generation and
-    /// spawning load (Brute's and the default Player's ships), made once a run. Generation starts on
-    /// the next frame.
+    /// a corridor room, an exit blocker (a slab) and the exit portal (a trigger), and the player's
+    /// start at the origin; the prefabs that generation and spawning load (Brute's and the default
+    /// Player's ships), made once a run. Generation starts on the next frame.
     /// </summary>
     protected static SUBGEN2 Level(int seed, int clusters = 1) {
         var node = Resources.Load<GameObject>("SUBGEN2Prefabs/Pathnode");
@@ -344,6 +361,7 @@ public abstract class SceneTest {
             }
             Resources.Load<GameObject>("Prefabs/Ships/ArmorMob").AddComponent<AIChassis_View>();
             Resources.Load<GameObject>("Blockers/Blocker").AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { new Vector3(-3, -3, -.5f), new Vector3(3, 3, .5f) } };
+            Trigger(Resources.Load<GameObject>("Portals/Exit")).AddComponent<ExitPortal>();
         }
 
         var level = new GameObject("Level");
@@ -357,6 +375,7 @@ public abstract class SceneTest {
         b.clusterCorridors = new[] { corridor };
         b.flanges = new[] { FlangePrefab(b.roomGap = 2f) };
         b.blocker = Resources.Load<GameObject>("Blockers/Blocker");
+        b.exitPortal = Resources.Load<GameObject>("Portals/Exit");
         b.numClusters = clusters;
         b.clusterDistance = 30f;
         b.targetClusterSize = 7;
@@ -389,6 +408,7 @@ public abstract class SceneTest {
 
     protected static void Generate(GameObject main) {
         var state = Binder(main).GetInstance<ISetting<GameState>>();
+        Frames(1);
         for (int i = 0; i < 5000 && state.val != GameState.SPAWNING; i++) Frames(1);
         Frames(5);
     }
