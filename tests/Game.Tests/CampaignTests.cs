@@ -131,9 +131,8 @@ public class CampaignTests : SceneTest {
     [Fact]
     public void ReachingTheExitLoadsTheNextMissionAndAfterTheLastTheWinScene() {
         var main = StartGame();
-        // The new campaign's first scene is the playlist's first slot, the intro's.
         Mission(main, 3);
-        foreach (string next in new[] { "Mission1", "Mission2", "Mission3", "Win" }) {
+        foreach (string next in new[] { "Mission2", "Mission3", "Win" }) {
             Generate(main);
             Assert.Single(main.GetComponentsInChildren<Player_Mediator>());
             Exit(main);
@@ -161,7 +160,7 @@ public class CampaignTests : SceneTest {
         Module("Blaster");
         Assert.True(cont.gameObject.activeSelf);
         Click(cont);
-        Assert.Equal("Mission1", scene);
+        Assert.Equal("Mission2", scene);
         Level(3);
         Generate(main);
         var player = Assert.Single(main.GetComponentsInChildren<Player_Mediator>());

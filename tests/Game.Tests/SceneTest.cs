@@ -328,15 +328,21 @@ public abstract class SceneTest {
     }
 
     /// <summary>
-    /// From the start into Mission1: the main menu's second ship (Brute, no tutorial) loads it; its
-    /// scene's level is made by Level.
+    /// From the start into Mission1: the main menu's second ship (Brute, no tutorial) loads the
+    /// intro, at its own root, which Use ends; the mission's scene is made by Level.
     /// </summary>
     protected SUBGEN2 Mission(GameObject main, int seed, int clusters = 1) {
         MenuScene();
         MainMenu();
         menu.UI_Campaign();
         Click(Ship(1));
-        Frames(1);
+        new GameObject("Intro").AddComponent<IntroSequence>();
+        // Past the moment that input waits out after the menu closes.
+        Frames(15);
+        Rewired.VirtualDevice.SetButton(0, INAMES.USE, true);
+        Frames(2);
+        Rewired.VirtualDevice.SetButton(0, INAMES.USE, false);
+        Frames(2);
         return Level(seed, clusters);
     }
 
