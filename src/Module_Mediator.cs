@@ -68,8 +68,12 @@ public abstract class Module_Mediator : Mediator, IModule_Mediator {
     protected Rigidbody body { get { return GetComponentInParent<Rigidbody>(); } }
 
     // A player's ID is set once its ship is made, so the input is looked up from the first frame on.
+    // A module that its ship's prefab holds gets its player's model here, as an added one does in AddModule.
     private void Start() {
         _started = true;
+        if (chassisModel == null && player != null) {
+            chassisModel = player.model;
+        }
         OnEnable();
     }
 

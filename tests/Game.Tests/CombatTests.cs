@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using Behave.Runtime;
 using System.Linq;
+using System.Reflection;
 using FMOD.Studio;
 using FMODUnity;
+using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
@@ -368,5 +370,30 @@ public class CombatTests : SceneTest {
         Assert.True(target == null && target.isDead);
         // Each mob hit called its help through the first room's portal, each a mob of its pool.
         Assert.NotNull(Mob(portal));
+    }
+
+    /// <summary>The player takes Perk1, its prefab's fields given as JSON.</summary>
+    void TakePerk(Player_Mediator player, params string[] fields) {
+        var perk = Resources.Load<Perk>("Perks/Perk1");
+        for (int i = 0; i < fields.Length; i += 2) {
+            var f = typeof(Perk).GetField(fields[i], BindingFlags.NonPublic | BindingFlags.Instance);
+            f.SetValue(perk, JsonConvert.DeserializeObject(fields[i + 1], f.FieldType));
+        }
+        Binder(main).GetInstance<AddPerkSignal>().Dispatch("Perk1", player);
+    }
+
+    [Fact]
+    public void APerksDamageFactorScalesTheShipsGunsShots() {
+        var player = Level(level => {
+            Set(Resources.Load<GameObject>("Prefabs/Players/Brute").GetComponentInChildren<WeaponPrimary_View>(true), "_ammoCost", 0f);
+            var ahead = Child(level, "ahead", new Vector3(0, 0, 9)).AddComponent<MobSpawner>();
+            ahead.prefabName = "ArmorMob";
+            ahead.chassisType = ChassisType.SHIP;
+        });
+        TakePerk(player, "moduleFactors", "[{type: 'DAMAGE', val: 1}]");
+        var target = main.GetComponentsInChildren<AIChassis_Mediator>().Single(m => m.transform.position.z == 9);
+        Rewired.VirtualDevice.SetButton(0, INAMES.FIRE_1, true);
+        Frames(12);
+        Assert.Equal(80f, target.health);
     }
 }
