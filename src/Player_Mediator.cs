@@ -12,7 +12,8 @@ using UnityEngine;
 /// It picks up pickups, up to its view's limits of health and of each ammo type, and holds the
 /// inventory of its modules. Once it starts in the level, its Use press takes the item crate in
 /// reach, else uses a useable it touches; a held Use takes the crate and equips it. Hits take its
-/// health, and at none it dies: KillPlayerSignal.
+/// health, and at none it dies: KillPlayerSignal. Its health and ammo regenerate as its view's regen
+/// and the perks' changes to it say.
 /// </summary>
 public class Player_Mediator : Mediator, IPlayer_Mediator, IChassis_Mediator, IPickerUp, IInventory, IDamageable {
     [Inject]
@@ -24,6 +25,8 @@ public class Player_Mediator : Mediator, IPlayer_Mediator, IChassis_Mediator, IP
 
     private Regen _healthRegen = new Regen { rateFactor = 1f };
     private Dictionary<AmmoType, Regen> _ammoRegen = new Dictionary<AmmoType, Regen>();
+    private float _lastHit = float.NegativeInfinity;
+    private Dictionary<AmmoType, float> _lastSpent = new Dictionary<AmmoType, float>();
     private Room _room;
     private float _health;
     private Dictionary<AmmoType, float> _ammo = new Dictionary<AmmoType, float>();
@@ -97,7 +100,24 @@ public class Player_Mediator : Mediator, IPlayer_Mediator, IChassis_Mediator, IP
             return false;
         }
         _ammo[ammoType] = Ammo(ammoType) - ammo;
+        _lastSpent[ammoType] = Time.time;
         return true;
+    }
+
+    /// <summary>
+    /// Health regenerates from its last hit, each ammo type of the view's regen from when it was last
+    /// spent. A dead player regains nothing.
+    /// </summary>
+    private void Update() {
+        if (_health <= 0f) {
+            return;
+        }
+        _health = _healthRegen.Step(_health, view.maxHealth, _lastHit, view.healthRegenDelay, view.healthRegenLimitFrac, view.healthRegenRate);
+        foreach (Player_View.AmmoRegen a in view.ammoRegen) {
+            float spent;
+            _ammo[a.ammoType] = AmmoRegen(a.ammoType).Step(Ammo(a.ammoType), view.maxAmmo,
+                _lastSpent.TryGetValue(a.ammoType, out spent) ? spent : float.NegativeInfinity, a.delay, a.limitFrac, a.rate);
+        }
     }
 
     public bool CanPickUp(float hp, bool delayed) {
@@ -120,6 +140,7 @@ public class Player_Mediator : Mediator, IPlayer_Mediator, IChassis_Mediator, IP
             return;
         }
         DamageEvent hit = DamageEvent.Of(damager, splashFactor, this, playerID, point, _health, view.maxHealth);
+        _lastHit = Time.time;
         _health = hit.newHealth;
         if (_health <= 0f) {
             killPlayer.Dispatch(this, hit);
@@ -189,10 +210,12 @@ public class Player_Mediator : Mediator, IPlayer_Mediator, IChassis_Mediator, IP
     }
 
     public void ModAmmoRegen(AmmoType ammoType, float delayAdd, float rateFactor, float limitFracAdd) {
+        _ammoRegen[ammoType] = AmmoRegen(ammoType).Mod(delayAdd, rateFactor, limitFracAdd);
+    }
+
+    private Regen AmmoRegen(AmmoType ammoType) {
         Regen r;
-        if (!_ammoRegen.TryGetValue(ammoType, out r))
-            r = new Regen { rateFactor = 1f };
-        _ammoRegen[ammoType] = r.Mod(delayAdd, rateFactor, limitFracAdd);
+        return _ammoRegen.TryGetValue(ammoType, out r) ? r : new Regen { rateFactor = 1f };
     }
 
     public void ModHealthRegen(float delayAdd, float rateFactor, float limitFracAdd) {
@@ -217,6 +240,15 @@ public class Player_Mediator : Mediator, IPlayer_Mediator, IChassis_Mediator, IP
 
         public Regen Mod(float delayAdd, float rateFactor, float limitFracAdd) {
             return new Regen { delayAdd = this.delayAdd + delayAdd, rateFactor = this.rateFactor * rateFactor, limitFracAdd = this.limitFracAdd + limitFracAdd };
+        }
+
+        /// <summary>
+        /// A value after this frame's regen: from the delay after the last time (of a hit or spend), at
+        /// the rate, up to the limit fraction of max; a value at or above the limit stays.
+        /// </summary>
+        public float Step(float val, float max, float last, float delay, float limitFrac, float rate) {
+            float limit = Mathf.Clamp01(limitFrac + limitFracAdd) * max;
+            return Time.time - last < delay + delayAdd || val >= limit ? val : Mathf.Min(val + rate * rateFactor * Time.deltaTime, limit);
         }
     }
 }

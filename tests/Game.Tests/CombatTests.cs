@@ -383,6 +383,30 @@ public class CombatTests : SceneTest {
     }
 
     [Fact]
+    public void AHurtShipRegainsHealthAfterTheDelayUpToTheLimit_APerksRegenChangesFollow() {
+        var player = Level(level => {
+            SetAll(Resources.Load<Player_View>("Prefabs/Players/Brute"), "healthRegenDelay", 1f, "healthRegenLimitFrac", 0.95f);
+            var lava = Child(level, "Lava");
+            lava.AddComponent<SphereCollider>().isTrigger = true;
+            lava.AddComponent<DamageZone>();
+        });
+        float Gain(int frames) { float h = Health(player); Frames(frames); return Health(player) - h; }
+        // Flying out of the lava, hit twice, the last about 0.25 s on: 1 s later it regains 5 a second.
+        Rewired.VirtualDevice.SetAxis(0, INAMES.MOVE_Z, 1f);
+        Frames(60);
+        Assert.Equal(90f, Health(player));
+        Frames(20);
+        Assert.Equal(0.5f, Gain(5), 3);
+        // 1.5 s after the hit: now 2 s of delay, 10 a second, up to 98.
+        TakePerk(player, "hpRegenDelayAdd", "1", "hpRegenRateFactor", "2", "hpRegenLimitFracAdd", "0.03");
+        Assert.Equal(0f, Gain(20));
+        Frames(10);
+        Assert.Equal(1f, Gain(5), 3);
+        Frames(50);
+        Assert.Equal(98f, Health(player), 3);
+    }
+
+    [Fact]
     public void APerksDamageFactorScalesTheShipsGunsShots() {
         var player = Level(level => {
             Set(Resources.Load<GameObject>("Prefabs/Players/Brute").GetComponentInChildren<WeaponPrimary_View>(true), "_ammoCost", 0f);
@@ -395,5 +419,18 @@ public class CombatTests : SceneTest {
         Rewired.VirtualDevice.SetButton(0, INAMES.FIRE_1, true);
         Frames(12);
         Assert.Equal(80f, target.health);
+    }
+
+    [Fact]
+    public void AnAmmoRegenPerkRefillsItsAmmo() {
+        var player = Level(level => Resources.Load<Player_View>("Prefabs/Players/Brute").ammoRegen.Add(new Player_View.AmmoRegen { ammoType = AmmoType.BULLET, rate = 20 }));
+        float Ammo() => Get<Dictionary<AmmoType, float>>(player, "_ammo").GetValueOrDefault(AmmoType.BULLET);
+        Frames(50);
+        Assert.Equal(0f, Ammo());
+        TakePerk(player, "ammoRegenMods", "[{ammoType: 'BULLET', limitFracAdd: 0.5, rateFactor: 1}]");
+        Frames(25);
+        Assert.Equal(10f, Ammo(), 3);
+        Frames(100);
+        Assert.Equal(50f, Ammo());
     }
 }
