@@ -386,21 +386,22 @@ public class CombatTests : SceneTest {
     public void AHurtShipRegainsHealthAfterTheDelayUpToTheLimit_APerksRegenChangesFollow() {
         var player = Level(level => {
             SetAll(Resources.Load<Player_View>("Prefabs/Players/Brute"), "healthRegenDelay", 1f, "healthRegenLimitFrac", 0.95f);
-            var lava = Child(level, "Lava");
-            lava.AddComponent<SphereCollider>().isTrigger = true;
+            var lava = Child(level, "Lava", new Vector3(0, 0, 3));
+            lava.AddComponent<SphereCollider>().radius = 1.5f;
+            lava.GetComponent<SphereCollider>().isTrigger = true;
             lava.AddComponent<DamageZone>();
         });
         float Gain(int frames) { float h = Health(player); Frames(frames); return Health(player) - h; }
-        // Flying out of the lava, hit twice, the last about 0.25 s on: 1 s later it regains 5 a second.
+        // Flying through the lava, hit twice, the last about 0.7 s on: 1 s later it regains 5 a second.
         Rewired.VirtualDevice.SetAxis(0, INAMES.MOVE_Z, 1f);
         Frames(60);
         Assert.Equal(90f, Health(player));
-        Frames(20);
+        Frames(30);
         Assert.Equal(0.5f, Gain(5), 3);
-        // 1.5 s after the hit: now 2 s of delay, 10 a second, up to 98.
+        // 1.2 s after the hit: now 2 s of delay, 10 a second, up to 98.
         TakePerk(player, "hpRegenDelayAdd", "1", "hpRegenRateFactor", "2", "hpRegenLimitFracAdd", "0.03");
         Assert.Equal(0f, Gain(20));
-        Frames(10);
+        Frames(20);
         Assert.Equal(1f, Gain(5), 3);
         Frames(50);
         Assert.Equal(98f, Health(player), 3);

@@ -412,11 +412,15 @@ public abstract class SceneTest {
         return ship;
     }
 
+    /// <summary>
+    /// Runs frames until the level is made and populated and its loading screen goes (generation
+    /// spreads its work over frames by real time), then two more.
+    /// </summary>
     protected static void Generate(GameObject main) {
-        var state = Binder(main).GetInstance<ISetting<GameState>>();
-        Frames(1);
-        for (int i = 0; i < 5000 && state.val != GameState.SPAWNING; i++) Frames(1);
-        Frames(5);
+        bool loaded = false;
+        Binder(main).GetInstance<LoadScreenSignal>().AddListener((l, show, m) => loaded |= !show);
+        for (int i = 0; i < 5000 && !loaded; i++) Frames(1);
+        Frames(2);
     }
 
 }
