@@ -1,7 +1,5 @@
-using UnityEngine;
-
 /// <summary>
-/// A chest in a room; a room lists its chests when first entered.
+/// A chest in a room, which a player uses; a room lists its chests when first entered.
 /// </summary>
-public class LootBox : MonoBehaviour {
+public abstract class LootBox : UseableBase {
 }

@@ -238,6 +238,8 @@ public class Room : Pathnode
 	
 	private IEnumerator Start()
 	{
+		// The prefab's teleporter, off until the event is cleared.
+		teleporter = GetComponentInChildren<Teleporter>(true);
 		if (mapMesh) {
 			// The map mesh stays hidden until a player enters the room or sees one of its
 			// visnodes.
@@ -324,6 +326,8 @@ public class Room : Pathnode
 			// The portal stops after the same 2 second delay the mob waits before spawning, so the
 			// mob appears as the portal closes.
 			enemyPortal.GetComponent<EnemyPortal>().DelayedStop(2.0f);
+			// The spawner names this room, which so hears of its mob (OnMobSpawned).
+			eventMob.room = this;
 			eventMob.DelayedSpawn(2.0f);
 			// Spawns are staggered by 0.1 to 0.5 seconds so the mobs do not all appear on one
 			// frame.

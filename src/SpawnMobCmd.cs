@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Makes a mob at its spawner, under the context's parent, from the prefab table of the manager of
-/// its chassis type.
+/// its chassis type; the spawner's room, where it names one, hears of the mob.
 /// </summary>
 public class SpawnMobCmd : Command {
     [Inject]
@@ -20,6 +20,9 @@ public class SpawnMobCmd : Command {
 
     public override void Execute() {
         IChassisManager manager = injectionBinder.GetInstance<IChassisManager>(chassisType);
-        manager.Spawn(prefabName, spawner.transform.position, spawner.transform.rotation, contextParent.val);
+        GameObject mob = manager.Spawn(prefabName, spawner.transform.position, spawner.transform.rotation, contextParent.val);
+        if (spawner.room != null) {
+            spawner.room.OnMobSpawned(mob.GetComponent<IAIInterface>());
+        }
     }
 }

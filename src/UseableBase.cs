@@ -1,10 +1,12 @@
 using System.Collections.Generic;
+using strange.extensions.mediation.impl;
 using UnityEngine;
 
 /// <summary>
-/// Something in the level a player can use. Players touching its trigger are kept in _touching.
+/// Something in the level a player can use, injected as a view. Players touching its trigger are
+/// kept in _touching.
 /// </summary>
-public abstract class UseableBase : MonoBehaviour {
+public abstract class UseableBase : View {
     protected List<IPlayer_Mediator> _touching = new List<IPlayer_Mediator>();
 
     public abstract bool canUse { get; }
