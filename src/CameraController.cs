@@ -8,7 +8,7 @@ using UnityEngine;
 /// FovHandler gets the rig for its boost zoom. On waking it injects and sets up the fades under it,
 /// inactive ones too, so fade signals reach them from the first frame. When its player starts, the
 /// map, its legend and the menus under it get that player and its input, and the Map press opens
-/// and closes the map.
+/// and closes the map (ToggleMap, which a teleport uses too).
 /// </summary>
 public class CameraController : View, ICameraController {
     [Inject]
@@ -74,11 +74,14 @@ public class CameraController : View, ICameraController {
         _input.onMap.AddListener(OnMap);
     }
 
+    void OnMap(InputEvent evt) {
+        ToggleMap(!_legend.mapOpen);
+    }
+
     /// <summary>
     /// The map's object is active only while it is open; the legend relabels as it opens.
     /// </summary>
-    void OnMap(InputEvent evt) {
-        bool open = !_legend.mapOpen;
+    public void ToggleMap(bool open) {
         _legend.mapOpen = open;
         if (open) {
             _map.gameObject.SetActive(true);
