@@ -101,7 +101,6 @@ public class LevelGenTests : SceneTest {
     public void AfterGenerationThePlayerAndMobsAreMadeAndRoomsWakeForThePlayer() {
         var main = StartGame(app => { });
         var gen = Mission(main, 7, 1);
-        Resources.Load<GameObject>("Prefabs/EnemyPortal").AddComponent<EnemyPortal>().gameObject.AddComponent<ParticleSystem>();
         // A start for a player with no spawn data spawns none.
         Child(gen.gameObject, "two").AddComponent<PlayerSpawner>().playerID = PlayerID.TWO;
         Generate(main);
@@ -131,22 +130,6 @@ public class LevelGenTests : SceneTest {
         Frames(2);
         Assert.True(Lamp(start).activeSelf);
         Assert.False(Lamp(next).activeSelf);
-
-        // An event room's mobs come in through portals, two seconds on.
-        MobSpawner eventMob = start.GetComponentsInChildren<MobSpawner>().Single(s => !s.auto);
-        start.isEventRoom = true;
-        start.eventCrate = start.GetComponentInChildren<LootBoxLocked>().gameObject;
-        start.eventMobs.Add(eventMob);
-        int count = mobs.Count();
-        Assert.True(start.ActivateEventRoom(player));
-        Frames(1);
-        var portal = start.GetComponentInChildren<EnemyPortal>();
-        Assert.True(Vector3.Distance(eventMob.transform.position, portal.transform.position) < 1e-3f);
-        Frames(95);
-        Assert.Equal(count, main.GetComponentsInChildren<AIChassis_View>().Length);
-        Frames(10);
-        Assert.Contains(main.GetComponentsInChildren<AIChassis_View>(), m => m.transform.position == eventMob.transform.position);
-        Assert.Equal(0f, portal.GetComponent<ParticleSystem>().emission.rate);
     }
 
     [Fact]
@@ -208,5 +191,60 @@ public class LevelGenTests : SceneTest {
         var placed = Placed(gen).ToList();
         Assert.True(placed.Count > 2);
         Assert.All(placed, r => Assert.Contains(r.pathnodes, n => reached.Contains(n.GetComponent<Pathnode>())));
+    }
+
+    static void Tap(string button) {
+        Rewired.VirtualDevice.SetButton(0, button, true);
+        Frames(2);
+        Rewired.VirtualDevice.SetButton(0, button, false);
+        Frames(2);
+    }
+
+    [Fact]
+    public void UsingTheEventCrateBringsMobsThroughPortals_ClearingThemUnlocksIt_ItsTeleporterTakesThePlayerToARoomChosenOnTheMap() {
+        var main = StartGame();
+        var gen = Mission(main, 7);
+        Arm(null);
+        Resources.Load<GameObject>("Prefabs/EnemyPortal").AddComponent<EnemyPortal>().gameObject.AddComponent<ParticleSystem>();
+        Resources.Load<AIChassis_View>("Prefabs/Ships/ArmorMob").maxHealth = 10f;
+        Generate(main);
+        var player = main.GetComponentInChildren<Player_Mediator>();
+        Room start = gen.rooms[0];
+        var crate = start.GetComponentInChildren<LootBoxLocked>();
+        var door = start.GetComponentInChildren<Door>();
+        Vector3 spot = start.eventMobs[0].transform.position;
+        // Lava where the event's mob comes in.
+        Trigger(Child(gen.gameObject, "Lava", spot)).AddComponent<DamageZone>();
+        int mobs = main.GetComponentsInChildren<AIChassis_View>().Length;
+
+        player.transform.position = crate.transform.position;
+        Frames(2);
+        Tap(INAMES.USE);
+        Assert.True(door.permaLock && crate.GetComponentInChildren<EnemyShieldShell>().shieldEnabled);
+        Assert.True(spot == start.GetComponentInChildren<EnemyPortal>().transform.position);
+        Frames(100);
+        Assert.Contains(main.GetComponentsInChildren<AIChassis_View>(), m => m.transform.position == spot);
+        Assert.True(crate.locked);
+        Frames(30);
+        Assert.Equal(mobs, main.GetComponentsInChildren<AIChassis_View>().Length);
+        Assert.False(crate.locked || door.permaLock || crate.GetComponentInChildren<EnemyShieldShell>().shieldEnabled);
+
+        var teleporter = start.GetComponentInChildren<Teleporter>();
+        player.transform.position = teleporter.transform.position;
+        Frames(2);
+        Tap(INAMES.USE);
+        var map = player.GetComponentInChildren<MapCam>();
+        Frames(30);
+        Assert.True(Get<GameObject>(map, "_teleportPrompts").activeSelf);
+        Rewired.VirtualDevice.SetAxis(0, INAMES.MOVE_X, 1f);
+        Frames(10);
+        Rewired.VirtualDevice.SetAxis(0, INAMES.MOVE_X, 0f);
+        Frames(20);
+        Room chosen = gen.rooms.Where(r => r.isRoom).OrderBy(r => Vector3.Distance(r.center, map.transform.position)).First();
+        Assert.NotSame(start, chosen);
+        Tap(INAMES.UI_CONFIRM);
+        Frames(60);
+        Assert.Same(chosen, Get<Room>(player, "_room"));
+        Assert.False(map.gameObject.activeSelf);
     }
 }

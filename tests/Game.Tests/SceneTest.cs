@@ -208,7 +208,8 @@ public abstract class SceneTest {
 
     /// <summary>
     /// A room prefab as its art holds it: a box of 10 with a trigger volume, meshes, a visnode, a
-    /// lamp, a solid prop, a mob spawner, an event mob, crate and door, and an opening on each face in faces.
+    /// lamp, a solid prop, a mob spawner, the parts of an event (its mob, crate, door and inactive
+    /// teleporter), and an opening on each face in faces.
     /// </summary>
     protected static GameObject RoomPrefab(string name, params Vector3[] faces) {
         var prefab = Resources.Load<GameObject>("Rooms/" + name);
@@ -237,13 +238,16 @@ public abstract class SceneTest {
             mob.chassisType = ChassisType.SHIP;
             mob.prefabName = "ArmorMob";
             mob.auto = spawner == "mob";
+            if (!mob.auto) room.eventMobs.Add(mob);
         }
-        var crate = Child(prefab, "crate", new Vector3(3f, 0f, 0f));
+        var crate = room.eventCrate = Trigger(Child(prefab, "crate", new Vector3(3f, 0f, 0f)));
         crate.AddComponent<LootBoxLocked>();
         var shell = Child(crate, "shell");
         shell.AddComponent<MeshRenderer>();
         shell.AddComponent<EnemyShieldShell>();
         Child(Child(prefab, "door"), "panel").AddComponent<Door>();
+        room.isEventRoom = true;
+        Trigger(Child(prefab, "teleporter", new Vector3(-3f, 0f, 0f))).AddComponent<Teleporter>().gameObject.SetActive(false);
         return prefab;
     }
 
@@ -272,8 +276,8 @@ public abstract class SceneTest {
 
     /// <summary>
     /// A ship's camera rig as its prefab holds it: the world camera, the top fade and a fade-in, the
-    /// flight HUD with its weapon display, the closed map (its camera mount with the map fade, cursor
-    /// and legend) and the inventory menu.
+    /// flight HUD with its weapon display, the closed map (its camera mount with the map fade, cursor,
+    /// teleport prompts and legend) and the inventory menu.
     /// </summary>
     protected static void Rig(GameObject ship) {
         var rig = Child(ship, "Rig");
@@ -290,7 +294,7 @@ public abstract class SceneTest {
         SetAll(wep, "_name", Add<LangText>(hud, "Name"), "_ammo", Add<LangText>(hud, "Ammo"), "_meshMount", hud.transform);
         var map = Child(rig, "Map", false);
         Fade(Add<MapCamMount>(map, "Mount").gameObject, 1);
-        SetAll(map.AddComponent<MapCam>(), "_shipMatShared", new Material(Shader.Find("Ship")), "_cursor", Child(map, "Cursor").transform,
+        SetAll(map.AddComponent<MapCam>(), "_teleportPrompts", Child(map, "Prompts", false), "_shipMatShared", new Material(Shader.Find("Ship")), "_cursor", Child(map, "Cursor").transform,
             "_hudToDeactivate", hud, "_transitionCurve", new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f)));
         var legend = Add<GuiMapLegend>(map, "Legend").gameObject;
         SetAll(legend.GetComponent<GuiMapLegend>(), "_legend", Child(legend, "Keys"), "_zoomCtrls", Add<LangText>(legend, "Zoom"),
