@@ -13,14 +13,14 @@ public class FlightTests : SceneTest {
     /// <summary>
     /// Mission1 from the start, its ship and mob armed, and the ammo pickup's prefab.
     /// </summary>
-    Rigidbody Begin(string tree = "", System.Action before = null) {
+    Rigidbody Begin(string tree = "", System.Action before = null, bool tutorial = false) {
         main = StartGame(app => {
             app._projectileLayers = new ProjectileLayers { playerPrjLayer = "Transparent", enemyPrjLayer = "Transparent" };
             app.psPFast = 50f;
             app.aiRate = 0.1f;
             app.pickupBulletsSettings = app.pickupEnergySettings = new PickupTypeSettings();
         });
-        gen = Mission(main, 7);
+        gen = Mission(main, 7, tutorial: tutorial);
         Arm(tree);
         var pickup = Resources.Load<GameObject>("Pickups/Blank/BlankAmmoPickup");
         pickup.AddComponent<Rigidbody>().useGravity = false;
@@ -75,8 +75,7 @@ public class FlightTests : SceneTest {
         var events = new List<int>();
         // The places a level's designer sets: the engine's at the start, the boost's ahead, whose own
         // events run with the tutorial on and, half a second on, with its stage.
-        var ship = Begin(before: () => {
-            Binder(main).GetInstance<IGamePrefsMgr>().tutorial = true;
+        var ship = Begin(tutorial: true, before: () => {
             foreach (var (stage, z) in new[] { (TutorialStage.ENGINE, 0f), (TutorialStage.BOOST, 10f) }) {
                 var place = Child(gen.gameObject, "Stage", new Vector3(0, 0, z));
                 place.AddComponent<SphereCollider>().isTrigger = true;

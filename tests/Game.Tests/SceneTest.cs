@@ -113,7 +113,7 @@ public abstract class SceneTest {
     protected GuiMainMenu menu;
     protected GuiMenu settings, log;
     protected GameObject campaign, tutModal, credits, notCredits;
-    protected UIInteractable cont, startCmp;
+    protected UIInteractable cont, startCmp, tutContinue;
     protected CanvasGroup under;
     protected Transform ships, diffs;
     protected LangText shipInfo, diffHeader, diffInfo;
@@ -145,9 +145,11 @@ public abstract class SceneTest {
 
         menu = go.AddComponent<GuiMainMenu>();
         cont.onBtnClick.AddListener(menu.UI_Continue);
+        tutContinue = Button(tutModal, "TutContinue");
+        tutContinue.onBtnClick.AddListener(menu.UI_StartCmp);
         SetAll(menu, "settingsMenu", settings, "logMenu", log, "cont", cont, "startCmp", startCmp,
             "campaign", campaign, "selectPlayerHelper", select, "playerSelectBtnPrefab", Prefab<UIInteractable>("UI/Ship"),
-            "playerLockedBtnPrefab", Prefab<UIInteractable>("UI/Locked"), "tutModal", tutModal, "tutContinue", Button(tutModal, "TutContinue"),
+            "playerLockedBtnPrefab", Prefab<UIInteractable>("UI/Locked"), "tutModal", tutModal, "tutContinue", tutContinue,
             "underModalGroup", under, "mainGroup", mainGroup, "credits", credits, "creditsRedux", Child(go, "Redux"),
             "notCredits", notCredits, "updateNewsPanel", news, "updateNewsMessage", Add<LangText>(news, "Message"),
             "_warnSound", "event:/ui/warn", "_clickSound", "event:/ui/click");
@@ -332,14 +334,20 @@ public abstract class SceneTest {
     }
 
     /// <summary>
-    /// From the start into Mission1: the main menu's second ship (Brute, no tutorial) loads the
-    /// intro, at its own root, which Use ends; the mission's scene is made by Level.
+    /// From the start into Mission1: the main menu's second ship (Brute, no tutorial), or with the
+    /// tutorial its first, whose modal's continue starts the default ship (Player), loads the intro,
+    /// at its own root, which Use ends; the mission's scene is made by Level.
     /// </summary>
-    protected SUBGEN2 Mission(GameObject main, int seed, int clusters = 1) {
+    protected SUBGEN2 Mission(GameObject main, int seed, int clusters = 1, bool tutorial = false) {
         MenuScene();
         MainMenu();
         menu.UI_Campaign();
-        Click(Ship(1));
+        if (tutorial) {
+            Click(Ship(0));
+            Click(tutContinue);
+        } else {
+            Click(Ship(1));
+        }
         new GameObject("Intro").AddComponent<IntroSequence>();
         // Past the moment that input waits out after the menu closes.
         Frames(15);
@@ -393,26 +401,26 @@ public abstract class SceneTest {
     }
 
     /// <summary>
-    /// The mob's and Brute's prefabs hold their modules as children, an engine and a primary gun
-    /// firing the Shot prefab; the mob its body and mind (running tree), the ship its camera rig;
-    /// both on Props. Gives the ship's prefab.
+    /// The mob's and the ships' (Player's, Brute's) prefabs hold their modules as children, an engine
+    /// and a primary gun firing the Shot prefab; the mob its body and mind (running tree), the ships
+    /// their camera rigs; all on Props. Gives Brute's prefab.
     /// </summary>
     protected static GameObject Arm(string tree) {
         var shot = Resources.Load<GameObject>("Prefabs/Shot").AddComponent<Projectile_View>();
         SetAll(shot, "_mode", ProjectileMode.PATHRAY, "prjSpeed", ProjectileSpeed.P_FAST, "_inheritVelocity", 1f);
         GameObject ship = null;
-        foreach (var path in new[] { "Prefabs/Ships/ArmorMob", "Prefabs/Players/Brute" }) {
+        foreach (var path in new[] { "Prefabs/Ships/ArmorMob", "Prefabs/Players/Player", "Prefabs/Players/Brute" }) {
             ship = Resources.Load<GameObject>(path);
             ship.layer = LayerMask.NameToLayer("Props");
             Child(ship, "Engine").AddComponent<ShipEngine_View>();
             SetAll(Child(ship, "Gun").AddComponent<WeaponPrimary_View>(), "_projectile", shot, "_fireRate", 10f);
+            if (ship.GetComponent<Player_View>()) Rig(ship);
         }
         var mob = Resources.Load<GameObject>("Prefabs/Ships/ArmorMob");
         mob.tag = "Enemies";
         mob.AddComponent<Rigidbody>().useGravity = false;
         mob.AddComponent<SphereCollider>();
         mob.AddComponent<MobAgent>().treeName = tree;
-        Rig(ship);
         return ship;
     }
 
