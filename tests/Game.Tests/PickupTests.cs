@@ -9,24 +9,27 @@ public class PickupTests : SceneTest {
     readonly Player_Mediator player;
     Collider attractor;
 
-    /// <summary>The started game, its pickup and module prefabs, the player spawned at the origin.</summary>
+    /// <summary>
+    /// The started game, its pickup and module prefabs, and Mission1 with its rooms set apart and the
+    /// player's start at the origin.
+    /// </summary>
     public PickupTests() {
         var look = new PickupTypeSettings { color = Color.red, thresholdS = 10, thresholdM = 50, meshS = Asset("S"), meshM = Asset("M"), meshL = Asset("L") };
         main = StartGame(app => {
             app.ammoDecay = 1f; app.naniteDecay = 0.5f;
             app.pickupBulletsSettings = app.pickupNanitesSettings = app.pickupHPShardSettings = look;
         });
+        var gen = Mission(main, 3);
+        gen.transform.position = Vector3.down * 100f;
+        gen.GetComponentInChildren<PlayerSpawner>().transform.position = Vector3.zero;
         Blank("Pickups/Blank/BlankAmmoPickup");
         foreach (var n in new[] { "Blaster", "TwinBlaster" }) Module<WeaponPrimary_View>(n);
         foreach (var n in new[] { "LightHull", "HeavyHull" }) Module<ModuleHull_View>(n);
         Module<ModuleItem_View>("RepairKit");
-        var ship = Asset("Prefabs/Players/Scout");
-        Sphere(Body(ship), 0.5f, false);
-        var a = Child(ship, "Attractor");
+        var a = Child(Asset("Prefabs/Players/Brute"), "Attractor");
         Sphere(a, 5f, true);
         Set(a.AddComponent<PickupAttractor>(), "pickupAttractBlockers", (LayerMask)LayerMask.GetMask("Environment"));
-        ship.AddComponent<Player_View>();
-        Bound<SpawnPlayerSignal>().Dispatch(main.transform, PlayerID.ONE, new PlayerSpawnData { name = "Scout" });
+        Generate(main);
         player = main.GetComponentInChildren<Player_Mediator>();
         attractor = player.GetComponentsInChildren<Collider>().First(Trig);
     }
@@ -115,14 +118,19 @@ public class PickupTests : SceneTest {
 
     [Fact]
     public void HealthShardHealsToTheLimitOnlyOnceActive_AFullPlayerLeavesIt() {
-        Set(player, "_health", 50f);
-        var shard = Layered(HealthShardPickup.Drop(30, Vector3.zero, Quaternion.identity, 0));
+        // Lava hurts the ship to 85.
+        var lava = Child(main, "Lava");
+        lava.AddComponent<SphereCollider>().isTrigger = true;
+        lava.AddComponent<DamageZone>();
+        Frames(20);
+        Object.Destroy(lava);
+        var shard = Layered(HealthShardPickup.Drop(10, Vector3.zero, Quaternion.identity, 0));
         Frames(20);
         Assert.True(shard);
         Frames(10);
         Assert.True(!shard);
-        Assert.Equal(80f, Get<float>(player, "_health"));
-        Layered(HealthShardPickup.Drop(30, Vector3.zero, Quaternion.identity, 0));
+        Assert.Equal(95f, Get<float>(player, "_health"));
+        Layered(HealthShardPickup.Drop(10, Vector3.zero, Quaternion.identity, 0));
         Frames(30);
         Assert.Equal(100f, Get<float>(player, "_health"));
         var left = Layered(HealthShardPickup.Drop(30, Vector3.zero, Quaternion.identity, 0));
