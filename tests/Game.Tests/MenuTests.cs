@@ -50,7 +50,7 @@ public class MenuTests : SceneTest {
         menu.UI_Credits();
         Assert.True(credits.activeSelf);
         Assert.False(notCredits.activeSelf);
-        input.onUICancel.Dispatch(new InputEvent());
+        Tap(INAMES.UI_CANCEL);
         Assert.False(credits.activeSelf);
         Assert.True(notCredits.activeSelf);
 
@@ -133,13 +133,6 @@ public class MenuTests : SceneTest {
         tabs = go.GetComponentsInChildren<MenuTabElement>();
     }
 
-    static void Press(string button) {
-        Rewired.VirtualDevice.SetButton(0, button, true);
-        Frames(1);
-        Rewired.VirtualDevice.SetButton(0, button, false);
-        Frames(1);
-    }
-
     int Shown() {
         Assert.Equal(1, pages.Count(p => p.gameObject.activeSelf));
         int i = pages.ToList().FindIndex(p => p.gameObject.activeSelf);
@@ -150,27 +143,29 @@ public class MenuTests : SceneTest {
     [Fact]
     public void MenuPressInTheLevelPausesWithThePlayersMenuWhosePagesSwitchTabs() {
         PauseMenu();
-        Press(INAMES.MENU);
+        Tap(INAMES.MENU);
         Assert.True(pause.isOpen);
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(0, Shown());
 
-        input.onUINextPage.Dispatch(new InputEvent());
+        // The UI buttons count once the menu has been open a moment.
+        Frames(15);
+        Tap(INAMES.UI_NEXTPAGE);
         Assert.Equal(1, Shown());
-        input.onUIPrevPage.Dispatch(new InputEvent());
-        input.onUIPrevPage.Dispatch(new InputEvent());
+        Tap(INAMES.UI_PREVPAGE);
+        Tap(INAMES.UI_PREVPAGE);
         Assert.Equal(1, Shown());
         Click(tabs[0].defaultUii);
         Assert.Equal(0, Shown());
 
         pause.UI_Resume();
         Assert.Equal(1f, Time.timeScale);
-        Press(INAMES.MENU);
-        Press(INAMES.MENU);
+        Tap(INAMES.MENU);
+        Tap(INAMES.MENU);
         Assert.False(pause.isOpen);
         Assert.Equal(1f, Time.timeScale);
 
-        Press(INAMES.MENU);
+        Tap(INAMES.MENU);
         pause.UI_Quit();
         Assert.StartsWith("Quit the game?", Text(message));
         Click(confirm);
@@ -180,7 +175,7 @@ public class MenuTests : SceneTest {
     [Fact]
     public void QuitToMenuConfirmsThenANewCampaignStartsFromTheMenuAndRestartsWithoutTheTutorial() {
         PauseMenu();
-        Press(INAMES.MENU);
+        Tap(INAMES.MENU);
         pause.UI_QuitToMenu();
         Assert.Equal("Quit to menu", Text(confirm));
         // The run's difficulty, as the static field holds it, goes with the run.
@@ -194,7 +189,7 @@ public class MenuTests : SceneTest {
         // The start scene comes back with a copy of the kept context's object.
         StartGame();
         PauseMenu();
-        Press(INAMES.MENU);
+        Tap(INAMES.MENU);
         Click(Get<MenuButtonElement>(pages[0], "_tutorial").defaultUii);
         pause.UI_Restart();
         Assert.True(noTut.gameObject.activeSelf);
@@ -207,17 +202,18 @@ public class MenuTests : SceneTest {
     [Fact]
     public void CancelWithTheConfirmationUpClosesOnlyItThenTheMenu() {
         PauseMenu();
-        Press(INAMES.MENU);
+        Tap(INAMES.MENU);
         pause.UI_QuitToMenu();
         Assert.False(pause.GetComponent<CanvasGroup>().interactable);
 
-        input.onUICancel.Dispatch(new InputEvent());
+        Frames(15);
+        Tap(INAMES.UI_CANCEL);
         Assert.False(modal.activeSelf);
         Assert.True(pause.isOpen);
         Assert.True(pause.GetComponent<CanvasGroup>().interactable);
         Assert.Equal("event:/ui/dismiss", RuntimeManager.oneShots.Last().path);
 
-        input.onUICancel.Dispatch(new InputEvent());
+        Tap(INAMES.UI_CANCEL);
         Assert.False(pause.isOpen);
         Assert.False(pause.GetComponent<CanvasGroup>().interactable);
         Assert.Equal(1f, Time.timeScale);

@@ -37,13 +37,6 @@ public class PlayerControlTests : SceneTest {
         inv = player.GetComponentInChildren<GuiInventory>();
     }
 
-    static void Tap(string button, int frames = 2) {
-        SetButton(0, button, true);
-        Frames(frames);
-        SetButton(0, button, false);
-        Frames(2);
-    }
-
     static Transform Part(Component c, string name) { return c.GetComponentsInChildren<Transform>(true).First(t => t.name == name); }
     List<IModule_Mediator> Primaries() { return player.modules[ModuleType.PRIMARY].ToList(); }
     ModuleTile[] Tiles() { Frames(1); return inv.GetComponentsInChildren<ModuleTile>(); }

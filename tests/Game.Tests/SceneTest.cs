@@ -64,6 +64,14 @@ public abstract class SceneTest {
         EngineLoop.Run(n);
     }
 
+    /// <summary>Player one presses the button for some frames, then lets go.</summary>
+    protected static void Tap(string button, int frames = 2) {
+        Rewired.VirtualDevice.SetButton(0, button, true);
+        Frames(frames);
+        Rewired.VirtualDevice.SetButton(0, button, false);
+        Frames(2);
+    }
+
     // Scene building for the menu tests: a child, a component on a new child, fields by name, a
     // button, a click.
     protected static GameObject Child(GameObject parent, string name, bool active = true) {

@@ -121,7 +121,8 @@ public class SubmenuTests : SceneTest {
         Assert.True(rebinding.gameObject.activeSelf);
         Click(autolevel.defaultUii);
         Assert.True(Setting<Dictionary<PlayerID, bool>>(SInput.bAUTOLEVEL)[PlayerID.ONE]);
-        Binder(main).GetInstance<IInputReader>(PlayerID.ONE).onUICancel.Dispatch(new InputEvent());
+        Frames(15);
+        Tap(INAMES.UI_CANCEL);
         Assert.False(rebinding.gameObject.activeSelf);
         Assert.True(page.parent.isOpen);
         Click(autolevel.defaultUii);
