@@ -1,9 +1,8 @@
 using strange.extensions.command.impl;
-using UnityEngine;
 
 /// <summary>
-/// Entering the exit portal wins the level: the run is saved and the player's ship leaves the
-/// level, to be spawned from the save in the next.
+/// Entering the exit portal wins the level: the run is saved, and the next level spawns the
+/// player's ship from the save.
 /// </summary>
 public class EnterPortalCmd : Command {
     [Inject]
@@ -15,7 +14,6 @@ public class EnterPortalCmd : Command {
 
     public override void Execute() {
         savePlayer.Dispatch(player);
-        Object.Destroy(((IChassis_Mediator)player).transform.gameObject);
         winLevel.Dispatch();
     }
 }

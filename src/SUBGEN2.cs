@@ -9,7 +9,8 @@ using UnityEngine;
 /// seed it grows the biome's clusters of rooms under world, joins each cluster to the one before by
 /// a corridor, sets the way out in an open exit of the last cluster, closes the other exits that
 /// lead nowhere, lays and links the rooms' pathnodes, then hands the level to SL0Wrapper, which
-/// spawns it. rooms lists every room of the generated level.
+/// spawns it. rooms lists every room of the generated level. The ships and mobs spawned into the
+/// level, kept under the context's object, go with it.
 /// </summary>
 public class SUBGEN2 : MonoBehaviour {
     public static SUBGEN2 GET { get; private set; }
@@ -35,6 +36,12 @@ public class SUBGEN2 : MonoBehaviour {
 
     private void Awake() {
         GET = this;
+    }
+
+    private void OnDestroy() {
+        foreach (IChassis_Mediator chassis in FindObjectsOfType<MonoBehaviour>().OfType<IChassis_Mediator>()) {
+            Destroy(chassis.transform.gameObject);
+        }
     }
 
     private IEnumerator Start() {

@@ -137,6 +137,8 @@ public class CampaignTests : SceneTest {
             Assert.Single(main.GetComponentsInChildren<Player_Mediator>());
             Exit(main);
             Assert.Equal(next, scene);
+            // The level's ships and mobs went with it.
+            Assert.Empty(main.GetComponentsInChildren<IChassis_Mediator>());
             if (next != "Win") Level(3);
         }
     }
