@@ -4,9 +4,9 @@ using System.Linq;
 
 namespace UnityEngine {
     public sealed class Mesh : Object {
-        Vector3[] _vertices = new Vector3[0];
+        internal Vector3[] _vertices = new Vector3[0];
         Color[] _colors = new Color[0];
-        int[] _triangles = new int[0];
+        internal int[] _triangles = new int[0];
         internal MeshFilter _owner;
 
         /// <summary>Setting them works out the bounds again.</summary>

@@ -97,10 +97,8 @@ namespace UnityEngine {
             var hits = new List<RaycastHit>();
             Vector3 dir = direction.normalized;
             if (dir.sqrMagnitude == 0f || maxDistance < 0f) return hits;
-            foreach (Collider c in Colliders(layerMask)) {
-                if (!c.Shape().Ray(origin, dir, radius, maxDistance, out float t, out Vector3 normal)) continue;
-                hits.Add(new RaycastHit { point = origin + dir * t - normal * radius, normal = normal, distance = t, collider = c });
-            }
+            foreach (Collider c in Colliders(layerMask))
+                if (c.Cast(origin, dir, radius, maxDistance, out RaycastHit hit)) hits.Add(hit);
             return hits.OrderBy(h => h.distance).ToList();
         }
 

@@ -326,13 +326,15 @@ public class CombatTests : SceneTest {
             em.enabled = false;
         }, (new PollPlayer(), "", 100), (new SetTargetAsPlayer(), "p", 0), (new TargetVisible(), "p", 0), (new RotateToTarget(), "p", 30),
             (new TargetInAngle(), "p", 5), (new PreFire(), "", 1), (new Wait(), "w", 0.2f), (new StartShooting(), "", 0));
-        var glow = main.GetComponentsInChildren<AIChassis_Mediator>().Single(m => m.transform.position == new Vector3(-3, 0, 0))
-            .GetComponentInChildren<ParticleSystem>(true);
+        var mob = main.GetComponentsInChildren<AIChassis_Mediator>().Single(m => m.transform.position == new Vector3(-3, 0, 0));
+        var glow = mob.GetComponentInChildren<ParticleSystem>(true);
+        bool firing = false;
+        mob.input.onFire1.AddListener(e => firing = true);
         int shown = -1, fired = -1;
         for (int i = 0; i < 200 && fired < 0; i++) {
             Frames(1);
             if (shown < 0 && glow.emission.enabled) shown = i;
-            if (Object.FindObjectsOfType<Projectile_View>().Length > 0) fired = i;
+            if (firing) fired = i;
         }
         Assert.InRange(shown, 0, fired - 10);
         Frames(10);

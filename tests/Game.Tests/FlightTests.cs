@@ -161,12 +161,40 @@ public class FlightTests : SceneTest {
         Library.Design("Hunt", hunt);
         var ship = Begin("Hunt").transform;
         var mob = main.GetComponentsInChildren<AIChassis_Mediator>().OrderBy(m => Vector3.Distance(m.transform.position, ship.position)).First().transform;
-        Projectile_View[] Shots() => Object.FindObjectsOfType<Projectile_View>();
+        int fired = 0;
+        mob.GetComponent<AIChassis_Mediator>().input.onFire1.AddListener(e => fired++);
         Frames(10);
-        Assert.True(Vector3.Angle(mob.forward, ship.position - mob.position) > 30f && Shots().Length == 0);
+        Assert.True(Vector3.Angle(mob.forward, ship.position - mob.position) > 30f && fired == 0);
         float near = 9f;
         for (int i = 0; i < 100; i++, Frames(1)) near = Mathf.Min(near, Vector3.Distance(mob.position, ship.position));
-        Assert.True(near < 1.5f);
-        Assert.NotEmpty(Shots());
+        Assert.True(near < 1.5f && fired > 0);
+    }
+
+    [Fact]
+    public void MobsInOtherRoomsPathThroughTheExitsToThePlayerAndSeeItOnlyThroughOpenings() {
+        // Each tick: it turns to the player; in angle, it flies along its path to the player and
+        // fires while it sees the player.
+        var tree = new Tree();
+        foreach (var (a, s, f, c) in new (IActionClass, string, float, string)[] { (new StopShooting(), "", 0, ""), (new StopThrusting(), "", 0, ""),
+                (new PollPlayer(), "", 100, ""), (new SetTargetAsPlayer(), "p", 0, ""), (new RotateToTarget(), "p", 30, ""), (new TargetInAngle(), "p", 10, ""),
+                (new PathToTarget(), "p", 0, "way"), (new NextPathToTarget(), "next", 0, "way"), (new ThrustToTarget(), "next", 0, ""),
+                (new TargetVisible(), "p", 0, ""), (new StartShooting(), "", 0, "") })
+            tree.Add(a, s, f, c);
+        Library.Design("Path", tree);
+        var ship = Begin("Path").transform;
+        var mobs = main.GetComponentsInChildren<AIChassis_Mediator>();
+        var firedAt = new Dictionary<AIChassis_Mediator, Vector3>();
+        foreach (var m in mobs) m.input.onFire1.AddListener(e => firedAt.TryAdd(m, m.transform.position));
+        // Seed 7: a mob in the room above and one in the room ahead see the player through both
+        // rooms' openings; the mobs two rooms up and two ahead have walls in the way.
+        var spawns = new[] { new Vector3(-3, 12, 0), new Vector3(0, 3, 12), new Vector3(3, 24, 0), new Vector3(-3, 0, 24) };
+        var at = spawns.Select(p => mobs.Single(m => Vector3.Distance(m.transform.position, p) < 0.1f)).ToArray();
+        var near = new float[4];
+        for (int i = 0; i < 150; i++, Frames(1))
+            for (int j = 0; j < 4; j++) near[j] = i == 0 ? float.MaxValue : Mathf.Min(near[j], Vector3.Distance(at[j].transform.position, ship.position));
+        Assert.True(Vector3.Distance(firedAt[at[0]], spawns[0]) < 1f && Vector3.Distance(firedAt[at[1]], spawns[1]) < 1f);
+        // The hidden ones, turned to the player where they spawned, fire only once on their way.
+        Assert.True(Vector3.Distance(firedAt[at[2]], spawns[2]) > 1f && Vector3.Distance(firedAt[at[3]], spawns[3]) > 1f);
+        Assert.True(near[2] < 2.5f && near[3] < 2.5f);
     }
 }

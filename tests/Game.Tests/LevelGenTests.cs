@@ -146,6 +146,7 @@ public class LevelGenTests : SceneTest {
         var cam = Child(main, "Cam");
         cam.SetActive(false);
         cam.AddComponent<Camera>();
+        cam.AddComponent<SENaturalBloomAndDirtyLens>();
         var fog = cam.AddComponent<DepthFog>();
         cam.AddComponent<WorldCam>();
         cam.SetActive(true);

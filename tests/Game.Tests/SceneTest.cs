@@ -211,7 +211,9 @@ public abstract class SceneTest {
         room.mapMesh.AddComponent<MeshRenderer>();
     }
 
+    /// <summary>Triggers lie off the sight lines (Default, Environment), on Ignore Raycast.</summary>
     protected static void TriggerBox(GameObject go, float size) {
+        go.layer = 2;
         var box = go.AddComponent<BoxCollider>();
         box.isTrigger = true;
         box.size = Vector3.one * size;
@@ -228,7 +230,6 @@ public abstract class SceneTest {
         var room = prefab.AddComponent<Room>();
         TriggerBox(prefab, 10f);
         var verts = new List<Vector3>();
-        foreach (float x in new[] { -5f, 5f }) foreach (float y in new[] { -5f, 5f }) foreach (float z in new[] { -5f, 5f }) verts.Add(new Vector3(x, y, z));
         foreach (Vector3 f in faces) {
             var exit = new RoomExit { exit = Child(prefab, "exit", f * 5f) };
             exit.exit.transform.localRotation = Quaternion.LookRotation(f);
@@ -238,7 +239,15 @@ public abstract class SceneTest {
             }
             if (f == faces[0]) room.zAlignedExit = exit; else room.otherExits.Add(exit);
         }
-        Meshes(room, verts, new int[0]);
+        // The walls: each face of the box, a frame round its opening where it has one.
+        var tris = new List<int>();
+        foreach (Vector3 f in new[] { Vector3.forward, Vector3.back, Vector3.right, Vector3.left, Vector3.up, Vector3.down }) {
+            int o = verts.Count, hole = 4 * Array.IndexOf(faces, f);
+            foreach (var c in Ring) verts.Add(f * 5f + Quaternion.LookRotation(f, f.y == 0f ? Vector3.up : Vector3.forward) * (c * 2.5f));
+            if (hole < 0) tris.AddRange(new[] { o, o + 1, o + 2, o, o + 2, o + 3 });
+            else for (int i = 0; i < 4; i++) tris.AddRange(new[] { o + i, o + (i + 1) % 4, hole + (i + 1) % 4, o + i, hole + (i + 1) % 4, hole + i });
+        }
+        Meshes(room, verts, tris.ToArray());
         var vis = Child(prefab, "visnode");
         TriggerBox(vis, 10.5f);
         vis.AddComponent<Visnode>();
@@ -251,7 +260,7 @@ public abstract class SceneTest {
             mob.auto = spawner == "mob";
             if (!mob.auto) room.eventMobs.Add(mob);
         }
-        var crate = room.eventCrate = Trigger(Child(prefab, "crate", new Vector3(3f, 0f, 0f)));
+        var crate = room.eventCrate = Trigger(Child(prefab, "crate", new Vector3(1f, 1f, 1f)));
         crate.AddComponent<LootBoxLocked>();
         var shell = Child(crate, "shell");
         shell.AddComponent<MeshRenderer>();
@@ -278,7 +287,7 @@ public abstract class SceneTest {
         return prefab;
     }
 
-    protected static GameObject Trigger(GameObject go) { go.AddComponent<SphereCollider>().isTrigger = true; return go; }
+    protected static GameObject Trigger(GameObject go) { go.layer = 2; go.AddComponent<SphereCollider>().isTrigger = true; return go; }
 
     /// <summary>A weapon module's prefab as it holds its parts: the view, a mesh child and its factors.</summary>
     protected static WeaponPrimary_View Module(string name, params FactorInfo[] factors) {
@@ -302,7 +311,7 @@ public abstract class SceneTest {
     }
 
     /// <summary>
-    /// A ship's camera rig as its prefab holds it: the world camera, the top fade and a fade-in, the
+    /// A ship's camera rig as its prefab holds it: the world camera with its bloom and fog, the top fade and a fade-in, the
     /// flight HUD with its weapon display, the closed map (its camera mount with the map fade, cursor,
     /// teleport prompts and legend) and the inventory menu.
     /// </summary>
@@ -313,6 +322,8 @@ public abstract class SceneTest {
         cam.AddComponent<Camera>();
         cam.AddComponent<FovHandler>();
         cam.AddComponent<DirectionalBlur>();
+        cam.AddComponent<SENaturalBloomAndDirtyLens>();
+        cam.AddComponent<DepthFog>();
         cam.AddComponent<WorldCam>();
         Fade(Child(rig, "Top"), 2);
         Add<FadeInAuto>(rig, "FadeIn");
