@@ -19,7 +19,7 @@ public class GuiMapLegend : View {
 	/// ==== INJECT
 	[Inject] public IInjectionBinder _injectionBinder								{ get; set; }
 
-	private bool _lastMapZoom;
+	private bool? _lastMapZoom;
 
 	[SerializeField] GameObject _legend;
 	[SerializeField] LangText _zoomCtrls, _moveCtrls;
@@ -47,15 +47,15 @@ public class GuiMapLegend : View {
 	}
 
 	public void OnActivateMap() {
-		// Skipped until a player is set; then it only relabels when the zoom setting has changed
-		// since the last run.
+		// Skipped until a player is set; then it labels on the first run and relabels only when the
+		// zoom setting has changed since.
 		if (_mapZoom != null && _playerID != default(PlayerID) && _mapZoom.val[_playerID] != _lastMapZoom)
 		{
 			_lastMapZoom = _mapZoom.val[_playerID];
 
 			// The zoom setting swaps which controls zoom and which move, and the hints follow that
 			// swap.
-			if (_lastMapZoom) {
+			if (_lastMapZoom == true) {
 				_zoomCtrls.Set(LangObjs.MAP, "zoom_axis", new string[] { "[MoveZ]" });
 				_moveCtrls.Set(LangObjs.MAP, "move_fire", new string[] { "[Fire1]", "[Fire2]" });
 			} else {

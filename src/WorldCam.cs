@@ -155,6 +155,7 @@ public class WorldCam : WorldCamBase
     {
       _bloom = value;
       value.onChange.AddListener(OnSwitchBloom);
+      OnSwitchBloom(value.val);
     }
   }
 
@@ -165,6 +166,7 @@ public class WorldCam : WorldCamBase
     {
       _vertexLit = value;
       value.onChange.AddListener(OnSwitchVertexLit);
+      if (value.val) OnSwitchVertexLit(true);
     }
   }
 

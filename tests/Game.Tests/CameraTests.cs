@@ -184,7 +184,6 @@ public class CameraTests : SceneTest {
     [Fact]
     public void MapLegendShowsKeysAndControlHints() {
         var main = StartGame();
-        Binder(main).GetInstance<ISetting<Dictionary<PlayerID, bool>>>(SInput.bMAP_ZOOM).val[PlayerID.ONE] = true;
         var go = Child("Legend", main.transform, false);
         var legend = go.AddComponent<GuiMapLegend>();
         var zoom = Add<LangText>("Zoom", go.transform);
@@ -195,7 +194,7 @@ public class CameraTests : SceneTest {
         var player = Add<Player_View>("Player", main.transform).GetComponent<Player_Mediator>();
         player.playerID = PlayerID.ONE;
         legend.SetupPlayer(player);
-        Assert.Equal("Zoom [MoveZ]", zoom.GetComponent<Text>().text);
+        Assert.Equal("Zoom [Fire1] [Fire2]", zoom.GetComponent<Text>().text);
         Assert.DoesNotContain(keys, k => k.enabled);
 
         var key = Add<DoorKey>("Key", main.transform);

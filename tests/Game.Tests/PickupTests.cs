@@ -10,8 +10,8 @@ public class PickupTests : SceneTest {
     Collider attractor;
 
     /// <summary>
-    /// The started game, its pickup and module prefabs, and Mission1 with its rooms set apart and the
-    /// player's start at the origin.
+    /// The started game, its pickup and module prefabs, Brute's camera rig, and Mission1 with its rooms
+    /// set apart, an event system and the player's start at the origin.
     /// </summary>
     public PickupTests() {
         var look = new PickupTypeSettings { color = Color.red, thresholdS = 10, thresholdM = 50, meshS = Asset("S"), meshM = Asset("M"), meshL = Asset("L") };
@@ -26,6 +26,8 @@ public class PickupTests : SceneTest {
         foreach (var n in new[] { "Blaster", "TwinBlaster" }) Module<WeaponPrimary_View>(n);
         foreach (var n in new[] { "LightHull", "HeavyHull" }) Module<ModuleHull_View>(n);
         Module<ModuleItem_View>("RepairKit");
+        Rig(Asset("Prefabs/Players/Brute"));
+        Add<UnityEngine.EventSystems.EventSystem>(gen.gameObject, "Events");
         var a = Child(Asset("Prefabs/Players/Brute"), "Attractor");
         Sphere(a, 5f, true);
         Set(a.AddComponent<PickupAttractor>(), "pickupAttractBlockers", (LayerMask)LayerMask.GetMask("Environment"));
@@ -160,6 +162,14 @@ public class PickupTests : SceneTest {
         var heavy = Add("HeavyHull", ModuleType.HULL);
         Bound<EquipHullSignal>().Dispatch(heavy, 3, true);
         Assert.Equal((-1, 0, true), (light.currentSlot, heavy.currentSlot, heavy.transform.gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void InventoryTilesNameTheHullsAndTheItemTakenFromCrates() {
+        foreach (var n in new[] { "LightHull", "HeavyHull", "RepairKit" }) Crate(Object.FindObjectOfType<SUBGEN2>(), Asset("Prefabs/Modules/" + n).GetComponent<Module_View>(), Vector3.up * 100f);
+        for (int i = 0; i < 3; i++) Tap(INAMES.USE);
+        Tap(INAMES.INVENTORY);
+        Assert.Equal(new[] { "Light Hull", "Heavy Hull", "Repair Kit" }, player.GetComponentsInChildren<ModuleTile>().Select(t => Text(t)));
     }
 
     [Fact]

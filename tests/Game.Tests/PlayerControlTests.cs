@@ -44,11 +44,10 @@ public class PlayerControlTests : SceneTest {
 
     [Fact]
     public void MapPressOpensTheMapTheStickFliesItItemTogglesTheLegendASecondPressCloses() {
-        Binder(main).GetInstance<ISetting<Dictionary<PlayerID, bool>>>(SInput.bMAP_ZOOM).val[PlayerID.ONE] = true;
         Tap(INAMES.MAP);
         Assert.True(map.activeSelf && !hud.activeSelf);
         var legend = map.GetComponentInChildren<GuiMapLegend>();
-        Assert.Equal(("Zoom [MoveZ]", "Move [Fire1] [Fire2]"), (Text(Part(legend, "Zoom")), Text(Part(legend, "Move"))));
+        Assert.Equal(("Zoom [Fire1] [Fire2]", "Move [MoveZ]"), (Text(Part(legend, "Zoom")), Text(Part(legend, "Move"))));
         Frames(30);
         SetAxis(0, INAMES.MOVE_X, 1f);
         Frames(10);

@@ -90,6 +90,10 @@ public class SettingsTests : SceneTest {
         Assert.Equal(LightMode.LOW, binder.GetInstance<ISetting<LightMode>>(SPerf.eLIGHTMODE).val);
         Assert.False(binder.GetInstance<ISetting<bool>>(SPerf.bBLOOM).val);
         Assert.True(binder.GetInstance<ISetting<bool>>(SPerf.bVERTEX_LIT).val);
+        // A camera made after the start takes them.
+        var cam = new GameObject("Cam", typeof(Camera), typeof(SENaturalBloomAndDirtyLens), typeof(WorldCam));
+        Assert.False(cam.GetComponent<SENaturalBloomAndDirtyLens>().enabled);
+        Assert.Equal(RenderingPath.VertexLit, cam.GetComponent<Camera>().renderingPath);
     }
 
     [Fact]
