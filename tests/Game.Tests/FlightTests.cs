@@ -189,9 +189,9 @@ public class FlightTests : SceneTest {
         // rooms' openings; the mobs two rooms up and two ahead have walls in the way.
         var spawns = new[] { new Vector3(-3, 12, 0), new Vector3(0, 3, 12), new Vector3(3, 24, 0), new Vector3(-3, 0, 24) };
         var at = spawns.Select(p => mobs.Single(m => Vector3.Distance(m.transform.position, p) < 0.1f)).ToArray();
-        var near = new float[4];
+        var near = new[] { float.MaxValue, float.MaxValue, float.MaxValue, float.MaxValue };
         for (int i = 0; i < 150; i++, Frames(1))
-            for (int j = 0; j < 4; j++) near[j] = i == 0 ? float.MaxValue : Mathf.Min(near[j], Vector3.Distance(at[j].transform.position, ship.position));
+            for (int j = 0; j < 4; j++) near[j] = Mathf.Min(near[j], Vector3.Distance(at[j].transform.position, ship.position));
         Assert.True(Vector3.Distance(firedAt[at[0]], spawns[0]) < 1f && Vector3.Distance(firedAt[at[1]], spawns[1]) < 1f);
         // The hidden ones, turned to the player where they spawned, fire only once on their way.
         Assert.True(Vector3.Distance(firedAt[at[2]], spawns[2]) > 1f && Vector3.Distance(firedAt[at[3]], spawns[3]) > 1f);

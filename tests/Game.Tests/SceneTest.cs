@@ -213,7 +213,7 @@ public abstract class SceneTest {
 
     /// <summary>Triggers lie off the sight lines (Default, Environment), on Ignore Raycast.</summary>
     protected static void TriggerBox(GameObject go, float size) {
-        go.layer = 2;
+        go.layer = LayerMask.NameToLayer("Ignore Raycast");
         var box = go.AddComponent<BoxCollider>();
         box.isTrigger = true;
         box.size = Vector3.one * size;
@@ -243,7 +243,8 @@ public abstract class SceneTest {
         var tris = new List<int>();
         foreach (Vector3 f in new[] { Vector3.forward, Vector3.back, Vector3.right, Vector3.left, Vector3.up, Vector3.down }) {
             int o = verts.Count, hole = 4 * Array.IndexOf(faces, f);
-            foreach (var c in Ring) verts.Add(f * 5f + Quaternion.LookRotation(f, f.y == 0f ? Vector3.up : Vector3.forward) * (c * 2.5f));
+            var turn = Quaternion.LookRotation(f, f.y == 0f ? Vector3.up : Vector3.forward);
+            foreach (var c in Ring) verts.Add(f * 5f + turn * (c * 2.5f));
             if (hole < 0) tris.AddRange(new[] { o, o + 1, o + 2, o, o + 2, o + 3 });
             else for (int i = 0; i < 4; i++) tris.AddRange(new[] { o + i, o + (i + 1) % 4, hole + (i + 1) % 4, o + i, hole + (i + 1) % 4, hole + i });
         }
@@ -287,7 +288,7 @@ public abstract class SceneTest {
         return prefab;
     }
 
-    protected static GameObject Trigger(GameObject go) { go.layer = 2; go.AddComponent<SphereCollider>().isTrigger = true; return go; }
+    protected static GameObject Trigger(GameObject go) { go.layer = LayerMask.NameToLayer("Ignore Raycast"); go.AddComponent<SphereCollider>().isTrigger = true; return go; }
 
     /// <summary>A weapon module's prefab as it holds its parts: the view, a mesh child and its factors.</summary>
     protected static WeaponPrimary_View Module(string name, params FactorInfo[] factors) {
