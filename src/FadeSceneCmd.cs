@@ -62,7 +62,7 @@ public class FadeSceneCmd : Command {
     private void CheckStage() {
         // Fades destroyed during the stage never report.
         _fades.RemoveAll(f => f == null);
-        if (_ended.Count >= _fades.Count) {
+        if (_fades.TrueForAll(_ended.Contains)) {
             NextStage();
         }
     }
