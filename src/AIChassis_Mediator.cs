@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using strange.extensions.injector.api;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 
@@ -20,19 +19,17 @@ public class AIChassis_Mediator : Mediator, IAIInterface, IChassis_Mediator, IDa
     [Inject]
     public ISetting<Dictionary<PlayerID, IPlayer_Mediator>> players { get; set; }
     [Inject]
-    public IInjectionBinder injectionBinder { get; set; }
+    public IInput_Model playerInputs { get; set; }
 
     private static readonly Vector3[] FRONT = { Vector3.forward, (Vector3.forward + Vector3.up).normalized, (Vector3.forward + Vector3.down).normalized, (Vector3.forward + Vector3.left).normalized, (Vector3.forward + Vector3.right).normalized };
     private static readonly Vector3[] BACK = { Vector3.back, (Vector3.back + Vector3.up).normalized, (Vector3.back + Vector3.down).normalized, (Vector3.back + Vector3.left).normalized, (Vector3.back + Vector3.right).normalized };
     private static readonly Vector3[] SIDES = { Vector3.up, Vector3.down, Vector3.left, Vector3.right };
 
-    private List<IInputReader> _playerInputs = new List<IInputReader>();
     private Vector3 _rotateState;
     private bool _firing;
     private bool _boosting;
     private bool _stunned;
     private float _persistentShake;
-    private FMOD.Studio.EventInstance _reactorDeath;
     private Room _room;
 
     public Rigidbody rb { get { return view.GetComponent<Rigidbody>(); } }
@@ -65,19 +62,15 @@ public class AIChassis_Mediator : Mediator, IAIInterface, IChassis_Mediator, IDa
 
     public override void OnRegister() {
         model.maxHealth = model.health = view.maxHealth;
-        foreach (PlayerID id in Tools.EnumValues<PlayerID>()) {
-            if (id != PlayerID.NONE && id != PlayerID.AI) {
-                IInputReader reader = injectionBinder.GetInstance<IInputReader>(id);
-                reader.onFire1.AddListener(OnPlayerFire1);
-                reader.onFire2.AddListener(OnPlayerFire2);
-                _playerInputs.Add(reader);
-            }
+        foreach (IInputReader reader in playerInputs.readers) {
+            reader.onFire1.AddListener(OnPlayerFire1);
+            reader.onFire2.AddListener(OnPlayerFire2);
         }
     }
 
     public override void OnRemove() {
         hasDestructed = true;
-        foreach (IInputReader reader in _playerInputs) {
+        foreach (IInputReader reader in playerInputs.readers) {
             reader.onFire1.RemoveListener(OnPlayerFire1);
             reader.onFire2.RemoveListener(OnPlayerFire2);
         }
@@ -260,9 +253,9 @@ public class AIChassis_Mediator : Mediator, IAIInterface, IChassis_Mediator, IDa
     }
 
     public void StartReactorDeathSounds() {
-        _reactorDeath = Sound.CreateInstance(view.reactorDeathSound);
-        if (_reactorDeath != null) {
-            _reactorDeath.start();
+        FMOD.Studio.EventInstance reactorDeath = Sound.CreateInstance(view.reactorDeathSound);
+        if (reactorDeath != null) {
+            reactorDeath.start();
         }
     }
 

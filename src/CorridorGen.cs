@@ -86,11 +86,18 @@ public class CorridorGen {
     }
 
     /// <summary>
+    /// The vertices of the exit's opening, in world space.
+    /// </summary>
+    private static IEnumerable<Vector3> WorldRing(RoomExit exit) {
+        Vector3[] verts = exit.room.mainMesh.GetComponent<MeshFilter>().sharedMesh.vertices;
+        return exit.vertices.Select(i => exit.room.mainMesh.transform.TransformPoint(verts[i]));
+    }
+
+    /// <summary>
     /// The vertices of the exit's opening, in the space of the given transform.
     /// </summary>
     private static List<Vector3> Ring(RoomExit exit, Transform space) {
-        Vector3[] verts = exit.room.mainMesh.GetComponent<MeshFilter>().sharedMesh.vertices;
-        return exit.vertices.Select(i => space.InverseTransformPoint(exit.room.mainMesh.transform.TransformPoint(verts[i]))).ToList();
+        return WorldRing(exit).Select(p => space.InverseTransformPoint(p)).ToList();
     }
 
     /// <summary>
@@ -99,8 +106,7 @@ public class CorridorGen {
     /// room's own copies.
     /// </summary>
     public static void AlignVertices(RoomExit exit, RoomExit target, bool includeMap) {
-        Vector3[] targetVerts = target.room.mainMesh.GetComponent<MeshFilter>().sharedMesh.vertices;
-        Vector3[] points = target.vertices.Select(i => target.room.mainMesh.transform.TransformPoint(targetVerts[i])).ToArray();
+        Vector3[] points = WorldRing(target).ToArray();
         Weld(exit.room.mainMesh, exit.vertices, points);
         if (includeMap) {
             Weld(exit.room.mapMesh, exit.vertices, points);

@@ -182,7 +182,7 @@ public abstract class GuiBase : View {
 	/// usable selectable.
 	/// </summary>
 	protected void SelectLast(GameObject group) {
-		if (_lastSelected != null && _lastSelected.activeInHierarchy && (group == null || Under(_lastSelected.transform, group.transform))) {
+		if (_lastSelected != null && _lastSelected.activeInHierarchy && (group == null || _lastSelected.transform.IsChildOf(group.transform))) {
 			Select(_lastSelected, false);
 		} else {
 			SelectPriority(group != null ? group : gameObject);
@@ -207,13 +207,6 @@ public abstract class GuiBase : View {
 		}
 	}
 
-	static bool Under(Transform t, Transform root) {
-		for (; t != null; t = t.parent) {
-			if (t == root) { return true; }
-		}
-		return false;
-	}
-
 	// Sounds
 
 	protected void PlayClick() {
@@ -233,6 +226,6 @@ public abstract class GuiBase : View {
 	}
 
 	void Play(string path) {
-		if (!string.IsNullOrEmpty(path)) { RuntimeManager.PlayOneShot(path, transform.position); }
+		Sound.PlayLocal(path, transform);
 	}
 }

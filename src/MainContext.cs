@@ -9,6 +9,8 @@ using UnityEngine;
 /// StartSignal.
 /// </summary>
 public class MainContext : Context {
+    private static readonly PlayerID[] LOCAL_PLAYERS = { PlayerID.ONE, PlayerID.TWO, PlayerID.THREE, PlayerID.FOUR };
+
     public MainContext(MonoBehaviour contextView) : base(contextView) {
     }
 
@@ -31,7 +33,7 @@ public class MainContext : Context {
     /// graphics settings and control preferences apply at start.
     /// </summary>
     protected virtual void EagerInstantiation() {
-        foreach (PlayerID id in new[] { PlayerID.ONE, PlayerID.TWO, PlayerID.THREE, PlayerID.FOUR }) {
+        foreach (PlayerID id in LOCAL_PLAYERS) {
             injectionBinder.GetInstance<IPlayerCtrlMgr>(id);
         }
     }
@@ -141,7 +143,7 @@ public class MainContext : Context {
         BindSetting<bool>(SGame.bTUTORIAL, true);
         BindSetting<bool>(SGame.bVR_TIPS, true);
         BindSetting<Language>(null, Language.EN);
-        foreach (PlayerID id in new[] { PlayerID.ONE, PlayerID.TWO, PlayerID.THREE, PlayerID.FOUR }) {
+        foreach (PlayerID id in LOCAL_PLAYERS) {
             BindSetting<HudWeaponsLayout>(id, HudWeaponsLayout.SPLIT);
         }
     }
@@ -150,11 +152,10 @@ public class MainContext : Context {
     /// A per-player setting, with an entry for each local player.
     /// </summary>
     private void BindPlayerSetting<T>(SInput key, T value) {
-        var perPlayer = new Dictionary<PlayerID, T>(default(PlayerIDComparer));
-        foreach (PlayerID id in new[] { PlayerID.ONE, PlayerID.TWO, PlayerID.THREE, PlayerID.FOUR }) {
+        var perPlayer = BindSettingDictionary<PlayerID, T>(key, default(PlayerIDComparer)).val;
+        foreach (PlayerID id in LOCAL_PLAYERS) {
             perPlayer.Add(id, value);
         }
-        BindSetting(key, perPlayer);
     }
 
     private void BindServices() {
@@ -180,7 +181,7 @@ public class MainContext : Context {
         injectionBinder.Bind<ICodexMgr>().To<CodexMgr>().ToSingleton();
         injectionBinder.Bind<ICtrlMgr>().To<CtrlMgr>().ToSingleton();
         injectionBinder.Bind<ITrackIrMgr>().To<TrackIrMgr>().ToSingleton();
-        foreach (PlayerID id in new[] { PlayerID.ONE, PlayerID.TWO, PlayerID.THREE, PlayerID.FOUR }) {
+        foreach (PlayerID id in LOCAL_PLAYERS) {
             injectionBinder.Bind<IPlayerCtrlMgr>().ToName(id).ToValue(new PlayerCtrlMgr(id));
         }
         // The main menu's campaign start.

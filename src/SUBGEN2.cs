@@ -59,10 +59,12 @@ public class SUBGEN2 : MonoBehaviour {
         CorridorGen corridorGen = new CorridorGen(biome, config, biomeGen);
 
         Cluster last = null;
+        // An open exit of the last cluster, at random.
+        RoomExit OpenExit() => last != null && last.unusedExits.Count > 0 ? last.unusedExits[Rand.R(0, last.unusedExits.Count)] : null;
         for (int i = 0; i < biome.numClusters; i++) {
             // A cluster after the first grows clusterDistance beyond an open exit of the one before,
             // facing it, and a corridor joins that exit to its root room.
-            RoomExit from = last != null && last.unusedExits.Count > 0 ? last.unusedExits[Rand.R(0, last.unusedExits.Count)] : null;
+            RoomExit from = OpenExit();
             Vector3 position = from == null ? world.transform.position : from.exit.transform.position + from.exit.transform.forward * biome.clusterDistance;
             Boxed made = new Boxed();
             yield return Steps(clusterGen.GenerateCluster(position, from, made));
@@ -87,7 +89,7 @@ public class SUBGEN2 : MonoBehaviour {
 
         // The way out lies where a next cluster would grow: an open exit of the last cluster holds the
         // biome's exit portal, turned as that exit faces.
-        RoomExit way = last != null && last.unusedExits.Count > 0 ? last.unusedExits[Rand.R(0, last.unusedExits.Count)] : null;
+        RoomExit way = OpenExit();
         if (way != null) {
             Instantiate(biome.exitPortal, way.exit.transform);
         }

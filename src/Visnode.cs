@@ -16,8 +16,6 @@ public class Visnode : MonoBehaviour {
     [HideInInspector]
     public List<int> mapVerts = new List<int>();
 
-    private bool _registered;
-
     /// <summary>
     /// Gathers each visnode's map vertices, one visnode per step. Rooms must be placed first.
     /// </summary>
@@ -30,13 +28,10 @@ public class Visnode : MonoBehaviour {
 
     private void Start() {
         _all.Add(this);
-        _registered = true;
     }
 
     private void OnDestroy() {
-        if (_registered) {
-            _all.Remove(this);
-        }
+        _all.Remove(this);
     }
 
     /// <summary>

@@ -18,7 +18,7 @@ namespace UnityEngine {
         static readonly List<(Object obj, float at)> _destroys = new List<(Object, float)>();
         /// <summary>Steps of scaled time so far, so that at a scale of 1 time is exactly frameCount * Step.</summary>
         static float _scaledSteps;
-        static readonly Dictionary<(Type, string), MethodInfo> _messages = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> _messages = new Dictionary<(Type, string, int), MethodInfo>();
 
         /// <summary>Set by Application.Quit; the host stops when it is set.</summary>
         public static bool quitRequested { get; internal set; }
@@ -70,14 +70,12 @@ namespace UnityEngine {
         internal static IEnumerable<GameObject> SceneObjects() { return _scene.Where(g => !g._destroyed).ToList(); }
 
         static IEnumerable<Behaviour> Running() {
-            return SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g._components.OfType<Behaviour>().ToList())
-                .Where(b => b._started && b.enabled && !b._destroyed).ToList();
+            return Object.FindObjectsOfType<Behaviour>().Where(b => b._started && b.enabled).ToList();
         }
 
         static void StartPending() {
             while (true) {
-                var pending = SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g._components.OfType<Behaviour>().ToList())
-                    .Where(b => b._awoken && !b._started && b.enabled && !b._destroyed).ToList();
+                var pending = Object.FindObjectsOfType<Behaviour>().Where(b => b._awoken && !b._started && b.enabled).ToList();
                 if (pending.Count == 0) return;
                 foreach (Behaviour b in pending) {
                     if (b._started || !b.isActiveAndEnabled) continue;
@@ -90,11 +88,11 @@ namespace UnityEngine {
         // --- messages ---
 
         internal static MethodInfo Find(Type t, string name, int args) {
-            if (_messages.TryGetValue((t, name + args), out MethodInfo m)) return m;
+            if (_messages.TryGetValue((t, name, args), out MethodInfo m)) return m;
             for (Type k = t; k != null && m == null; k = k.BaseType)
                 m = k.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= args);
-            _messages[(t, name + args)] = m;
+            _messages[(t, name, args)] = m;
             return m;
         }
 
@@ -138,7 +136,7 @@ namespace UnityEngine {
                 } else {
                     foreach (Behaviour b in go._components.OfType<Behaviour>().ToList()) {
                         StopCoroutines(b as MonoBehaviour, null);
-                        if (b._onEnabled) { b._onEnabled = false; Send(b, "OnDisable"); }
+                        SetEnabled(b, false);
                     }
                 }
             }
@@ -169,9 +167,7 @@ namespace UnityEngine {
             if (obj._destroyed) return;
             if (obj is GameObject go) {
                 foreach (Transform child in go.transform._children.ToList()) DestroyNow(child.gameObject);
-                var before = ActiveStates(go);
-                foreach (var key in before.Keys.ToList()) before[key] = go.activeInHierarchy;
-                foreach (Component c in go._components.ToList()) if (!(c is Transform)) DestroyNow(c);
+                foreach (Component c in go._components.ToList()) DestroyNow(c);
                 go._destroyed = true;
                 if (go.transform.parent != null) go.transform.parent._children.Remove(go.transform);
                 go.transform._destroyed = true;
@@ -180,7 +176,7 @@ namespace UnityEngine {
                 if (c is Transform) return;
                 if (c is Behaviour b) {
                     StopCoroutines(b as MonoBehaviour, null);
-                    if (b._onEnabled) { b._onEnabled = false; Send(b, "OnDisable"); }
+                    SetEnabled(b, false);
                     c._destroyed = true;
                     if (b._awoken) Send(b, "OnDestroy");
                 }

@@ -30,7 +30,6 @@ namespace UnityEngine {
     /// </summary>
     public static class Physics {
         const int AllLayers = ~0;
-        const int DefaultRaycastLayers = ~(1 << 2);
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
@@ -84,12 +83,7 @@ namespace UnityEngine {
         // --- queries ---
 
         static List<Collider> Colliders(int layerMask) {
-            var found = new List<Collider>();
-            foreach (GameObject go in EngineLoop.SceneObjects())
-                if (go.activeInHierarchy && ((1 << go.layer) & layerMask) != 0)
-                    foreach (Component c in go._components)
-                        if (c is Collider col && !col._destroyed && col.enabled) found.Add(col);
-            return found;
+            return Object.FindObjectsOfType<Collider>().Where(c => c.enabled && ((1 << c.gameObject.layer) & layerMask) != 0).ToList();
         }
 
         /// <summary>Hits of a ray (radius 0) or a swept sphere, nearest first.</summary>
@@ -134,10 +128,7 @@ namespace UnityEngine {
         /// OnCollisionEnter/Exit for solid pairs with a moving body, as they start and stop touching.
         /// </summary>
         internal static void Simulate(float dt) {
-            foreach (GameObject go in EngineLoop.SceneObjects())
-                if (go.activeInHierarchy)
-                    foreach (Rigidbody rb in go._components.OfType<Rigidbody>().ToList())
-                        if (!rb._destroyed) rb.Step(dt);
+            foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>()) rb.Step(dt);
 
             List<Collider> all = Colliders(AllLayers);
             var shapes = all.Select(c => c.Shape()).ToList();
@@ -242,11 +233,9 @@ namespace UnityEngine {
                 return d.magnitude <= radius ? p : center + d.normalized * radius;
             }
             Vector3 l = ToLocal(p);
-            var clamped = new Vector3(Clamp(l.x, half.x), Clamp(l.y, half.y), Clamp(l.z, half.z));
+            var clamped = new Vector3(Mathf.Clamp(l.x, -half.x, half.x), Mathf.Clamp(l.y, -half.y, half.y), Mathf.Clamp(l.z, -half.z, half.z));
             return center + rotation * clamped;
         }
-
-        static float Clamp(float v, float h) { return Math.Max(-h, Math.Min(h, v)); }
 
         public bool OverlapsSphere(Vector3 p, float r) {
             if (sphere) return (p - center).magnitude <= radius + r;

@@ -18,17 +18,9 @@ namespace UnityEngine {
         public Vector3 velocity { get; set; }
         /// <summary>Radians per second about the world axes.</summary>
         public Vector3 angularVelocity { get; set; }
-        public float mass {
-            get { return _mass; }
-            set { _mass = Math.Max(value, 1e-7f); }
-        }
         public float drag {
             get { return _drag; }
             set { _drag = Math.Max(value, 0f); }
-        }
-        public float angularDrag {
-            get { return _angularDrag; }
-            set { _angularDrag = Math.Max(value, 0f); }
         }
         public bool useGravity {
             get { return _useGravity; }

@@ -25,7 +25,6 @@ namespace UnityEngine {
             get { return _parent; }
             set { SetParent(value, true); }
         }
-        public Transform root { get { return _parent == null ? this : _parent.root; } }
         public int childCount { get { return _children.Count; } }
         public Transform GetChild(int index) { return _children[index]; }
         /// <summary>True for parent itself and for any transform below it.</summary>
@@ -48,7 +47,7 @@ namespace UnityEngine {
             if (worldPositionStays) {
                 position = pos; rotation = rot;
                 Vector3 ps = p == null ? new Vector3(1f, 1f, 1f) : p.lossyScale;
-                localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+                localScale = Div(scale, ps);
             }
             if (!gameObject._isAsset && p != null && p.gameObject._isAsset) gameObject._isAsset = true;
             EngineLoop.ActiveChanged(before);
@@ -56,6 +55,7 @@ namespace UnityEngine {
             if (p != null) EngineLoop.SendToObject(p.gameObject, "OnTransformChildrenChanged");
         }
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
+        static Vector3 Div(Vector3 a, Vector3 b) { return new Vector3(Div(a.x, b.x), Div(a.y, b.y), Div(a.z, b.z)); }
 
         public Vector3 position {
             get { return _parent == null ? localPosition : _parent.TransformPoint(localPosition); }
@@ -89,7 +89,7 @@ namespace UnityEngine {
         public Vector3 InverseTransformPoint(Vector3 p) {
             Vector3 inParent = _parent == null ? p : _parent.InverseTransformPoint(p);
             Vector3 v = Quaternion.Inverse(localRotation) * (inParent - localPosition);
-            return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
+            return Div(v, localScale);
         }
         public Vector3 TransformVector(Vector3 v) {
             Vector3 local = localRotation * Vector3.Scale(localScale, v);
@@ -98,7 +98,7 @@ namespace UnityEngine {
         public Vector3 InverseTransformVector(Vector3 v) {
             Vector3 inParent = _parent == null ? v : _parent.InverseTransformVector(v);
             Vector3 r = Quaternion.Inverse(localRotation) * inParent;
-            return new Vector3(Div(r.x, localScale.x), Div(r.y, localScale.y), Div(r.z, localScale.z));
+            return Div(r, localScale);
         }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
         public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
