@@ -29,7 +29,8 @@ public class CorridorGen {
         corridor.zAlignedExit = AddExit(corridor, start);
         corridor.otherExits.Add(AddExit(corridor, end));
 
-        // The tube joins the two openings ring to ring, vertex i of one to vertex i of the other.
+        // The tube joins the two openings ring to ring, each vertex of the start's to the end's vertex
+        // on the same side of the corridor, so that it does not twist.
         corridor.mainMesh = new GameObject("mainMesh");
         corridor.mainMesh.layer = LayerMask.NameToLayer("Environment");
         corridor.mainMesh.transform.SetParent(go.transform, false);
@@ -37,9 +38,12 @@ public class CorridorGen {
         int n = verts.Count;
         verts.AddRange(Ring(end, corridor.mainMesh.transform));
         int m = verts.Count - n;
+        Vector3 startCentre = verts.Take(n).Aggregate(Vector3.zero, (c, v) => c + v) / n;
+        Vector3 endCentre = verts.Skip(n).Aggregate(Vector3.zero, (c, v) => c + v) / m;
+        System.Func<int, int> side = i => Enumerable.Range(n, m).OrderBy(j => (verts[j] - endCentre - verts[i] + startCentre).sqrMagnitude).First();
         List<int> tris = new List<int>();
         for (int i = 0; i < n && m > 0; i++) {
-            int a0 = i, a1 = (i + 1) % n, b0 = n + i % m, b1 = n + (i + 1) % m;
+            int a0 = i, a1 = (i + 1) % n, b0 = side(a0), b1 = side(a1);
             tris.AddRange(new[] { a0, a1, b1, a0, b1, b0 });
         }
         Mesh mesh = new Mesh();

@@ -181,9 +181,9 @@ public class LevelGenTests : SceneTest {
     }
 
     [Fact]
-    public void PathnodesLinkThroughTheExitsSoAPathJoinsTheRooms() {
+    public void PathnodesLinkThroughTheExitsAndTheCorridorBetweenClustersSoAPathJoinsTheRoomsOfBoth() {
         var main = StartGame(app => { });
-        var gen = Mission(main, 11, 1);
+        var gen = Mission(main, 8, 2);
         gen.config.worldScale = 2f;
         Generate(main);
 
@@ -191,8 +191,13 @@ public class LevelGenTests : SceneTest {
         var open = new Queue<Pathnode>(reached);
         while (open.Count > 0) foreach (Pathnode n in open.Dequeue().neighbours) if (reached.Add(n)) open.Enqueue(n);
         var placed = Placed(gen).ToList();
-        Assert.True(placed.Count > 2);
+        Assert.True(placed.Count > 8);
         Assert.All(placed, r => Assert.Contains(r.pathnodes, n => reached.Contains(n.GetComponent<Pathnode>())));
+        // Half way along, the corridor between the clusters is about as wide as its openings.
+        Room corridor = gen.world.GetComponentsInChildren<Cluster>()[1].rooms[0].GetComponent<Room>().zAlignedExit.connectingExit.room;
+        Transform exit = corridor.zAlignedExit.exit.transform;
+        foreach (Vector3 d in new[] { exit.right, -exit.right, exit.up, -exit.up })
+            Assert.True(Physics.Raycast(corridor.transform.position, d, out RaycastHit hit, 10f, LayerMask.GetMask("Environment")) && hit.distance > 3f);
     }
 
     static void Tap(string button) {
