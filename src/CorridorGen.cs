@@ -38,9 +38,9 @@ public class CorridorGen {
         int n = verts.Count;
         verts.AddRange(Ring(end, corridor.mainMesh.transform));
         int m = verts.Count - n;
-        Vector3 startCentre = verts.Take(n).Aggregate(Vector3.zero, (c, v) => c + v) / n;
-        Vector3 endCentre = verts.Skip(n).Aggregate(Vector3.zero, (c, v) => c + v) / m;
-        System.Func<int, int> side = i => Enumerable.Range(n, m).OrderBy(j => (verts[j] - endCentre - verts[i] + startCentre).sqrMagnitude).First();
+        // Of the ways to pair the rings in turn, forwards or backwards, the one whose pairs lie nearest.
+        System.Func<int, int> side = Enumerable.Range(0, m).SelectMany(k => new System.Func<int, int>[] { i => n + (k + i) % m, i => n + (k + m - i % m) % m })
+            .OrderBy(f => Enumerable.Range(0, n).Sum(i => (verts[f(i)] - verts[i]).sqrMagnitude)).FirstOrDefault();
         List<int> tris = new List<int>();
         for (int i = 0; i < n && m > 0; i++) {
             int a0 = i, a1 = (i + 1) % n, b0 = side(a0), b1 = side(a1);
