@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using strange.extensions.mediation.impl;
 
 /// <summary>
@@ -104,16 +105,15 @@ public class DamageZone : View, IDamagerBase, IDamager
 
         if (damageable != null)
         {
-            // A duplicate is not checked for, so a damageable with two colliders is listed twice
-            // and hit twice per tick.
+            // A damageable with two colliders is listed twice, but is hit once per tick.
             _targets.Add(damageable);
 
             // Only one loop runs at a time; it clears _active itself once no targets are left or
             // the component is disabled.
             if (!_active)
             {
-                StartCoroutine(DmgLoop());
                 _active = true;
+                StartCoroutine(DmgLoop());
             }
         }
     }
@@ -145,9 +145,10 @@ public class DamageZone : View, IDamagerBase, IDamager
         WaitForSeconds wait = new WaitForSeconds(1 / _loopRate);
         while (_targets.Count > 0 && enabled)
         {
-            // Changing _targets while this foreach runs throws, for example when a trigger fires
-            // during Damage.
-            foreach (IDamageable damageable in _targets)
+            // A target destroyed since the last tick is dropped. The foreach runs over a copy, so
+            // a trigger that fires during Damage can change _targets.
+            _targets.RemoveAll(t => (t as Object) == null);
+            foreach (IDamageable damageable in _targets.Distinct().ToList())
             {
                 if(_radialForce > 0)
                 {

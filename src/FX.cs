@@ -294,8 +294,8 @@ public class EnemyShieldShell : MonoBehaviour {
 			loopEvent.getPlaybackState(ref state);
 			if (state != FMOD.Studio.PLAYBACK_STATE.STOPPED) {
 				loopEvent.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
-				loopEvent.release();
 			}
+			loopEvent.release();
 		}
 	}
 

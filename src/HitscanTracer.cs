@@ -190,6 +190,9 @@ public class LightShaftHelper : strange.extensions.mediation.impl.View, ICamFX {
 		if (_effectEnabled != null) {
 			_effectEnabled.onChange.RemoveListener(OnSwitchSetting);
 		}
+		if (_lowQuality != null) {
+			_lowQuality.onChange.RemoveListener(OnLowQuality);
+		}
 	}
 
 	public void PreRender(Camera[] cams) {
@@ -225,6 +228,10 @@ public class LightShaftHelper : strange.extensions.mediation.impl.View, ICamFX {
 			ls.m_ShadowmapRes = Mathf.Max(64, _mapRes / 2);
 			ls.m_EpipolarSamples = Mathf.Max(64, _longSamples / 2);
 			ls.m_EpipolarLines = Mathf.Max(54, _crossSamples / 2);
+		} else {
+			ls.m_ShadowmapRes = _mapRes;
+			ls.m_EpipolarSamples = _longSamples;
+			ls.m_EpipolarLines = _crossSamples;
 		}
 	}
 }
@@ -355,7 +362,7 @@ public class ShieldShell : MonoBehaviour {
 			mat.SetColor("_TintColor", Color.Lerp(startCol, mainCol, t / expandTime));
 		} else if (t > fadeLimit) {
 			transform.localScale = initScale * easeOut(1, -.5f, t - fadeLimit, fadeTime);
-			mat.SetColor("_TintColor", Color.Lerp(mainCol, startCol, (t-fadeLimit) / fadeTime));
+			mat.SetColor("_TintColor", Color.Lerp(mainCol, clearCol, (t-fadeLimit) / fadeTime));
 		}
 		t += Time.deltaTime;
 	}

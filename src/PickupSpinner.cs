@@ -36,6 +36,6 @@ public class PickupSpinner : strange.extensions.mediation.impl.View {
 
 	void Update()
 	{
-		transform.Rotate(_rotRate * time.deltaTime *_axis, Space.Self);
+		transform.Rotate(_rotRate * time.deltaTime *_axis, Space.World);
 	}
 }

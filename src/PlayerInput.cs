@@ -321,8 +321,8 @@ public class PlayerInput : InputReader
                 }
                 else
                 {
-                    smooth_dx = Axis(INAMES.YAW_M) / dT / 400;
-                    smooth_dy = Axis(INAMES.PITCH_M) / dT / 400;
+                    smooth_dx = Axis(INAMES.YAW_M) * sens / dT / 400;
+                    smooth_dy = Axis(INAMES.PITCH_M) * sens / dT / 400;
                 }
 
                 // Roll is negated, and bank-yaw below subtracts stick yaw, so both keep the same

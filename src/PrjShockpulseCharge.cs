@@ -114,7 +114,7 @@ public class PrjShockpulseCharge : Projectile_View {
                 float __drop = (Vector3.Distance(transform.position, __h.transform.position) / distance);
                 // Full damage up to the shoulder, then linear falloff; with factor 0.5 a target at
                 // 75% of distance gets half.
-                __drop = Mathf.Lerp(1, 0, __drop - _shoulderRadiusFactor);
+                __drop = Mathf.Lerp(1, 0, (__drop - _shoulderRadiusFactor) / (1 - _shoulderRadiusFactor));
                 __d.Damage(this, __drop, __h.transform.position, __h);
 
                 //Scale force and torque by distance from edge

@@ -506,7 +506,7 @@ public class Projectile_View : View, IDamager {
 				if (_aaAutoTarget) {
 					// When the target is lost and auto-targeting is on, the loop searches a full
 					// 360 degrees. If nothing is found, the loop ends and homing stops.
-					Transform[] t = aa.AutoAim(transform.position, transform.forward, aaRange, 360, _chassis.transform, _colMask.value, autoaimLayers.val.value);
+					Transform[] t = aa.AutoAim(transform.position, transform.forward, aaRange, 360, _chassis == null ? null : _chassis.transform, _colMask.value, autoaimLayers.val.value);
 					if (t != null && t.Length > 0 && t[0] != null) {
 						_aaTarget = t[0];
 						if (_aaLookAtTarget) {
@@ -816,9 +816,9 @@ public class Projectile_View : View, IDamager {
 				OnHit(hitOut);
 			} else {
 				// The exit hit (hitIn) is cast backward from the current position with the
-				// double-sided mask. Comparing it against the forward cast's distance picks which
-				// hit OnHit receives.
-				if (hitOut.distance >= hitIn.distance) {
+				// double-sided mask. Measured from lastPos like the forward cast's, the nearer of
+				// the two is the first hit on the path, and OnHit receives it.
+				if (hitOut.distance <= Vector3.Distance(lastPos, transform.position) - hitIn.distance) {
 					OnHit(hitOut);
 				} else {
 					OnHit(hitIn);
@@ -905,7 +905,7 @@ public class Projectile_View : View, IDamager {
 				if (_thrust) {
 					Transform target = null;
 					if (_postBounceAA) {
-						Transform[] targets = aa.AutoAim(transform.position, normal, aaRange, _aaAngle, _chassis.transform, _colMask.value, autoaimLayers.val.value, AutoAimer.AutoAimMode.SHALLOWEST);
+						Transform[] targets = aa.AutoAim(transform.position, normal, aaRange, _aaAngle, _chassis == null ? null : _chassis.transform, _colMask.value, autoaimLayers.val.value, AutoAimer.AutoAimMode.SHALLOWEST);
 						if (targets != null && targets.Length > 0 && targets[0] != null) {
 							target = targets[0];
 						}
@@ -938,6 +938,8 @@ public class Projectile_View : View, IDamager {
 				// 56.25% of the original speed.
 				speed			*= _bounceSpeedFactor;
 				_damage 		*= _bounceDmgFactor;
+				// A bounce is not a hit: the hits are counted from the next one on.
+				return;
 			}
 		}
 

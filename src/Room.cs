@@ -224,11 +224,12 @@ public class Room : Pathnode
 
 		// The mesh bounds are local to mainMesh. Centre and extents are moved into world space and
 		// the Bounds is rebuilt from them. For example, local extents (5,2,5) at scale 2 become
-		// (10,4,10), giving a radius of about 14.7.
+		// (10,4,10), giving a radius of about 14.7. A turned mesh keeps its extents' sizes.
 		bounds = mainMesh.GetComponent<MeshFilter>().sharedMesh.bounds;
 
 		center = mainMesh.transform.TransformPoint(bounds.center);
 		extents = mainMesh.transform.TransformVector(bounds.extents);
+		extents = new Vector3(Mathf.Abs(extents.x), Mathf.Abs(extents.y), Mathf.Abs(extents.z));
 		radius = extents.magnitude;
 		bounds = new Bounds(center, extents * 2);
 	}
@@ -267,7 +268,7 @@ public class Room : Pathnode
 		}
 		
 		var renderers = new List<Renderer>();
-		var mapRenderers = mapMesh.GetComponentsInChildren<Renderer>(true).ToList();
+		var mapRenderers = mapMesh ? mapMesh.GetComponentsInChildren<Renderer>(true).ToList() : new List<Renderer>();
 		foreach(var r in GetComponentsInChildren<Renderer>(true)) {
 			// Only renderers enabled at start are collected, and map renderers are left out, so
 			// SetVisibility never shows or hides the map.
@@ -625,7 +626,7 @@ public class Room : Pathnode
 					Debug.LogWarning("LINK PATHNODES FAILED for " + name + "\n" + ex.Message + "\n" + ex.StackTrace + "\n");
 					break;												
 				}
-				yield return e.Current;
+				yield return e2.Current;
 			}
 		}
 
@@ -849,7 +850,11 @@ public class Room : Pathnode
 
 	public void RoomExited(IChassis_Mediator player)
 	{
-		// The shared materials are restored so the room drops back to its inactive map colour.
+		// The instances are destroyed and the shared materials restored so the room drops back to
+		// its inactive map colour.
+		foreach(var m in mapMesh.GetComponent<Renderer>().materials) {
+			Destroy(m);
+		}
 		mapMesh.GetComponent<Renderer>().sharedMaterials = _mapMeshSharedMats[0];
 		int index = 1;
 		foreach(var r in mapMesh.GetComponentsInChildren<Renderer>(true)) {

@@ -108,11 +108,15 @@ namespace UnityEngine {
             }
         }
 
-        /// <summary>Sends a message to every enabled behaviour of an active object.</summary>
+        /// <summary>
+        /// Sends a message to every enabled behaviour of an active object; trigger and collision
+        /// messages reach its disabled behaviours too, as the engine's do.
+        /// </summary>
         internal static void SendToObject(GameObject go, string name, params object[] args) {
             if (!go.activeInHierarchy) return;
+            bool physics = name.StartsWith("OnTrigger") || name.StartsWith("OnCollision");
             foreach (Behaviour b in go._components.OfType<Behaviour>().ToList())
-                if (b.enabled && !b._destroyed && b._awoken) Send(b, name, args);
+                if ((b.enabled || physics) && !b._destroyed && b._awoken) Send(b, name, args);
         }
 
         // --- activation ---

@@ -266,9 +266,6 @@ public class AITests : SceneTest {
         shell.AddComponent<MeshRenderer>().gameObject.AddComponent<EnemyShieldShell>();
         var world = Put("World", Vector3.zero);
         var room = Put("Room", V(50, 0, 0)).AddComponent<Room>();
-        room.mapMesh = Put("map", room.transform.position, parent: room.transform);
-        room.mapMesh.AddComponent<MeshFilter>().sharedMesh = new Mesh();
-        room.mapMesh.AddComponent<MeshRenderer>();
         room.manualMobs = new[] { 1f, 2f }.Select(x => {
             var s = Put("spawner", V(50, x, 0), parent: room.transform).AddComponent<MobSpawner>();
             s.chassisType = ChassisType.SHIP; s.prefabName = "ArmorMob";

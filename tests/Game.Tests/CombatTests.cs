@@ -114,7 +114,7 @@ public class CombatTests : SceneTest {
         Put("WallA", 0, 0, 5);
         Put("WallB", 0, 0, -3.2f);
         var shot = Fire(Shot<Projectile_View>(0, 0, 0, "_bounce", true, "_bounces", 2, "_bounceSpeedFactor", 0.5f, "_bounceDmgFactor", 0.5f,
-            "_ricochet", "event:/ricochet", "_ricochets", true, "_ricochetChance", 1f));
+            "_ricochet", "event:/ricochet", "_ricochets", true, "_ricochetChance", 1f, "_postBounceAA", true));
         var old = Fire(Shot<Projectile_View>(10, 0, 0, "_lifetime", 0.1f));
         Frames(4);
         Assert.True(old != null);
@@ -124,7 +124,10 @@ public class CombatTests : SceneTest {
         Frames(2);
         Assert.True(old == null);
         Assert.Equal(4f, shot.transform.position.z, 3);
+        // The last bounce turns it back too; the hit after it kills it.
         Frames(20);
+        Assert.Equal(-1.5f, shot.transform.position.z, 3);
+        Frames(30);
         Assert.True(shot == null);
         Assert.Equal(3, RuntimeManager.oneShots.Count(s => s.path == "event:/ricochet"));
     }
@@ -220,7 +223,8 @@ public class CombatTests : SceneTest {
         charge.Fire(new ProjectileData { damage = 10, isDiscrete = true, fireRate = 1, chargeFactor = 0.5f }, Vector3.zero, weapon, ship, null, null, PlayerID.ONE);
         Frames(4);
         Assert.Equal(10f, a.hits.Single().damage);
-        Assert.Equal(7f, b.hits.Single().damage, 3);
+        // Past the shoulder, at 80% of the distance, the falloff leaves 40%.
+        Assert.Equal(4f, b.hits.Single().damage, 3);
         Assert.Equal(6f, body.velocity.x, 3);
         Frames(3);
         Assert.True(charge == null);
@@ -235,12 +239,25 @@ public class CombatTests : SceneTest {
         Set(lava.AddComponent<DamageZone>(), "_radialForce", 10f);
         var crate = Mob("Crate", 0, 0, 1);
         var body = Body(crate);
+        // A second collider doesn't double the hits.
+        Child(crate.transform, "Hull").AddComponent<SphereCollider>();
         Frames(40);
         Assert.Equal(new[] { 5f, 5f, 5f }, crate.hits.Select(h => h.damage));
         Assert.Equal(0.6f, body.velocity.z, 3);
         crate.transform.position = new Vector3(0, 0, 10);
         Frames(60);
         Assert.Equal(3, crate.hits.Count);
+        // Entered while the zone is off, then again once it is on: it hurts again.
+        var lavaZone = lava.GetComponent<DamageZone>();
+        lavaZone.enabled = false;
+        crate.transform.position = new Vector3(0, 0, 1);
+        Frames(5);
+        lavaZone.enabled = true;
+        crate.transform.position = new Vector3(0, 0, 10);
+        Frames(5);
+        crate.transform.position = new Vector3(0, 0, 1);
+        Frames(5);
+        Assert.Equal(4, crate.hits.Count);
 
         var burst = Child(main.transform, "Burst");
         burst.transform.position = new Vector3(20, 0, 0);
@@ -277,6 +294,22 @@ public class CombatTests : SceneTest {
         var state = PLAYBACK_STATE.STOPPED;
         Get<EventInstance>(emitter, "_instance").getPlaybackState(ref state);
         Assert.Equal(PLAYBACK_STATE.PLAYING, state);
+    }
+
+    [Fact]
+    public void LightShaftsHalveForLowQualityAndComeBack_UntilTheirLightGoes() {
+        var light = Child(main.transform, "Light");
+        var shafts = light.AddComponent<LightShafts>();
+        light.AddComponent<LightShaftHelper>();
+        var low = Binder(main).GetInstance<ISettingWriter<bool>>(SPerf.bLOW_QUALITY_VOLUMETRICS);
+        low.val = true;
+        Assert.Equal((512, 128, 128), (shafts.m_ShadowmapRes, shafts.m_EpipolarSamples, shafts.m_EpipolarLines));
+        low.val = false;
+        Assert.Equal((1024, 256, 256), (shafts.m_ShadowmapRes, shafts.m_EpipolarSamples, shafts.m_EpipolarLines));
+        Object.Destroy(light);
+        Frames(1);
+        low.val = true;
+        Assert.Equal(1024, shafts.m_ShadowmapRes);
     }
 
     [Fact]

@@ -119,6 +119,9 @@ public class InputTests : SceneTest {
         Assert.InRange(rotate.Last().yaw, 0.05f, 0.45f);
         Frames(10);
         Assert.Equal(0.5f, rotate.Last().yaw, 3);
+        Setting<Dictionary<PlayerID, bool>>(main, SInput.bSMOOTH_MOUSE)[PlayerID.ONE] = false;
+        Frames(1);
+        Assert.Equal(0.5f, rotate.Last().yaw, 3);
     }
 
     [Fact]

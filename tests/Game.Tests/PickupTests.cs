@@ -124,7 +124,7 @@ public class PickupTests : SceneTest {
         var lava = Child(main, "Lava");
         lava.AddComponent<SphereCollider>().isTrigger = true;
         lava.AddComponent<DamageZone>();
-        Frames(20);
+        Frames(40);
         Object.Destroy(lava);
         var shard = Layered(HealthShardPickup.Drop(10, Vector3.zero, Quaternion.identity, 0));
         Frames(20);
