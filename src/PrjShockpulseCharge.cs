@@ -89,7 +89,7 @@ public class PrjShockpulseCharge : Projectile_View {
         foreach(Collider __h in __hits) {
 
             //Don't knock back your own parent
-            if(__h.transform.RootMinusOne().Equals(_chassis.transform)) {
+            if(__h.transform.RootMinusOne().Equals(_chassis == null ? null : _chassis.transform)) {
                 continue;
             }
 
