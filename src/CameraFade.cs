@@ -61,6 +61,7 @@ public abstract class CameraFade : View, IForceInit
     }
 
     Action<CameraFade> _onStageEnd;
+    Coroutine _tick;
 
     float sBlack = 0f;
     float eBlack = 0f;
@@ -84,10 +85,14 @@ public abstract class CameraFade : View, IForceInit
         {
             _all.Remove(this);
         }
+        if (_tick != null)
+        {
+            Coroutiner.StopCoroutine(_tick);
+        }
     }
 
     /// <summary>
-    /// Must run before any Fade call. It registers this instance, starts Tick and creates the
+    /// Must run before any Fade call. It registers this instance, starts Tick once and creates the
     /// material behind fade and col.
     /// </summary>
     public void ForceInit()
@@ -97,7 +102,10 @@ public abstract class CameraFade : View, IForceInit
             _all.Add(this);
         }
 
-        Coroutiner.StartCoroutine(Tick());
+        if (_tick == null)
+        {
+            _tick = Coroutiner.StartCoroutine(Tick());
+        }
 
         Init();
     }
@@ -154,7 +162,7 @@ public abstract class CameraFade : View, IForceInit
                     col = stage.start;
                     break;
                 case FadeMode.BB:
-                    fade = sBlack;
+                    fade = fs.start.a;
                     col = Color.clear;
                     sBlack = fs.start.a;
                     eBlack = fs.end.a;
@@ -212,12 +220,16 @@ public abstract class CameraFade : View, IForceInit
             {
                 _wasActive = false;
 
-                // Disables only when fully clear, so an idle fade renders nothing.
+                // Disables only when fully clear, so an idle fade renders nothing. A stage with a
+                // negative time has already reported, in Fade.
                 if (fade == 0f && col.a == 0f)
                 {
                     enabled = false;
                 }
-                _onStageEnd(this);
+                if (stage.time >= 0)
+                {
+                    _onStageEnd(this);
+                }
             }
 
             yield return null;

@@ -18,6 +18,12 @@ public static class Coroutiner {
         return _host.StartCoroutine(routine);
     }
 
+    public static void StopCoroutine(Coroutine routine) {
+        if (_host != null) {
+            _host.StopCoroutine(routine);
+        }
+    }
+
     private class CoroutinerHost : MonoBehaviour {
     }
 }

@@ -17,6 +17,11 @@ public class DepthFog : MonoBehaviour
         _m = new Material(Shader.Find("Hidden/DepthFog"));
     }
 
+    void OnDestroy()
+    {
+        Destroy(_m);
+    }
+
     /// <summary>
     /// Runs after opaque geometry and before transparents.
     /// </summary>

@@ -58,6 +58,7 @@ public class DirectionalBlur : MonoBehaviour
 
         if (!_blur && !_tunnel)
         {
+            Graphics.Blit(src, dest);
             return;
         }
 
@@ -76,6 +77,7 @@ public class DirectionalBlur : MonoBehaviour
         resultAV = nav;
 
         bool applied = false;
+        RenderTexture blurred = null;
 
         if (_blur)
         {
@@ -95,8 +97,10 @@ public class DirectionalBlur : MonoBehaviour
                 _mb.SetFloat("_UVIncrement", (t * _length) / _samples);
                 _mb.SetInt("_Samples", _samples);
 
-                Graphics.Blit(src, dest, _mb);
-                applied = true;
+                // Blurred into a temporary that the tunnel, or the copy below, draws into dest.
+                blurred = RenderTexture.GetTemporary(src.width, src.height);
+                Graphics.Blit(src, blurred, _mb);
+                src = blurred;
             }
         }
 
@@ -119,6 +123,10 @@ public class DirectionalBlur : MonoBehaviour
         if (!applied)
         {
             Graphics.Blit(src, dest);
+        }
+        if (blurred != null)
+        {
+            RenderTexture.ReleaseTemporary(blurred);
         }
     }
 

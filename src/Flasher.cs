@@ -39,7 +39,7 @@ public class Flasher : MonoBehaviour {
 
     float alpha {
         set {
-            // Unity null check: the coroutine runs on Coroutiner and can outlive this object.
+            // Unity null check: the coroutine runs on Coroutiner, not on this object.
             if (this == null) {
                 return;
             }
@@ -47,7 +47,7 @@ public class Flasher : MonoBehaviour {
             if (_cg == null && _meshes == null) {
                 _cg = GetComponent<CanvasGroup>();
                 _meshes = GetComponentsInChildren<MeshRenderer>(true);
-                if (_cg == null && _meshes == null) {
+                if (_cg == null && _meshes.Length == 0) {
                     throw new MissingComponentException("Flasher must have CanvasGroup sibling or MeshRenderer children");
                 }
             }
@@ -104,7 +104,7 @@ public class Flasher : MonoBehaviour {
 
         // Restarting stops any running flash so two loops never fight over alpha.
         if (_flash != null) {
-            StopCoroutine(_flash);
+            Coroutiner.StopCoroutine(_flash);
         }
 
         // Inactive or disabled flashers ignore the request but keep the new settings.
@@ -148,7 +148,7 @@ public class Flasher : MonoBehaviour {
         // Fading out only happens when both sustain and release are given; otherwise it stays
         // fully visible.
         if (_sustainTime > -1f && _releaseTime > -1f) {
-            yield return new WaitForSeconds(_sustainTime);
+            yield return _realtime ? (object)new WaitForSecondsRealtime(_sustainTime) : new WaitForSeconds(_sustainTime);
 
             float fade = 1f;
 
@@ -164,12 +164,11 @@ public class Flasher : MonoBehaviour {
     }
 
     /// <summary>
-    /// Started through Coroutiner, so stopping here on this component may leave it running; the
-    /// null check in alpha covers that.
+    /// Started through Coroutiner, so it is stopped there.
     /// </summary>
     void OnDestroy() {
         if (_flash != null) {
-            StopCoroutine(_flash);
+            Coroutiner.StopCoroutine(_flash);
         }
     }
 }

@@ -11,8 +11,11 @@ public class FovHandler : View {
 		get {
 			return _fov;
 		}
-		// Each assignment adds another listener to the new setting.
+		// Each assignment moves the listener from the old setting to the new one.
 		set {
+			if (_fov != null) {
+				_fov.onChange.RemoveListener(OnChangeFOV);
+			}
 			value.onChange.AddListener(OnChangeFOV);
 			_fov = value;
 		}
@@ -60,6 +63,13 @@ public class FovHandler : View {
 	protected override void Start() {
 		base.Start();
 		UpdateFOV();
+	}
+
+	protected override void OnDestroy() {
+		base.OnDestroy();
+		if (_fov != null) {
+			_fov.onChange.RemoveListener(OnChangeFOV);
+		}
 	}
 
 	private void OnChangeFOV(float f) {

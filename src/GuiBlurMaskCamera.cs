@@ -47,9 +47,15 @@ public class GuiBlurMaskCamera : MonoBehaviour
 
     void ResetRT()
     {
+        // The texture that this replaces is freed.
+        if (rt != null)
+        {
+            Destroy(rt);
+        }
         RenderTexture r = new RenderTexture(Screen.width, Screen.height, 24);
         r.Create();
         cam.targetTexture = r;
+        rt = r;
         OnNewRenderTexture(r);
     }
 

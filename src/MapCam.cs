@@ -95,14 +95,15 @@ public class MapCam : View
   private Action<MapCam> _onMapReady;
   private Action _onConfirmTeleport;
   private Action _onCancelTeleport;
+  private IVRManager _vr;
 
   [Inject]
   public IVRManager _vrMgr
   {
     set
     {
-      // Listeners are added every time a manager is injected and never removed here, so each
-      // injection adds another pair.
+      // The manager is kept so that OnDestroy can remove the listeners.
+      _vr = value;
       value.preReset.AddListener(PreVRReset);
       value.postReset.AddListener(PostVRReset);
     }
@@ -497,6 +498,12 @@ public class MapCam : View
 
   protected override void OnDestroy()
   {
+    base.OnDestroy();
     _shipMatShared.SetColor(SHIP_MAT_COL_PROP, _shipMatCol);
+    if (_vr != null)
+    {
+      _vr.preReset.RemoveListener(PreVRReset);
+      _vr.postReset.RemoveListener(PostVRReset);
+    }
   }
 }

@@ -77,6 +77,12 @@ public class PixelImageEffect : MonoBehaviour
 
     void NewRT ()
     {
+        // The textures that these replace are freed.
+        if (scaled != null)
+        {
+            Destroy(scaled);
+            Destroy(source);
+        }
         aspect = cam.aspect;
         // Width follows the aspect, e.g. height 320 at 16:9 gives 568 by 320.
         scaled = new RenderTexture((int)(height * aspect), height, 24, RenderTextureFormat.Default);

@@ -34,6 +34,12 @@ public class ScreenJam : MonoBehaviour
         _mat = new Material(Shader.Find("Hidden/ScreenJam"));
     }
 
+    void OnDestroy()
+    {
+        // Immediate, as the component also runs in edit mode.
+        DestroyImmediate(_mat);
+    }
+
     void OnRenderImage(RenderTexture src, RenderTexture dest)
     {
         if (_texture != _lastTexture)

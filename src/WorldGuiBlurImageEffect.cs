@@ -80,9 +80,19 @@ public class WorldGuiBlurImageEffect : MonoBehaviour {
         _downsamples[0].filterMode = FilterMode.Bilinear;
         _downsamples [0].Create ();
         _downsamples [1] = new RenderTexture (Screen.width / _downsampleFactor, Screen.height / _downsampleFactor, 24);
-        // Point filtering on the small texture; its blockiness is smoothed by the later upscale
-        // sample.
-        _downsamples[1].filterMode = FilterMode.Point;
+        // Bilinear filtering on the small texture, so the upscale sample smooths it into the blur.
+        _downsamples[1].filterMode = FilterMode.Bilinear;
         _downsamples [1].Create ();
+    }
+
+    void OnDestroy () {
+        if (_downsamples != null) {
+            foreach(RenderTexture rt in _downsamples) {
+                Destroy(rt);
+            }
+        }
+        if (_mat != null) {
+            Destroy(_mat);
+        }
     }
 }

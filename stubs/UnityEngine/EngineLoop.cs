@@ -12,7 +12,7 @@ namespace UnityEngine {
     public static class EngineLoop {
         public const float Step = 0.02f;
         /// <summary>Float slack for timed waits, so a wait of whole steps ends on its frame.</summary>
-        const float Epsilon = 1e-4f;
+        internal const float Epsilon = 1e-4f;
         static readonly List<GameObject> _scene = new List<GameObject>();
         static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         static readonly List<(Object obj, float at)> _destroys = new List<(Object, float)>();

@@ -28,6 +28,15 @@ namespace UnityEngine {
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
+    /// <summary>Waits in unscaled time: a nested routine that runs on until then, as the engine's does.</summary>
+    public sealed class WaitForSecondsRealtime : IEnumerator {
+        readonly float _until;
+        public WaitForSecondsRealtime(float time) { _until = Time.unscaledTime + time; }
+        public object Current { get { return null; } }
+        public bool MoveNext() { return _until > Time.unscaledTime + EngineLoop.Epsilon; }
+        public void Reset() { }
+    }
+
     public static class Time {
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }

@@ -21,5 +21,7 @@ namespace UnityEngine {
         public int antiAliasing { get; set; } = 1;
         /// <summary>Nothing is allocated.</summary>
         public bool Create() { return true; }
+        public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
+        public static void ReleaseTemporary(RenderTexture temp) { }
     }
 }

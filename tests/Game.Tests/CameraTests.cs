@@ -110,6 +110,11 @@ public class CameraTests : SceneTest {
         go.transform.localRotation = Quaternion.Euler(0f, 90f, 0f);
         setting.val = 80f;
         Assert.Equal(80f, cam.fieldOfView, 3);
+        // A removed handler no longer sets the camera.
+        UnityEngine.Object.Destroy(fov);
+        Frames(1);
+        setting.val = 70f;
+        Assert.Equal(80f, cam.fieldOfView, 3);
 
         b.GetInstance<ISettingWriter<float>>(SPerf.fDRAW_DISTANCE).val = 100f;
         Assert.Equal(100f, cam.farClipPlane);
@@ -179,6 +184,13 @@ public class CameraTests : SceneTest {
         Assert.Equal(Vector3.zero, mount.localPosition);
         Assert.True(hud.activeSelf);
         Assert.Equal(0f, shipMat.GetColor("_Color").a);
+
+        // Once the map is gone, a headset's delayed reset leaves its object alone.
+        UnityEngine.Object.Destroy(map);
+        Frames(1);
+        go.SetActive(false);
+        Binder(main).GetInstance<IVRManager>().preReset.Dispatch(true);
+        Assert.False(go.activeSelf);
     }
 
     [Fact]
@@ -211,6 +223,7 @@ public class CameraTests : SceneTest {
         go.AddComponent<ScreenJam>();
         go.AddComponent<MapEdgeDetect>();
         var pixel = go.AddComponent<PixelImageEffect>();
+        var built = Get<RenderTexture>(pixel, "scaled");
         go.AddComponent<DepthFog>().color = Color.red;
         go.AddComponent<BlackFirstFrame>();
         b.GetInstance<FadeShakeSignal>().Dispatch();
@@ -223,6 +236,8 @@ public class CameraTests : SceneTest {
         var shrink = Graphics.blits[4].dest;
         Assert.Equal((int)(320 * cam.aspect), shrink.width);
         Assert.Equal(FilterMode.Point, shrink.filterMode);
+        // The first frame rebuilds the pixel effect's textures and frees those it replaces.
+        Assert.True(built == null);
         Assert.Equal("Hidden/Black", Graphics.blits.Last().mat.name);
         Frames(1);
         Assert.Null(go.GetComponent<BlackFirstFrame>());
@@ -247,6 +262,14 @@ public class CameraTests : SceneTest {
         Assert.Equal(new[] { "Hidden/DirectionalBlur", "Hidden/ScreenJam" }, Graphics.blits.Select(b => b.mat.name));
         Assert.Equal(0.0025f, Mat("Hidden/DirectionalBlur").GetFloat("_UVIncrement"), 5);
         Assert.Equal(1f, Mat("Hidden/ScreenJam").GetFloat("_Blend"));
+        // The tunnel overlays the blurred image.
+        Assert.Same(Graphics.blits[0].dest, Graphics.blits[1].source);
+
+        // With blur and tunnel both off, the image passes to the screen.
+        UnityEngine.Object.Destroy(go);
+        Set(Set(new GameObject("Plain", typeof(Camera)).AddComponent<DirectionalBlur>(), "_blur", false), "_tunnel", false);
+        Frames(2);
+        Assert.Equal((null, null), (Graphics.blits.Single().dest, Graphics.blits.Single().mat));
     }
 
     [Fact]
@@ -258,7 +281,16 @@ public class CameraTests : SceneTest {
         Assert.Equal(999f, mask.depth);
         Assert.Same(mask.targetTexture, Get<RenderTexture>(fx, "_blurMask"));
         Assert.Equal(Screen.height / 16, Graphics.blits[1].dest.height);
+        Assert.Equal(FilterMode.Bilinear, Graphics.blits[1].dest.filterMode);
         Assert.Equal("Custom/MaskedComposite", Graphics.blits[2].mat.name);
+
+        // A new screen size gets a new mask, and the old one is freed.
+        var old = mask.targetTexture;
+        Assert.Same(old, mask.GetComponent<GuiBlurMaskCamera>().rt);
+        ((PerfMgr)Binder(main).GetInstance<IPerfMgr>()).resolution = Screen.resolutions[0];
+        Frames(1);
+        Assert.True(old == null);
+        Assert.Same(mask.targetTexture, Get<RenderTexture>(fx, "_blurMask"));
     }
 
     [Fact]
@@ -302,5 +334,11 @@ public class CameraTests : SceneTest {
         Assert.True(meshes[0].enabled);
         Frames(20);
         Assert.False(meshes[0].enabled || meshes[1].enabled);
+
+        // A flash that replaces one still waiting out its delay runs alone, off for its first half.
+        flasher.Flash(1f, 1f, false, false, 0.2f);
+        flasher.Flash(2f, 1f, false);
+        Frames(40);
+        Assert.False(meshes[0].enabled);
     }
 }
