@@ -23,7 +23,7 @@ public class ActionOnTutorialStage : View {
         get {
             return _mgr;
         }
-        // Subscribes at injection; there is no matching RemoveListener here.
+        // Subscribes at injection; OnDestroy unsubscribes.
         set {
             value.onActivateStage.AddListener(OnActivateStage);
             _mgr = value;
@@ -37,6 +37,11 @@ public class ActionOnTutorialStage : View {
         if (mgr.tutorial) {
             _onTutEnabled.Invoke();
         }
+    }
+
+    protected override void OnDestroy() {
+        base.OnDestroy();
+        if (_mgr != null) _mgr.onActivateStage.RemoveListener(OnActivateStage);
     }
 
     /// <summary>

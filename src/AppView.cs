@@ -412,9 +412,8 @@ public class AppView : View {
 			Destroy (gameObject);
 		}
 
-		// This runs for duplicates as well as the first instance. A duplicate appearing during a
-		// scene load therefore resets the shared quitting flag to false.
-		isQuitting.val = false;
+		// Only the first instance resets the shared quitting flag; a duplicate leaves it as it is.
+		if (_instance == this) isQuitting.val = false;
 	}
 
 	private void OnApplicationQuit(){

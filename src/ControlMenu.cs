@@ -69,12 +69,14 @@ public class ControlMenu : SubmenuBase {
 	[Inject(SInput.fSMOOTH_TIME)] public ISetting<Dictionary<PlayerID, float>> _settingSmoothTime { get; set; }
 
 	/// <summary>
-	/// Only the change listener is kept. When the stored layout changes elsewhere, the layout
-	/// button and diagram follow.
+	/// Kept for its change listener, which OnDestroy removes. When the stored layout changes
+	/// elsewhere, the layout button and diagram follow.
 	/// </summary>
 	[Inject(SInput.sCTRL_LAYOUT)] public ISetting<Dictionary<PlayerID, string>> _settingCLayoutName { set {
+		_cLayoutName = value;
 		value.onChange.AddListener(UpdateCtrlLayoutName);
 	} }
+	private ISetting<Dictionary<PlayerID, string>> _cLayoutName;
 
 	public override void SetupPlayerID (PlayerID pid)
 	{
@@ -428,5 +430,6 @@ public class ControlMenu : SubmenuBase {
 		base.OnDestroy ();
 		if(_ctrlMgr != null)_ctrlMgr.onControllersUpdated.RemoveListener(OnControllersUpdated);
 		if(_input != null)_input.onUICancel.RemoveListener(OnCancel);
+		if(_cLayoutName != null)_cLayoutName.onChange.RemoveListener(UpdateCtrlLayoutName);
 	}
 }

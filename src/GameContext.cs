@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Behave.Runtime;
 using UnityEngine;
 
@@ -158,13 +159,12 @@ public class GameContext : MainContext
             {ModuleType.SECONDARY, injectionBinder.GetInstance<IModuleManager>(ModuleType.SECONDARY)}
         };
 
-        // One list object is bound under two types, so a change made through either binding is
-        // seen through the other.
+        // The list and the dictionary are bound under each element type that is injected; a list
+        // or dictionary of one type is not one of the other, so each type gets its own copy of the
+        // same managers.
         injectionBinder.Bind<List<IUnlockablesMgr>>().ToName(UnlockCat.MODULE).ToValue(unlockableModules);
-        injectionBinder.Bind<List<IModuleManager>>().ToValue(unlockableModules);
-        // The same dictionary is bound as both value types; the shared instance has to stay typed
-        // on IModuleManager so both bindings accept it.
-        injectionBinder.Bind<Dictionary<ModuleType, IUnlockablesMgr>>().ToValue(moduleManagers);
+        injectionBinder.Bind<List<IModuleManager>>().ToValue(unlockableModules.ConvertAll(m => (IModuleManager)m));
+        injectionBinder.Bind<Dictionary<ModuleType, IUnlockablesMgr>>().ToValue(moduleManagers.ToDictionary(p => p.Key, p => (IUnlockablesMgr)p.Value));
         injectionBinder.Bind<Dictionary<ModuleType, IModuleManager>>().ToValue(moduleManagers);
 
         // DATA is bound after the module region, yet it resolves its own manager and depends on

@@ -27,8 +27,8 @@ public class GamePrefsMenu : SubmenuBase {
 	private IVRManager __vrMgr;
 
 	/// <summary>
-	/// Injection hooks VR switching and applies the current state at once. Before Start, the
-	/// element checks in OnSwitchVR skip the unbuilt buttons.
+	/// Injection hooks VR switching and applies the current state at once; OnDestroy unhooks it.
+	/// Before Start, the element checks in OnSwitchVR skip the unbuilt buttons.
 	/// </summary>
 	[Inject] public IVRManager _vrMgr { get {return __vrMgr;} set {
 			__vrMgr = value;
@@ -140,6 +140,12 @@ public class GamePrefsMenu : SubmenuBase {
 
 		PostLayout();
 		
+	}
+
+	protected override void OnDestroy () {
+		base.OnDestroy ();
+		if(__vrMgr != null)__vrMgr.onVrActivate.RemoveListener(OnSwitchVR);
+		if(__trackIrMgr != null)__trackIrMgr.onChangeStatus.RemoveListener(OnTrackIrChangeStatus);
 	}
 
 	void OnSwitchVR(bool stereo){

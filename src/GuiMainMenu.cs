@@ -40,9 +40,7 @@ public class GuiMainMenu : GuiBase, IGuiMainMenu {
 		get { return _hardInput; }
 		set {
 			_hardInput = value;
-			// Both UI cancel and the menu button route to Cancel; the listeners are added on every
-			// set and never removed here, so injecting a new reader adds handlers without dropping
-			// the old ones.
+			// Both UI cancel and the menu button route to Cancel; OnDestroy removes the listeners.
 			_hardInput.onUICancel.AddListener(Cancel);
 			_hardInput.onMenu.AddListener(Cancel);
 
@@ -375,6 +373,10 @@ public class GuiMainMenu : GuiBase, IGuiMainMenu {
 		if (_ctrlMgr != null) {
 			_ctrlMgr.onControllersUpdated.RemoveListener(OnControllersUpdated);
 		}
+		if (_hardInput != null) {
+			_hardInput.onUICancel.RemoveListener(Cancel);
+			_hardInput.onMenu.RemoveListener(Cancel);
+		}
 	}
 
 	//-------------------------------------------------------------------------
@@ -388,11 +390,12 @@ public class GuiMainMenu : GuiBase, IGuiMainMenu {
 	}
 
 	/// <summary>
-	/// With the tutorial on, the modal blocks the menu and the player must confirm; otherwise the
-	/// campaign starts right away.
+	/// With the tutorial on, the modal blocks the menu and the player must confirm, which starts
+	/// the ship kept here; otherwise the campaign starts right away.
 	/// </summary>
 	private void NewCmpModal(PlayerSpawnData psd) {
 		if (_gamePrefsMgr.tutorial) {
+			_newCmpName = psd.name;
 			// Pop up a modal and block
 			underModalGroup.interactable = false;
 			tutModal.SetActive(true);
@@ -403,10 +406,12 @@ public class GuiMainMenu : GuiBase, IGuiMainMenu {
 		}
 	}
 
+	string _newCmpName = "Player";
+
 	/// Mainly does prep for starting the game and fires off start game signal
 	public void UI_StartCmp () {
 		var psd = new PlayerSpawnData();
-		psd.name = "Player";
+		psd.name = _newCmpName;
 		psd.mode = SaveMode.PREFAB;
 		psd.level = 0;	// New Cmp
 		StartCmp(psd);

@@ -52,7 +52,7 @@ public class InventorySubtile : MonoBehaviour {
 			// Equip.
 			if (mod.currentSlot > -1) {
 				_equip.gameObject.SetActive(false);
-				if (mod.moduleType != ModuleType.HULL || 
+				if (mod.moduleType != ModuleType.HULL && 
 					mod.moduleType != ModuleType.ENGINE) 
 				{
 					EventSystem.current.SetSelectedGameObject(_dequip.gameObject);

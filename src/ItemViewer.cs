@@ -104,8 +104,7 @@ public class ItemViewer : MonoBehaviour {
 					replacer.ReplaceShaders(_mesh.GetComponentsInChildren<MeshRenderer>());
 				}
 
-				// Each factor gets one pooled stat row; only four rows exist, so a fifth factor
-				// gets a null row.
+				// Each factor gets one pooled stat row; a fifth factor adds a row to the four.
 				List<FactorInfo> fs = value.factorInfos;
 				if (fs.Count > 0) {
 					float total = 0.0f;
@@ -212,7 +211,7 @@ public class ItemViewer : MonoBehaviour {
 	List<bool> _statCacheState = new List<bool>();
 	
 	/// <summary>
-	/// Looks for a free row from index onward, then wraps to the start; null when all four are
+	/// Looks for a free row from index onward, then wraps to the start; a new row when all are
 	/// taken.
 	/// </summary>
 	HUDElement GetPooledStat(int index) {
@@ -230,11 +229,18 @@ public class ItemViewer : MonoBehaviour {
 				return _statCache[i];
 			}
 		}
-		return null;
+		// All taken: one more row joins the pool.
+		HUDElement stat = Instantiate(_statPrefab);
+		stat.transform.SetParent(_statsList.transform, false);
+		stat.Toggle(true);
+		_statCache.Add(stat);
+		_statCacheState.Add(true);
+		return stat;
 	}
 	
 	/// <summary>
-	/// Four stat rows are built once and reused, so changing modules does not spawn new rows.
+	/// Four stat rows are built once and reused, so changing modules spawns no new rows unless a
+	/// module has more factors.
 	/// </summary>
 	void Awake () {
 		for (int i = 0; i < 4; i++) {

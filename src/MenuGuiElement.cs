@@ -200,18 +200,18 @@ public class MenuGuiElement : View {
 	}
 	
 	void Callback(bool val) {
-		SetValue(ValString(val));
+		Callback(ValString(val));
 	}
 	
 	/// <summary>
-	/// The overridden Callback also covers the string-typed and dictionary settings, since they all
-	/// end here.
+	/// The overridden Callback covers every kind of setting, since they all end here (floats unless
+	/// Callback(float) is overridden too).
 	/// </summary>
 	virtual protected void Callback(string val) {
 		SetValue(val);
 	}
 	
 	virtual protected void Callback(float val) {
-		SetValue (val.ToString());
+		Callback (val.ToString());
 	}
 }

@@ -55,12 +55,13 @@ public class StatsDataServiceExt : ServiceSaveBaseExt, IStatsDataService {
     
     public void DeleteRunStats() {
         Delete(FOLDER, RUNFILE);
+        _savedRunStats=null;
     }
 
         
         
     /// <summary>
-    /// Builds a table with every stat name, and for new names every category, skipping NONE.
+    /// Builds a table with every stat name and every category, skipping NONE.
     /// Existing data is copied into comparer-backed dictionaries.
     /// </summary>
     private Dictionary<StatName, StatNameData> InitStats(Dictionary<StatName, StatNameData> data=null) {
@@ -104,18 +105,17 @@ public class StatsDataServiceExt : ServiceSaveBaseExt, IStatsDataService {
 
         foreach(StatName name in System.Enum.GetValues(typeof(StatName))) {
             if(name==StatName.NONE) continue;
-            // Stats that already exist keep only their saved categories; missing categories are
-            // added only for new stats.
+            // New stats are added, and every stat gets the categories it is missing.
             if(!s.ContainsKey(name)) {
                 StatNameData snd=new StatNameData(name);
                 s.Add(name, snd);
-                Dictionary<StatCat, StatCatData> sncd=s[name].cats;
-                foreach(StatCat cat in System.Enum.GetValues(typeof(StatCat))) {
-                    if(cat==StatCat.NONE) continue;
-                    if(!sncd.ContainsKey(cat)) {
-                        StatCatData sncat=new StatCatData(name, cat);
-                        sncd.Add(cat, sncat);
-                    }
+            }
+            Dictionary<StatCat, StatCatData> sncd=s[name].cats;
+            foreach(StatCat cat in System.Enum.GetValues(typeof(StatCat))) {
+                if(cat==StatCat.NONE) continue;
+                if(!sncd.ContainsKey(cat)) {
+                    StatCatData sncat=new StatCatData(name, cat);
+                    sncd.Add(cat, sncat);
                 }
             }
         }

@@ -75,16 +75,15 @@ public class FlightTests : SceneTest {
         var events = new List<int>();
         // The places a level's designer sets: the engine's at the start, the boost's ahead, whose own
         // events run with the tutorial on and, half a second on, with its stage.
-        var ship = Begin(tutorial: true, before: () => {
-            foreach (var (stage, z) in new[] { (TutorialStage.ENGINE, 0f), (TutorialStage.BOOST, 10f) }) {
-                var place = Child(gen.gameObject, "Stage", new Vector3(0, 0, z));
-                place.AddComponent<SphereCollider>().isTrigger = true;
-                var action = Set(Set(place.AddComponent<ActionOnTutorialStage>(), "_stage", stage), "_onDelay", z / 20f);
-                Get<UnityEvent>(place.AddComponent<ActionOnPlayerTrigger>(), "_onTrigger").AddListener(action.ActivateStage);
-                Get<UnityEvent>(action, "_onTutEnabled").AddListener(() => events.Add(-1));
-                Get<UnityEvent>(action, "_onStageOn").AddListener(() => events.Add(boosts.Count));
-            }
-        });
+        void Place(TutorialStage stage, float z) {
+            var place = Child(gen.gameObject, "Stage", new Vector3(0, 0, z));
+            place.AddComponent<SphereCollider>().isTrigger = true;
+            var action = Set(Set(place.AddComponent<ActionOnTutorialStage>(), "_stage", stage), "_onDelay", z / 20f);
+            Get<UnityEvent>(place.AddComponent<ActionOnPlayerTrigger>(), "_onTrigger").AddListener(action.ActivateStage);
+            Get<UnityEvent>(action, "_onTutEnabled").AddListener(() => events.Add(-1));
+            Get<UnityEvent>(action, "_onStageOn").AddListener(() => events.Add(boosts.Count));
+        }
+        var ship = Begin(tutorial: true, before: () => { Place(TutorialStage.ENGINE, 0f); Place(TutorialStage.BOOST, 10f); });
         Binder(main).GetInstance<IInputReader>(PlayerID.ONE).onBoost.AddListener(e => boosts.Add(ship.transform.position.z));
         SetAxis(0, INAMES.MOVE_Z, 1f);
         SetButton(0, INAMES.BOOST, true);
@@ -93,6 +92,16 @@ public class FlightTests : SceneTest {
         Assert.NotEmpty(boosts);
         Assert.True(boosts.Min() > 9f);
         Assert.Equal(new[] { -1, -1, 0, 25 }, events);
+
+        // Into the next mission, whose engine stage is at the start: the last mission's places went
+        // with their scene and turn on no more.
+        ship.transform.position = Object.FindObjectOfType<ExitPortal>().transform.position;
+        Frames(2);
+        events.Clear();
+        gen = Level(7);
+        Place(TutorialStage.ENGINE, 0f);
+        Generate(main);
+        Assert.Equal(2, events.Count);
     }
 
     [Fact]

@@ -70,6 +70,7 @@ public class MenuTests : SceneTest {
         menu.UI_DisableTutorial();
         Assert.False(prefs.tutorial);
         PlayerSpawnData psd = levels.GetPlayerSpawnData(PlayerID.ONE);
+        Assert.Equal("Scout", psd.name);
         Assert.Equal(SaveMode.PREFAB, psd.mode);
         Assert.Equal(0, psd.level);
         Assert.Equal("Intro", SceneManager.GetActiveScene().name);

@@ -10,7 +10,7 @@ using static Rewired.VirtualDevice;
 /// <summary>
 /// From the start into Mission1 with the Brute's camera rig and HUD as its prefab holds them. The
 /// player starts off the rooms, at two item crates: a Blaster (+30% damage, +50% ammo cost) and a
-/// Twin Blaster.
+/// Twin Blaster (five times +10% damage).
 /// </summary>
 public class PlayerControlTests : SceneTest {
     static readonly Vector3 At = new Vector3(0f, 30f, 0f);
@@ -26,7 +26,7 @@ public class PlayerControlTests : SceneTest {
         gen.GetComponentInChildren<PlayerSpawner>().transform.position = At;
         Add<EventSystem>(gen.gameObject, "Events");
         Crate(gen, Module("Blaster", new FactorInfo { factor = 0.3f, val = 13f }, new FactorInfo { factorType = ModuleFactor.AMMO_COST, factor = 0.5f, val = 1.5f }), At);
-        Crate(gen, Module("TwinBlaster"), At);
+        Crate(gen, Module("TwinBlaster", Enumerable.Range(0, 5).Select(_ => new FactorInfo { factor = 0.1f }).ToArray()), At);
         var blank = Resources.Load<GameObject>("Pickups/Blank/BlankPickup_PRIMARY");
         blank.AddComponent<Rigidbody>().useGravity = false;
         Add<PickupContainer>(Trigger(Child(blank, "Trigger")), "Container");
@@ -69,6 +69,9 @@ public class PlayerControlTests : SceneTest {
         Tap(INAMES.USE);
         Tap(INAMES.INVENTORY);
         Assert.Equal(new[] { "Blaster", "Twin Blaster" }, Tiles().Select(t => Text(t)));
+        // The viewer shows a row for each of the Twin Blaster's five factors.
+        Click(Tiles()[1]);
+        Assert.Equal(5, inv.GetComponentInChildren<ItemViewer>().GetComponentsInChildren<HUDElement>().Length);
         Equip(Tiles()[1]);
         Assert.Equal(new[] { -1, 0 }, Primaries().Select(m => m.currentSlot));
         Assert.Equal("Twin Blaster", Text(Part(hud.transform, "Name")));

@@ -355,7 +355,7 @@ public abstract class SceneTest {
 
     /// <summary>
     /// From the start into Mission1: the main menu's second ship (Brute, no tutorial), or with the
-    /// tutorial its first, whose modal's continue starts the default ship (Player), loads the intro,
+    /// tutorial its first (Scout), which the modal's continue starts, loads the intro,
     /// at its own root, which Use ends; the mission's scene is made by Level.
     /// </summary>
     protected SUBGEN2 Mission(GameObject main, int seed, int clusters = 1, bool tutorial = false) {
@@ -381,8 +381,8 @@ public abstract class SceneTest {
     /// <summary>
     /// A mission's scene: its level, at its own root, holds the generator with a biome of two rooms,
     /// a corridor room, an exit blocker (a slab) and the exit portal (a trigger), and the player's
-    /// start at the origin; the prefabs that generation and spawning load (Brute's and the default
-    /// Player's ships), made once a run. Generation starts on the next frame.
+    /// start at the origin; the prefabs that generation and spawning load (Brute's, Scout's and the
+    /// default Player's ships), made once a run. Generation starts on the next frame.
     /// </summary>
     protected static SUBGEN2 Level(int seed, int clusters = 1) {
         var node = Resources.Load<GameObject>("SUBGEN2Prefabs/Pathnode");
@@ -391,7 +391,7 @@ public abstract class SceneTest {
             var col = Child(node, "col");
             col.layer = LayerMask.NameToLayer("Pathnode");
             col.AddComponent<SphereCollider>();
-            foreach (string name in new[] { "Brute", "Player" }) {
+            foreach (string name in new[] { "Brute", "Player", "Scout" }) {
                 var ship = Resources.Load<GameObject>("Prefabs/Players/" + name);
                 ship.AddComponent<Player_View>();
                 ship.AddComponent<Rigidbody>().useGravity = false;
@@ -421,7 +421,7 @@ public abstract class SceneTest {
     }
 
     /// <summary>
-    /// The mob's and the ships' (Player's, Brute's) prefabs hold their modules as children, an engine
+    /// The mob's and the ships' (Player's, Scout's, Brute's) prefabs hold their modules as children, an engine
     /// and a primary gun firing the Shot prefab; the mob its body and mind (running tree), the ships
     /// their camera rigs; all on Props. Gives Brute's prefab.
     /// </summary>
@@ -429,7 +429,7 @@ public abstract class SceneTest {
         var shot = Resources.Load<GameObject>("Prefabs/Shot").AddComponent<Projectile_View>();
         SetAll(shot, "_mode", ProjectileMode.PATHRAY, "prjSpeed", ProjectileSpeed.P_FAST, "_inheritVelocity", 1f);
         GameObject ship = null;
-        foreach (var path in new[] { "Prefabs/Ships/ArmorMob", "Prefabs/Players/Player", "Prefabs/Players/Brute" }) {
+        foreach (var path in new[] { "Prefabs/Ships/ArmorMob", "Prefabs/Players/Player", "Prefabs/Players/Scout", "Prefabs/Players/Brute" }) {
             ship = Resources.Load<GameObject>(path);
             ship.layer = LayerMask.NameToLayer("Props");
             Child(ship, "Engine").AddComponent<ShipEngine_View>();

@@ -143,9 +143,11 @@ public class SettingsTests : SceneTest {
         Assert.Null(stats.savedRunStats);
 
         // The first stat: on load the totals are rebuilt from its tags; a larger saved peak is kept.
+        // Saved before its ENEMY category was known, it gains that category on load.
         StatName name = fresh.Keys.First();
         Dictionary<StatName, StatNameData> global = stats.GetGlobalStats();
         global[name].cats[StatCat.WEAPON].tags["gun"] = new StatData { total = 5f };
+        global[name].cats.Remove(StatCat.ENEMY);
         global[name].totals.maxPerRun = 9f;
         stats.SetGlobalStats(global);
         fresh[name].totals.total = 3f;
@@ -156,10 +158,12 @@ public class SettingsTests : SceneTest {
         Assert.Equal(5f, stat.totals.total);
         Assert.Equal(9f, stat.totals.maxPerRun);
         Assert.Equal(5f, stat.cats[StatCat.WEAPON].tags["gun"].total);
+        Assert.Equal(Enum.GetValues<StatCat>().Skip(1), stat.cats.Keys);
         Assert.Equal(3f, read.savedRunStats[name].totals.total);
 
         read.DeleteRunStats();
         Assert.False(File.Exists(DataFile("save", "runstats")));
+        Assert.Null(read.savedRunStats);
         Assert.Null(new StatsDataServiceExt().savedRunStats);
     }
 

@@ -128,6 +128,15 @@ public class SubmenuTests : SceneTest {
         Click(autolevel.defaultUii);
         Assert.False(Setting<Dictionary<PlayerID, bool>>(SInput.bAUTOLEVEL)[PlayerID.ONE]);
         Assert.Same(rebindBtn.gameObject, EventSystem.current.currentSelectedGameObject);
+
+        // The menu goes with its scene as a campaign starts; a layout stored later reaches it no more.
+        Text value = Get<LangText>(layout, "_value").GetComponent<Text>();
+        string shown = value.text;
+        menu.UI_Campaign();
+        Click(Ship(1));
+        Frames(1);
+        Binder(main).GetInstance<IPlayerCtrlMgr>(PlayerID.ONE).ctrlLayoutName = "LEGACY";
+        Assert.Equal(shown, value.text);
     }
 
     [Fact]
