@@ -130,28 +130,28 @@ public class ItemViewer : MonoBehaviour {
 							stat.note = string.Format("<stat_plus_{0}><quad class=\"stat_plus_{0}\"></stat_plus_{0}>", t.ToString());
 							stat.tVal = string.Format("<stat_plus_{0}>{1}</stat_plus_{0}>", t.ToString(), Mathf.Round(fi.val).ToString());
 							
-							string l = string.Format("<stat_plus_{0}>", t.ToString());
-							string m = string.Format("</stat_plus_{0}>", t.ToString());
-							string c = l + "{0}" + m;
+							string open = string.Format("<stat_plus_{0}>", t.ToString());
+							string close = string.Format("</stat_plus_{0}>", t.ToString());
+							string fmt = open + "{0}" + close;
 							
 							stat.SetLabel(
 								LangObjs.FACTORS,
 								Tools.ToString(fi.factorType), 
-								fmt: c
+								fmt: fmt
 							);
 							
 						} else {
 							stat.note = string.Format("<stat_minus_{0}><quad class=\"stat_minus_{0}\"></stat_minus_{0}>", Mathf.Abs(t).ToString());
 							stat.tVal = string.Format("<stat_minus_{0}>{1}</stat_minus_{0}>", Mathf.Abs(t).ToString(), Mathf.Round(fi.val).ToString());
 							
-							string l = string.Format("<stat_minus_{0}>", Mathf.Abs(t).ToString());
-							string m = string.Format("</stat_minus_{0}>", Mathf.Abs(t).ToString());
-							string c = l + "{0}" + m;
+							string open = string.Format("<stat_minus_{0}>", Mathf.Abs(t).ToString());
+							string close = string.Format("</stat_minus_{0}>", Mathf.Abs(t).ToString());
+							string fmt = open + "{0}" + close;
 							
 							stat.SetLabel(
 								LangObjs.FACTORS,
 								Tools.ToString(fi.factorType), 
-								fmt: c
+								fmt: fmt
 							);
 						}
 						
@@ -195,11 +195,11 @@ public class ItemViewer : MonoBehaviour {
 		}
 	}
 
-	void SetChildLayers (Transform t, int l) {
-		t.gameObject.layer = l;
+	void SetChildLayers (Transform t, int layer) {
+		t.gameObject.layer = layer;
 		foreach (Transform tr in t) {
-			tr.gameObject.layer = l;
-			SetChildLayers (tr, l);
+			tr.gameObject.layer = layer;
+			SetChildLayers (tr, layer);
 		}
 	}
 	

@@ -25,26 +25,26 @@ public class ListSelectionMgr : MonoBehaviour {
 
 		sels = sels.OrderBy(a=>a.transform.GetSiblingIndex()).ToArray();
 
-		int l = sels.Length;
-		for (int i = 0; i < l; i++) {
+		int count = sels.Length;
+		for (int i = 0; i < count; i++) {
 			Navigation n = sels[i].navigation;
 			n.mode = Navigation.Mode.Explicit;
 
-			bool ff = i == 0;
-			bool ll = i == l-1;
+			bool isFirst = i == 0;
+			bool isLast = i == count-1;
 			Selectable sNext = null; 	// figure out what next one is
 			Selectable sPrev = null; 	// figure out what prev one is
 
 			// The ends link to each other only where the matching wrap flag is on; otherwise that
 			// direction leads nowhere.
-			if (ff) {
+			if (isFirst) {
 				sNext = sels[i+1];
 				if (_wrapFirst) {
-					sPrev = sels[l-1];
+					sPrev = sels[count-1];
 				} else {
 					sPrev = null;
 				}
-			} else if (ll) {
+			} else if (isLast) {
 				sPrev = sels[i-1];
 				if (_wrapLast) {
 					sNext = sels[0];

@@ -173,9 +173,9 @@ public class MMCurve
 		{
 			x -= diff_x;
 
-			float p1 = x * x;
-			float p2 = p1 * x;
-			return coef_a * p2 + coef_b * p1 + coef_c * x + coef_d;
+			float x2 = x * x;
+			float x3 = x2 * x;
+			return coef_a * x3 + coef_b * x2 + coef_c * x + coef_d;
 		}
 	}
 

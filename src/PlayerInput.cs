@@ -329,9 +329,9 @@ public class PlayerInput : InputReader
                 // sign convention.
                 rotate.roll = -Ramp(Axis(INAMES.ROLL), aimAccel);
 
-                float tmpYaw = Ramp(smooth_dx, accel);
-                tmpYaw = Mathf.Clamp(tmpYaw, -1.0f, 1.0f);
-                rotate.yaw = tmpYaw;
+                float mouseYaw = Ramp(smooth_dx, accel);
+                mouseYaw = Mathf.Clamp(mouseYaw, -1.0f, 1.0f);
+                rotate.yaw = mouseYaw;
 
                 if (bankYaw)
                 {
@@ -344,7 +344,7 @@ public class PlayerInput : InputReader
                     rotate.yaw = Mathf.Clamp(rotate.yaw, -1.0f, 1.0f);
                 }
 
-                float tmpPitch = Ramp(Axis(INAMES.PITCH), aimAccel);
+                float ctrlPitch = Ramp(Axis(INAMES.PITCH), aimAccel);
                 float mousePitch = Ramp(smooth_dy, accel);
                 mousePitch = Mathf.Clamp(mousePitch, -1.0f, 1.0f);
                 // The mouse and controller each have their own Y-inversion setting. By default
@@ -352,12 +352,12 @@ public class PlayerInput : InputReader
                 if (!mInvertY.val[playerID])
                     mousePitch = -mousePitch;
 
-                tmpPitch = Mathf.Clamp(tmpPitch, -1.0f, 1.0f);
+                ctrlPitch = Mathf.Clamp(ctrlPitch, -1.0f, 1.0f);
                 if (!cInvertY.val[playerID])
-                    tmpPitch = -tmpPitch;
+                    ctrlPitch = -ctrlPitch;
 
                 // The sum of the controller and mouse pitch is not clamped, so it can reach ±2.
-                rotate.pitch = tmpPitch + mousePitch;
+                rotate.pitch = ctrlPitch + mousePitch;
 
                 ProcessRotation(ref rotate, lastRotate, dT);
 
@@ -454,10 +454,10 @@ public class PlayerInput : InputReader
     /// </summary>
     private float Ramp(float input, float accel)
     {
-        float rampA = Mathf.Clamp(accel + 1, 1, 5);
+        float exponent = Mathf.Clamp(accel + 1, 1, 5);
         float sign = Mathf.Sign(input);
 
-        return sign * Mathf.Pow(Mathf.Clamp(Mathf.Abs(input), 0, 1), rampA);
+        return sign * Mathf.Pow(Mathf.Clamp(Mathf.Abs(input), 0, 1), exponent);
         
     }
 }

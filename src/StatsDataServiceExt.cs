@@ -84,20 +84,20 @@ public class StatsDataServiceExt : ServiceSaveBaseExt, IStatsDataService {
         // Processing stops at the first stat whose stored total already matches. Totals only ever
         // rise here because of the Max.
         foreach(KeyValuePair<StatName, StatNameData> kvp in s) {
-            StatData temp=new StatData();
+            StatData summed=new StatData();
             foreach(KeyValuePair<StatCat, StatCatData> catkvp in kvp.Value.cats) {
                 foreach(KeyValuePair<string, StatData> tagkvp in catkvp.Value.tags) {
-                    temp.total+=tagkvp.Value.total;
-                    temp.maxPerRun+=tagkvp.Value.maxPerRun;
-                    temp.maxPerLevel+=tagkvp.Value.maxPerLevel;
+                    summed.total+=tagkvp.Value.total;
+                    summed.maxPerRun+=tagkvp.Value.maxPerRun;
+                    summed.maxPerLevel+=tagkvp.Value.maxPerLevel;
                 }
-                if(temp.total>0f) break;
+                if(summed.total>0f) break;
             }
-            StatData let=kvp.Value.totals;
-            if(temp.total==let.total && shouldCount) break;
-            let.total=Mathf.Max(temp.total, let.total);
-            let.maxPerRun=Mathf.Max(temp.maxPerRun, let.maxPerRun);
-            let.maxPerLevel=Mathf.Max(temp.maxPerLevel, let.maxPerLevel);
+            StatData stored=kvp.Value.totals;
+            if(summed.total==stored.total && shouldCount) break;
+            stored.total=Mathf.Max(summed.total, stored.total);
+            stored.maxPerRun=Mathf.Max(summed.maxPerRun, stored.maxPerRun);
+            stored.maxPerLevel=Mathf.Max(summed.maxPerLevel, stored.maxPerLevel);
             shouldCount=false;
         }
         
