@@ -244,12 +244,11 @@ public class GameContext : MainContext
     }
 
     /// <summary>
-    /// Resolving the singleton here builds it at context start and not on first use; the local
-    /// itself is never read.
+    /// Resolving the singleton here builds it at context start and not on first use.
     /// </summary>
     override protected void EagerInstantiation()
     {
         base.EagerInstantiation();
-        SL0Wrapper sf = injectionBinder.GetInstance<SL0Wrapper>();
+        injectionBinder.GetInstance<SL0Wrapper>();
     }
 }

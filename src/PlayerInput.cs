@@ -443,8 +443,7 @@ public class PlayerInput : InputReader
 
     private float Axis(string axisName)
     {
-        float val = player.GetAxis(axisName);
-        return val;
+        return player.GetAxis(axisName);
     }
 
     /// <summary>
