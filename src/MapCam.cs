@@ -466,10 +466,10 @@ public class MapCam : View
           zoomFactor = 0f;
         }
 
-        Vector3 friction = camRoot.TransformDirection(_vel);
+        Vector3 worldVel = camRoot.TransformDirection(_vel);
         // Close in, movement slows to a third of full speed, scaled up towards full speed as
         // zoomFactor rises.
-        _mySmoothUpdate.targetPosition += Vector3.Lerp(friction / 3f, friction, zoomFactor) * delta * _speed;
+        _mySmoothUpdate.targetPosition += Vector3.Lerp(worldVel / 3f, worldVel, zoomFactor) * delta * _speed;
 
         float dot = Vector3.Dot(camRoot.forward, transform.parent.up);
         // Pitch is stopped within about 8 degrees of straight up or down so the view never flips

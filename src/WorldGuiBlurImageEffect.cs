@@ -28,12 +28,12 @@ public class WorldGuiBlurImageEffect : MonoBehaviour {
     /// Spawns a helper GuiBlurMaskCamera that is handed this camera and its target texture.
     /// </summary>
     void Awake () {
-        Camera uc = GetComponent<Camera>(); //get world GUI camera
-        GameObject ui = new GameObject();
-        GuiBlurMaskCamera ul = ui.AddComponent<GuiBlurMaskCamera>();
+        Camera guiCam = GetComponent<Camera>(); //get world GUI camera
+        GameObject maskObject = new GameObject();
+        GuiBlurMaskCamera maskCam = maskObject.AddComponent<GuiBlurMaskCamera>();
 
-        ul.newRenderTexture += OnNewRenderTexture;
-        ul.Setup(uc);
+        maskCam.newRenderTexture += OnNewRenderTexture;
+        maskCam.Setup(guiCam);
     }
 
     /// <summary>
