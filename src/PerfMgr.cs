@@ -139,9 +139,8 @@ public class PerfMgr : IPerfMgr {
         get { return data.vsync; }
         set {
             data.vsync = value;
-            bool vsync = data.vsync;
             // One means sync every vertical blank; zero disables it.
-            QualitySettings.vSyncCount = vsync ? 1 : 0;
+            QualitySettings.vSyncCount = data.vsync ? 1 : 0;
             _service.SetPerfSettings(data);
         }
     }

@@ -208,9 +208,8 @@ public class WorldCam : WorldCamBase
 
     RenderSettings.fog = true;
     RenderSettings.fogMode = FogMode.ExponentialSquared;
-    double target = 1e22;
     // Density is ln(1e22) / dd², about 50.66 / dd²; at dd = 100 that gives 0.005066.
-    RenderSettings.fogDensity = Mathf.Log((float)target) / (dd * dd);
+    RenderSettings.fogDensity = Mathf.Log(1e22f) / (dd * dd);
   }
 
 	private void OnSwitchBloom(bool on)
