@@ -74,7 +74,7 @@ public class WorldCam : WorldCamBase
       _cullers[i] = new CullHandler(lights[i], lights[i].range, lights[i].transform.position);
     }
     for (int i = 0; i < rooms.Count; ++i) {
-      // A null room leaves its slot null, and the loop at 601 then reads a null handler.
+      // A null room leaves its slot null, and the loop below then reads a null handler.
       if (rooms[i] == null) continue;
 
       _cullers[i + lights.Length] = new CullHandler(rooms[i], rooms[i].radius, rooms[i].center);
