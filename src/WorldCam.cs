@@ -74,7 +74,7 @@ public class WorldCam : WorldCamBase
       _cullers[i] = new CullHandler(lights[i], lights[i].range, lights[i].transform.position);
     }
     for (int i = 0; i < rooms.Count; ++i) {
-      // A null room leaves its slot null, and the loop at 601 then reads a null handler.
+      // A null room leaves its slot null, and the loop below then reads a null handler.
       if (rooms[i] == null) continue;
 
       _cullers[i + lights.Length] = new CullHandler(rooms[i], rooms[i].radius, rooms[i].center);
@@ -208,9 +208,8 @@ public class WorldCam : WorldCamBase
 
     RenderSettings.fog = true;
     RenderSettings.fogMode = FogMode.ExponentialSquared;
-    double target = 1e22;
     // Density is ln(1e22) / dd², about 50.66 / dd²; at dd = 100 that gives 0.005066.
-    RenderSettings.fogDensity = Mathf.Log((float)target) / (dd * dd);
+    RenderSettings.fogDensity = Mathf.Log(1e22f) / (dd * dd);
   }
 
 	private void OnSwitchBloom(bool on)
