@@ -9,7 +9,7 @@ using Rewired;
 using SL0;
 
 // Signals
-using CampaignStartSignal = CampaignStartSignal_1<System.Collections.Generic.Dictionary<PlayerID, PlayerSpawnData>>;
+using CampaignStartSignal = CampaignStartSignal<System.Collections.Generic.Dictionary<PlayerID, PlayerSpawnData>>;
 using levelIDsMEvent = UnityEngine.Events.UnityEvent<LevelID[]>;
 
 

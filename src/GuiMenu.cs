@@ -9,7 +9,7 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using SL0;
 
-using CampaignStartSignal = CampaignStartSignal_1<System.Collections.Generic.Dictionary<PlayerID, PlayerSpawnData>>;
+using CampaignStartSignal = CampaignStartSignal<System.Collections.Generic.Dictionary<PlayerID, PlayerSpawnData>>;
 using langMEvent = UnityEngine.Events.UnityEvent<LangObjs, string, string[]>;
 using langEvent = UnityEngine.Events.UnityAction<LangObjs, string, string[]>;
 

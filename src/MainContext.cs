@@ -185,7 +185,7 @@ public class MainContext : Context {
             injectionBinder.Bind<IPlayerCtrlMgr>().ToName(id).ToValue(new PlayerCtrlMgr(id));
         }
         // The main menu's campaign start.
-        commandBinder.Bind<CampaignStartSignal_1<Dictionary<PlayerID, PlayerSpawnData>>>().To<CampaignStartCmd>();
+        commandBinder.Bind<CampaignStartSignal<Dictionary<PlayerID, PlayerSpawnData>>>().To<CampaignStartCmd>();
         injectionBinder.Bind<IMusicMgr>().To<MusicMgr>().ToSingleton();
     }
 }

@@ -3,4 +3,4 @@ using strange.extensions.signal.impl;
 /// <summary>
 /// Starts a campaign with the players' spawn data (T); the flag is sent by the main menu as false.
 /// </summary>
-public class CampaignStartSignal_1<T> : Signal<T, bool> { }
+public class CampaignStartSignal<T> : Signal<T, bool> { }
