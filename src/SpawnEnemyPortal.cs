@@ -18,7 +18,7 @@ public class SpawnEnemyPortal : AgentAction, IActionClass
 		Vector3 offset = aiInterface.transform.up*radius;
 
 		// Places the portal radius units along the agent's up axis and parents it under World.
-		GameObject enemyPortal = (GameObject)Prefabs.Fetch("EnemyPortal");
+		GameObject enemyPortal = Prefabs.Fetch("EnemyPortal");
 		enemyPortal.transform.parent = GO.Find("World").transform;
 		enemyPortal.transform.position = aiInterface.transform.position + offset;
 		// The shield is switched on only when the portal prefab has a shell in its children.
