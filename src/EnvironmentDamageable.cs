@@ -35,9 +35,9 @@ public class EnvironmentDamageable : MonoBehaviour, IDamageableBase, IDamageable
 
     public void Damage(IDamager damager, Vector3 point, Vector3 normal, Collider col)
     {
-        // Damage from a damager whose playerID is 0 is ignored entirely, so it spawns no hit
+        // Damage from a damager whose playerID is NONE is ignored entirely, so it spawns no hit
         // effect and plays no sound.
-        if (damager.playerID == 0) {
+        if (damager.playerID == PlayerID.NONE) {
             return;
         }
         // The damage has to be strictly greater than _minSpawnDmg, so a hit exactly at the
