@@ -7,7 +7,7 @@ using strange.extensions.injector.api;
 using strange.extensions.mediation.impl;
 
 
-using RadarNotifySignal = RadarNotifySignal_3<UnityEngine.Rigidbody, UnityEngine.Vector3, float>;
+using RadarNotifySignal = RadarNotifySignal<UnityEngine.Rigidbody, UnityEngine.Vector3, float>;
 
 
 public class GuiMapLegend : View {
