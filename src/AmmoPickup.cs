@@ -89,7 +89,7 @@ public class AmmoPickup : Pickup {
 	
 	protected static GameObject NewPickup(Vector3 pos, Quaternion rot)
 	{
-		return Instantiate(blank, pos, rot) as GameObject;
+		return Instantiate(blank, pos, rot);
 	}
 
 	protected static void Eject(GameObject go, float forceScale, bool fwd)

@@ -258,7 +258,7 @@ public class EnemyShieldShell : MonoBehaviour {
 	FMOD.Studio.EventInstance _loopEvent;
 	FMOD.Studio.EventInstance loopEvent {
 		get {
-            if ((FMOD.Studio.HandleBase)_loopEvent == (FMOD.Studio.HandleBase) null) {
+            if (_loopEvent == null) {
 				_loopEvent = Sound.CreateInstance(loop);
 			}
 			return _loopEvent;
@@ -290,7 +290,7 @@ public class EnemyShieldShell : MonoBehaviour {
 	void OnDestroy() {
 		Destroy(mat);
         FMOD.Studio.PLAYBACK_STATE state = new FMOD.Studio.PLAYBACK_STATE();
-        if ((FMOD.Studio.HandleBase)_loopEvent != (FMOD.Studio.HandleBase)null) {
+        if (_loopEvent != null) {
 			loopEvent.getPlaybackState(ref state);
 			if (state != FMOD.Studio.PLAYBACK_STATE.STOPPED) {
 				loopEvent.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
@@ -309,12 +309,12 @@ public class EnemyShieldShell : MonoBehaviour {
 			t = 0;
 
 			if (shieldEnabled) {
-                if ((FMOD.Studio.HandleBase)loopEvent != (FMOD.Studio.HandleBase)null) {
+                if (loopEvent != null) {
 					loopEvent.start();
 					loopEvent.set3DAttributes(RuntimeUtils.To3DAttributes(this.gameObject));
 				}
 			} else {
-                if ((FMOD.Studio.HandleBase)loopEvent != (FMOD.Studio.HandleBase)null) {
+                if (loopEvent != null) {
                     loopEvent.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
 				}
 				Sound.PlayOneShot(close, transform.position);

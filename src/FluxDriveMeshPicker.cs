@@ -8,7 +8,7 @@ public class FluxDriveMeshPicker : MonoBehaviour {
     GameObject[] _parts;
 	
 	void Start () {
-        var go = (GameObject)Instantiate(_parts[Random.Range(0, _parts.Length)]);
+        var go = Instantiate(_parts[Random.Range(0, _parts.Length)]);
         go.transform.SetParent(transform, false);
 	}
 }

@@ -42,7 +42,7 @@ public class ItemPickup : Pickup {
 
 	public static GameObject Drop(GameObject item)
 	{
-		GameObject go = Instantiate(GetDropPrefab(item.GetInterface<IModule_View>().moduleType), item.transform.position, item.transform.rotation) as GameObject;
+		GameObject go = Instantiate(GetDropPrefab(item.GetInterface<IModule_View>().moduleType), item.transform.position, item.transform.rotation);
 		item.transform.SetParent(go.GetComponentInChildren<PickupContainer>().transform, false);
 		IModuleFactors factors = item.GetInterfaceInChildren<IModuleFactors>(true);
 		GameObject factorGO = null;

@@ -104,7 +104,7 @@ public class PerkMgr : ManagerBase, IUnlockablesMgr, IPerkMgr
 		Perk p;
 		if (perks.TryGetValue(perkID, out p) || minis.TryGetValue(perkID, out p))
 		{
-			return GameObject.Instantiate(p.gameObject) as GameObject;
+			return GameObject.Instantiate(p.gameObject);
 		}
 		// An unknown ID throws instead of returning null, so callers must pass an ID known to this
 		// manager.

@@ -140,7 +140,7 @@ public class Pickup : strange.extensions.mediation.impl.View {
 	{
 		if (go != null)
 		{
-			mesh = Instantiate (go, transform.position, transform.rotation) as GameObject;
+			mesh = Instantiate (go, transform.position, transform.rotation);
 			mesh.transform.parent = transform;
 		}
 	}

@@ -49,7 +49,7 @@ public class PrjCluster_View : Projectile_View {
 
         Transform[] targets = null;
         if(_clusterAutoAim) {
-            targets = aa.AutoAim(pos, reflected, clusterAaRange, _aaAngle, _chassis == null ? null : _chassis.transform, (int)_colMask, (int)autoaimLayers.val, AutoAimMode.ALL);
+            targets = aa.AutoAim(pos, reflected, clusterAaRange, _aaAngle, _chassis == null ? null : _chassis.transform, _colMask, autoaimLayers.val, AutoAimMode.ALL);
         }
 
         for(int i = 0; i < _clusters; i++) {

@@ -738,7 +738,7 @@ public class Projectile_View : View, IDamager {
 					// hits that did no damage.
 					SpawnOnDestroy impactSpawner = GetComponentInChildren<SpawnOnDestroy>();
 					if (impactSpawner) {
-						GameObject impact_obj = Instantiate(impactSpawner.clone) as GameObject;
+						GameObject impact_obj = Instantiate(impactSpawner.clone);
 						impact_obj.transform.position = h.point;
 						impact_obj.transform.forward = h.normal;
 					}
@@ -959,7 +959,7 @@ public class Projectile_View : View, IDamager {
 				} else {
 					SpawnOnDestroy impactSpawner = GetComponentInChildren<SpawnOnDestroy>();
 					if (impactSpawner) {
-						GameObject impact_obj = Instantiate(impactSpawner.clone) as GameObject;
+						GameObject impact_obj = Instantiate(impactSpawner.clone);
 						impact_obj.transform.position = pos;
 						impact_obj.transform.forward = normal;
 					}
@@ -1081,7 +1081,7 @@ public class Projectile_View : View, IDamager {
 	}
 
 	protected static IDamageable GetDamageable (Collider c) {
-		return (c.gameObject).GetInterfaceInParent<IDamageable>();
+		return c.gameObject.GetInterfaceInParent<IDamageable>();
 	}
 
 	// ===============================================================================
