@@ -179,8 +179,8 @@ public class DamageZone : View, IDamagerBase, IDamager
             // Pop enabled flag
             enabled = false;
             
-            Collider col1 = GetComponent<Collider>();
-            if (col1 != null) col1.enabled = false;   
+            Collider myCollider = GetComponent<Collider>();
+            if (myCollider != null) myCollider.enabled = false;   
         }
     }
 
@@ -191,10 +191,10 @@ public class DamageZone : View, IDamagerBase, IDamager
         // One hit mode
         if(_oneHit)
         {
-            Collider col1 = GetComponent<Collider>();
+            Collider myCollider = GetComponent<Collider>();
             // Without an active collider there are no trigger events to rely on, so targets are
             // found with a one-off overlap query.
-            if (col1 == null || !col1.enabled)
+            if (myCollider == null || !myCollider.enabled)
             {
                 // Physics overlap sphere
                 Collider[] cols = Physics.OverlapSphere(transform.position, _defaultRadius, _oneHitLayers.val.value);
@@ -202,9 +202,9 @@ public class DamageZone : View, IDamagerBase, IDamager
                 // Damage colliders
                 if(cols != null)
                 {
-                    foreach(Collider col2 in cols)
+                    foreach(Collider col in cols)
                     {
-                        IDamageable damageable = col2.gameObject.GetInterfaceInParent<IDamageable>();
+                        IDamageable damageable = col.gameObject.GetInterfaceInParent<IDamageable>();
                         if (damageable != null)
                         {
                             damageable.Damage(this, transform.position);

@@ -1072,12 +1072,12 @@ public class Projectile_View : View, IDamager {
 	}
 
 	private static bool CheckSplash (Vector3 origin, Collider tgt, Collider ownr, int lyrs, out RaycastHit rh) {
-		bool split = Physics.Linecast(origin, tgt.transform.position, out rh, lyrs);
+		bool blocked = Physics.Linecast(origin, tgt.transform.position, out rh, lyrs);
 		// A splash reaches its target when nothing blocks the line, when the first thing hit is
 		// the target itself, or when the blocker is neither the owner's collider nor a shield. So
 		// an owner collider or a shield between the origin and the target stops the splash for
 		// that target.
-		return !split || rh.collider == tgt || (rh.collider != ownr && !rh.collider.CompareTag(_shieldTag.val));
+		return !blocked || rh.collider == tgt || (rh.collider != ownr && !rh.collider.CompareTag(_shieldTag.val));
 	}
 
 	protected static IDamageable GetDamageable (Collider c) {
