@@ -738,7 +738,7 @@ public class Projectile_View : View, IDamager {
 					// hits that did no damage.
 					SpawnOnDestroy impactSpawner = GetComponentInChildren<SpawnOnDestroy>();
 					if (impactSpawner) {
-						GameObject impact_obj = Instantiate(impactSpawner.clone) as GameObject;
+						GameObject impact_obj = Instantiate(impactSpawner.clone);
 						impact_obj.transform.position = h.point;
 						impact_obj.transform.forward = h.normal;
 					}
@@ -959,7 +959,7 @@ public class Projectile_View : View, IDamager {
 				} else {
 					SpawnOnDestroy impactSpawner = GetComponentInChildren<SpawnOnDestroy>();
 					if (impactSpawner) {
-						GameObject impact_obj = Instantiate(impactSpawner.clone) as GameObject;
+						GameObject impact_obj = Instantiate(impactSpawner.clone);
 						impact_obj.transform.position = pos;
 						impact_obj.transform.forward = normal;
 					}
@@ -1072,16 +1072,16 @@ public class Projectile_View : View, IDamager {
 	}
 
 	private static bool CheckSplash (Vector3 origin, Collider tgt, Collider ownr, int lyrs, out RaycastHit rh) {
-		bool split = Physics.Linecast(origin, tgt.transform.position, out rh, lyrs);
+		bool blocked = Physics.Linecast(origin, tgt.transform.position, out rh, lyrs);
 		// A splash reaches its target when nothing blocks the line, when the first thing hit is
 		// the target itself, or when the blocker is neither the owner's collider nor a shield. So
 		// an owner collider or a shield between the origin and the target stops the splash for
 		// that target.
-		return !split || rh.collider == tgt || (rh.collider != ownr && !rh.collider.CompareTag(_shieldTag.val));
+		return !blocked || rh.collider == tgt || (rh.collider != ownr && !rh.collider.CompareTag(_shieldTag.val));
 	}
 
 	protected static IDamageable GetDamageable (Collider c) {
-		return (c.gameObject).GetInterfaceInParent<IDamageable>();
+		return c.gameObject.GetInterfaceInParent<IDamageable>();
 	}
 
 	// ===============================================================================
