@@ -3,8 +3,7 @@ using Rewired;
 using strange.extensions.signal.impl;
 
 /// <summary>
-/// The connected controllers: the keyboard, the mouse and the joysticks. The input stand-in's
-/// virtual device reports no connection changes, so onControllersUpdated is never sent.
+/// The connected controllers: the keyboard, the mouse and the joysticks.
 /// </summary>
 public class CtrlMgr : ICtrlMgr {
     private Signal<Controller[]> _onControllersUpdated = new Signal<Controller[]>();
